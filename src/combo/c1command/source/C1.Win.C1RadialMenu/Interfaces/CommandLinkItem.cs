@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.ComponentModel;
+using System.Windows.Forms;
+using C1.Win.Command;
+
+internal class CommandLinkItem : IMenuItem
+{
+	private C1CommandLink _commandLink;
+	private List<CommandLinkItem> _subItems;
+	private IMenuItem _owner;
+
+	public int SectorCount { get; } = -1;
+	public int SectorSpan { get; } = 1;
+	public int Sector { get; } = -1;
+
+	public CommandLinkItem(C1CommandLink commandLink)
+	{
+		_commandLink = commandLink;
+		if (_commandLink.Command is C1CommandMenu)
+		{
+			_subItems = new List<CommandLinkItem>((_commandLink.Command as C1CommandMenu).CommandLinks.Count);
+			foreach (C1CommandLink cl in (_commandLink.Command as C1CommandMenu).CommandLinks)
+			{
+				_subItems.Add(new CommandLinkItem(cl));
+			}
+		}
+	}
+
+	public IMenuItem Parent
+	{
+		get { return _owner; }
+		set { _owner = value; }
+	}
+	public string Name
+	{
+		get { return _commandLink.Command.Name; }
+	}
+
+	public string Text
+	{
+		get { return _commandLink.Text; }
+	}
+
+	public string ToolTip
+	{
+		get { return _commandLink.ToolTipText; }
+	}
+
+	public Image Image
+	{
+		get { return _commandLink.Command.Image; }
+	}
+
+	public bool Checked
+	{
+		get { return _commandLink.Command.Checked; }
+	}
+
+	public bool Enabled
+	{
+		get { return _commandLink.Command.Enabled; }
+	}
+
+	public bool Pressed
+	{
+		get
+		{
+			return _commandLink.Command.Pressed;
+		}
+		set
+		{
+			_commandLink.Command.Pressed = value;
+		}
+	}
+
+	public int ChildCount
+	{
+		get
+		{
+			if (_subItems == null)
+			{
+				return 0;
+			}
+			return _subItems.Count;
+		}
+	}
+
+	public IMenuItem GetChild(int index)
+	{
+		if (_subItems == null || index < 0 || index >= _subItems.Count)
+		{
+			return null;
+		}
+		return _subItems[index];
+	}
+
+	public IMenuItem GetChildAt(int uniqueId, int depth = 0)
+	{
+		return null;
+	}
+
+	public bool IsLeaf
+	{
+		get
+		{
+			return !_commandLink.Command.IsParent;
+		}
+	}
+
+	public void PerformClick()
+	{
+		_commandLink.Command.PerformClick();
+	}
+
+	public void RaiseItemCheck(RadialMenuItemBase item)	{ }
+	public void RaiseItemUncheck(RadialMenuItemBase item)	{ }
+	public void RaiseItemOpened()							{ }
+	public void RaiseItemClosed()							{ }
+	public void RaiseItemOpening(CancelEventArgs e)		{ }
+	public void RaiseItemClosing(CancelEventArgs e)		{ }
+	public void RaiseCustomTooltipDisplaying(CustomTooltipDisplayingEventArgs e) { }
+
+	public object CommandLink
+	{
+		get
+		{
+			return _commandLink;
+		}
+	}
+}
