@@ -311,7 +311,7 @@ namespace C1.Win.Command
 
 		// Extends a provided size by the border width on the right and bottom edges that are present
 		[EditorBrowsable( EditorBrowsableState.Never )]
-		internal Size AddBorderSize(Size a ) { // Extend to lower/right border
+		internal Size CalcFrameSize(Size a ) { // Extend to lower/right border
 
 			if( IsFrameOff() ) {
 				return a;

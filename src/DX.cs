@@ -75,7 +75,7 @@ internal class ToolBarCustomizer
     public bool SetToolBarVisible(int index, bool visible)
     {
         C1ToolBar tb = (C1ToolBar)_toolbars[index];
-        bool canHide = ((tb.CustomizeOptions & ToolBarCustomizeOptions.CanHide) > 0);
+        bool canHide = ((tb.CustomizeOptions & CustomizeOptionsFlags.AllowDelete) > 0);
         if (canHide)
         {
             tb.Visible = visible;

@@ -156,7 +156,7 @@ internal class ToolBarLayoutAddIn : BarAddIn
         set
         {
             base.CustMode = value;
-            m_toolBar.AllowDrop  = base.CustMode && (m_toolBar.CustomizeOptions & CustomizeOptionsEnum.AllowDrop) > 0;
+            m_toolBar.AllowDrop  = base.CustMode && (m_toolBar.CustomizeOptions & CustomizeOptionsFlags.AllowAddItem) > 0;
         }
     }
 
@@ -360,7 +360,7 @@ internal class ToolBarLayoutAddIn : BarAddIn
             return;
         }
 
-        m_dpiFactor = m_toolBar.Parent.DeviceDpi / 96.0;
+        m_dpiFactor = m_toolBar.Parent.GetDpi() / 96.0;
         if (_bar.CommandHolder == null || _bar.CommandHolder.AddInDeserializing)
         {
             if (!_bar.DesignMode)
@@ -1150,7 +1150,7 @@ internal class ToolBarLayoutAddIn : BarAddIn
             return;
 
         if (_bar.DesignMode ||
-            (m_toolBar.CustomizeOptions & CustomizeOptionsEnum.AllowDrag) > 0)
+            (m_toolBar.CustomizeOptions & CustomizeOptionsFlags.AllowRemoveItem) > 0)
         {
             CommandLinkDragger.Begin(cl);
         }

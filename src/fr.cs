@@ -9,7 +9,7 @@ internal static class ImageHelper
 	{
 		if (sc.StyleDescriptor is ThemedCommandRenderer &&
 			sc is IThemeHost &&
-			((IThemeHost)sc).IsMainMenu)
+			((IThemeHost)sc).IsThemed)
 		{
 			return sc.StyleDescriptor;
 		}

@@ -16,8 +16,6 @@ using C1.Win.SuperTooltip;
 using System.Security;
 using System.Reflection;
 using C1.Win.Themes.Shared;
-using C1.Win.Command.Drawing;
-using C1.Win.Command.Design;
 
 #if EXPDOC
 using C1.Win.Command.Docking;
@@ -507,8 +505,8 @@ namespace C1.Win.Command
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public static OutlineModeEnum OutlineMode
 		{
-			get { return FloatingHostForm.OutlineMode; }
-			set { FloatingHostForm.OutlineMode = value; }
+			get { return FloatingDockForm.OutlineMode; }
+			set { FloatingDockForm.OutlineMode = value; }
 		}
 
 		/// <summary>

@@ -262,7 +262,7 @@ namespace C1.Win.Command
 	/// Indicates the SideCaption object.
 	/// </summary>
 	[TypeConverter(typeof(C1SideCaption.SideCaptionTypeConverter))]
-	public class C1SideCaption
+	public partial class C1SideCaption
 	{
 		/// <summary>
 		/// Designer support only. Never use this constructor.

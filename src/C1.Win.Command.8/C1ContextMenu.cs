@@ -72,8 +72,8 @@ namespace C1.Win.Command
             // apply theme from the owner
             if (themeProvider != null)
             {
-                if (themeProvider.bz != null)
-                    themeProvider.bz.d.ApplyThemeToObject(this);
+                if (themeProvider.ThemeValues != null)
+                    themeProvider.ThemeValues.d.ApplyThemeToObject(this);
                 else
                     ThemeChanged(null); // set the theme from App
             }

@@ -324,7 +324,7 @@ namespace C1.Win.Command
 				if (_canCloseTabs != value)
 				{
 					_canCloseTabs = value;
-					_pages.UpdateCloseBox(_canCloseTabs && (CloseBox == CloseBoxLocation.Tab || !_locked));
+					_pages.SetPagesPinned(_canCloseTabs && (CloseBox == CloseBoxPositionEnum.Default || !_locked));
 					RefreshLayout(false, false);
 
 					OnCanCloseTabsChanged(EventArgs.Empty);
@@ -358,7 +358,7 @@ namespace C1.Win.Command
 				if (_showCaption != value)
 				{
 					_showCaption = value;
-					_pages.UpdateShowCaption(_showCaption);
+					_pages.SetCaptionsVisible(_showCaption);
 					RefreshLayout(false, false);
 
 					// ShowCaption event
@@ -391,9 +391,9 @@ namespace C1.Win.Command
 					_canAutoHide = value;
 
 					if (_canAutoHide && _docking)
-						_pages.UpdateLockState(_locked ? C1DockingTabPage.PinButtonStyle.AutoHide : C1DockingTabPage.PinButtonStyle.Hidden);
+						_pages.SetPageDockMode(_locked ? C1DockingTabPage.PinButtonStyle.AutoHide : C1DockingTabPage.PinButtonStyle.Hidden);
 					else
-						_pages.UpdateLockState(C1DockingTabPage.PinButtonStyle.None);
+						_pages.SetPageDockMode(C1DockingTabPage.PinButtonStyle.None);
 
 					RefreshLayout(false, false);
 
@@ -894,7 +894,7 @@ namespace C1.Win.Command
 				if (_showTabList == value)
 					return;
 				_showTabList = value;
-				_pages.UpdateShowTabList(_showTabList);
+				_pages.SetPagesLocked(_showTabList);
 				RefreshLayout(false, false);
 
 				OnShowTabListChanged(EventArgs.Empty);
@@ -1187,8 +1187,8 @@ namespace C1.Win.Command
 
 				if (_pages != null)
 				{
-					_pages.TabPageAdded -= new TabPageEventHandler(OnTabPageAdded);
-					_pages.TabPageRemoved -= new PageRemovedHandler(OnTabPageRemoved);
+					_pages.PageAddedEvent -= new TabPageEventHandler(OnTabPageAdded);
+					_pages.PageRemovedEvent -= new PageRemovedHandler(OnTabPageRemoved);
 				}
 
 				if (_closedPages != null)

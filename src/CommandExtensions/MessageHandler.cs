@@ -578,7 +578,7 @@ namespace C1.Win.Command {
 			if (f != null && f.ActiveMdiChild != null) {
 				f = f.ActiveMdiChild;
 			}
-			if (f is FloatingHostForm) {
+			if (f is FloatingDockForm) {
 				f = f.Owner;
 			}
 			if (f == null) {

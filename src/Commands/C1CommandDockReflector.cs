@@ -54,11 +54,11 @@ namespace C1.Win.Command
 					_dockingTabs[index++] = new C1DockingTabReflector(dt,propsTabPages);
 				}
 			}
-			if (this._dock.DragTabs.Count >0) 
+			if (this._dock.FloatingForms.Count >0) 
 			{
-				_dragDockingTabs = new C1DockingTabReflector[this._dock.DragTabs.Count];
+				_dragDockingTabs = new C1DockingTabReflector[this._dock.FloatingForms.Count];
 				int index=0;
-				foreach (FloatingDockForm c in this._dock.DragTabs)
+				foreach (FloatingDockForm c in this._dock.FloatingForms)
 				{
 					if (c.Controls.Count>0 && c.Controls[0] is C1DockingTab)
 						_dragDockingTabs[index++] = new C1DockingTabReflector(c.Controls[0] as C1DockingTab, propsTabPages);

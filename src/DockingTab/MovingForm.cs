@@ -7,7 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using C1.Win.Command;
 
-internal sealed class FloatingDockForm : Form, IDockHost
+internal sealed partial class FloatingDockForm : Form, IDockHost
 {
   #region ** static
 
@@ -900,7 +900,7 @@ internal sealed class FloatingDockForm : Form, IDockHost
         _originalTabPanel.Dispose();
       }
       MoveToSafePlace(parentContainer);
-      _dockableTabPanel.TabPages.AdjustTabVisibility(_dockableTabPanel.ShowCaption);
+      _dockableTabPanel.TabPages.SetCaptionsVisible(_dockableTabPanel.ShowCaption);
 
       _dockableTabPanel.EndUpdate();
       _dockableTabPanel.Parent.ResumeLayout(true);
@@ -961,9 +961,9 @@ internal sealed class FloatingDockForm : Form, IDockHost
         _originalTabPanel.Bounds = bounds;
       }
       targetParent.Controls.Add(_originalTabPanel);
-      _originalTabPanel.TabPages.AdjustTabVisibility(_originalTabPanel.ShowCaption);
-      _originalTabPanel.TabPages.AdjustCloseButton(_originalTabPanel.CanCloseTabs && _originalTabPanel.CloseBox == CloseBoxPositionEnum.Default);
-      if (_originalTabPanel.CanAutoHide) { _originalTabPanel.TabPages.SetPinButtons(C1DockingTabPage.PinButtonStyle.AutoHide); }
+      _originalTabPanel.TabPages.SetCaptionsVisible(_originalTabPanel.ShowCaption);
+      _originalTabPanel.TabPages.SetPagesPinned(_originalTabPanel.CanCloseTabs && _originalTabPanel.CloseBox == CloseBoxPositionEnum.Default);
+      if (_originalTabPanel.CanAutoHide) { _originalTabPanel.TabPages.SetPageDockMode(C1DockingTabPage.PinButtonStyle.AutoHide); }
       targetParent.ResumeLayout(true);
       MoveToSafePlace(origiParent);
       Dispose();
@@ -1032,9 +1032,9 @@ internal sealed class FloatingDockForm : Form, IDockHost
         }
         _originalTabPanel.Bounds = bounds;
         SendBarsToBack(targetDock.Parent);
-        _originalTabPanel.TabPages.AdjustTabVisibility(_originalTabPanel.ShowCaption);
-        _originalTabPanel.TabPages.AdjustCloseButton(_originalTabPanel.CanCloseTabs && _originalTabPanel.CloseBox == CloseBoxPositionEnum.Default);
-        if (_originalTabPanel.CanAutoHide) { _originalTabPanel.TabPages.SetPinButtons(C1DockingTabPage.PinButtonStyle.AutoHide); }
+        _originalTabPanel.TabPages.SetCaptionsVisible(_originalTabPanel.ShowCaption);
+        _originalTabPanel.TabPages.SetPagesPinned(_originalTabPanel.CanCloseTabs && _originalTabPanel.CloseBox == CloseBoxPositionEnum.Default);
+        if (_originalTabPanel.CanAutoHide) { _originalTabPanel.TabPages.SetPageDockMode(C1DockingTabPage.PinButtonStyle.AutoHide); }
         _originalTabPanel.ResumeLayout();
         targetDock.Move(_originalTabPanel, _originalTabPanel.Location);
         targetDock.ResumeLayout(true);
@@ -1083,9 +1083,9 @@ internal sealed class FloatingDockForm : Form, IDockHost
       }
       _originalTabPanel.Bounds = bounds;
       SendBarsToBack(targetDock.Parent);
-      _originalTabPanel.TabPages.AdjustTabVisibility(_originalTabPanel.ShowCaption);
-      _originalTabPanel.TabPages.AdjustCloseButton(_originalTabPanel.CanCloseTabs && _originalTabPanel.CloseBox == CloseBoxPositionEnum.Default);
-      if (_originalTabPanel.CanAutoHide) { _originalTabPanel.TabPages.SetPinButtons(C1DockingTabPage.PinButtonStyle.AutoHide); }
+      _originalTabPanel.TabPages.SetCaptionsVisible(_originalTabPanel.ShowCaption);
+      _originalTabPanel.TabPages.SetPagesPinned(_originalTabPanel.CanCloseTabs && _originalTabPanel.CloseBox == CloseBoxPositionEnum.Default);
+      if (_originalTabPanel.CanAutoHide) { _originalTabPanel.TabPages.SetPageDockMode(C1DockingTabPage.PinButtonStyle.AutoHide); }
       _originalTabPanel.ResumeLayout();
       targetDock.Move(_originalTabPanel, _originalTabPanel.Location);
       targetDock.ResumeLayout(true);
@@ -1191,9 +1191,9 @@ internal sealed class FloatingDockForm : Form, IDockHost
         _movedCommandDock.ResumeLayout(true);
         SendBarsToBack(_movedCommandDock.Parent);
 
-        _originalTabPanel.TabPages.AdjustTabVisibility(_originalTabPanel.ShowCaption);
-        _originalTabPanel.TabPages.AdjustCloseButton(_originalTabPanel.CanCloseTabs && _originalTabPanel.CloseBox == CloseBoxPositionEnum.Default);
-        if (_originalTabPanel.CanAutoHide) { _originalTabPanel.TabPages.SetPinButtons(C1DockingTabPage.PinButtonStyle.AutoHide); }
+        _originalTabPanel.TabPages.SetCaptionsVisible(_originalTabPanel.ShowCaption);
+        _originalTabPanel.TabPages.SetPagesPinned(_originalTabPanel.CanCloseTabs && _originalTabPanel.CloseBox == CloseBoxPositionEnum.Default);
+        if (_originalTabPanel.CanAutoHide) { _originalTabPanel.TabPages.SetPageDockMode(C1DockingTabPage.PinButtonStyle.AutoHide); }
         MoveToSafePlace(origiParent);
       }
       else
@@ -1273,7 +1273,7 @@ internal sealed class FloatingDockForm : Form, IDockHost
         _originalTabPanel.Dispose();
       }
       MoveToSafePlace(parentContainer);
-      _dockableTabPanel.TabPages.AdjustTabVisibility(_dockableTabPanel.ShowCaption);
+      _dockableTabPanel.TabPages.SetCaptionsVisible(_dockableTabPanel.ShowCaption);
 
       _dockableTabPanel.EndUpdate();
       _dockableTabPanel.Parent.ResumeLayout(true);
@@ -1643,9 +1643,9 @@ internal sealed class FloatingDockForm : Form, IDockHost
           ((DockContainer)_movedCommandDock).Forms.Add(_originalTabPanel);
         }
         _originalTabPanel.Bounds = rcClient;
-        _originalTabPanel.TabPages.AdjustTabVisibility(_originalTabPanel.ShowCaption);
-        _originalTabPanel.TabPages.AdjustCloseButton(_originalTabPanel.CanCloseTabs && _originalTabPanel.CloseBox == CloseBoxPositionEnum.Default);
-        if (_originalTabPanel.CanAutoHide) { _originalTabPanel.TabPages.SetPinButtons(C1DockingTabPage.PinButtonStyle.AutoHide); }
+        _originalTabPanel.TabPages.SetCaptionsVisible(_originalTabPanel.ShowCaption);
+        _originalTabPanel.TabPages.SetPagesPinned(_originalTabPanel.CanCloseTabs && _originalTabPanel.CloseBox == CloseBoxPositionEnum.Default);
+        if (_originalTabPanel.CanAutoHide) { _originalTabPanel.TabPages.SetPageDockMode(C1DockingTabPage.PinButtonStyle.AutoHide); }
         _originalTabPanel.ResumeLayout();
         _movedCommandDock.Move(_originalTabPanel, _originalTabPanel.Location);
         _movedCommandDock.ResumeLayout();
@@ -1757,7 +1757,7 @@ internal sealed class FloatingDockForm : Form, IDockHost
       }
       MoveToSafePlace(parentContainer);
 
-      _dockableTabPanel.TabPages.AdjustTabVisibility(_dockableTabPanel.ShowCaption);
+      _dockableTabPanel.TabPages.SetCaptionsVisible(_dockableTabPanel.ShowCaption);
 
       _dockableTabPanel.EndUpdate();
       _dockableTabPanel.Parent.ResumeLayout();
@@ -2223,7 +2223,7 @@ internal sealed class FloatingDockForm : Form, IDockHost
   }
   #endregion
 
-  float IDockHost.HorVerScaling
+  float IDockHost.ScaleFactor
   {
     get { return _xyScaling; }
     set { _xyScaling = value; }

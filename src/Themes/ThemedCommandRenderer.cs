@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using C1.Util.Win;
 using C1.Win.Command;
-using C1.Win.Command.VsdOffice2007;
+using static C1.Win.Command.VsdOffice2007;
 
 internal class ThemedCommandRenderer : Office2007Style
 {
@@ -29,7 +29,7 @@ internal class ThemedCommandRenderer : Office2007Style
         themeProxy = a;
     }
 
-    internal override bool IsThemeSupported
+    internal override bool UseThemeColors
     {
         get
         {
@@ -62,7 +62,7 @@ internal class ThemedCommandRenderer : Office2007Style
 
         if (control is IThemeHost)
         {
-            SetThemeProxy(((IThemeHost)control).ThemeSettings);
+            SetThemeProxy(((IThemeHost)control).ThemeValues);
         }
     }
 

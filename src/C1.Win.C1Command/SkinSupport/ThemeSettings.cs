@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System;
 
-internal class ThemeSettings : SettingsBase
+internal partial class ThemeSettings : SettingsBase
 {
     private static Dictionary<string, string> _renamedPropertiesMap;
     private readonly SettingsTree _ruleSet;

@@ -6,7 +6,7 @@ using C1.Util.Win;
 using C1.Win.Command;
 
 // Container window that slides in and out to show the content of an auto-hidden C1DockingTab.
-internal class AutoHidePanel : Panel, IAutoHideHost
+internal partial class AutoHidePanel : Panel, IAutoHideHost
 {
 	bool IAutoHideHost.IsAutoHideEnabled
 	{
@@ -77,7 +77,7 @@ internal class AutoHidePanel : Panel, IAutoHideHost
 			rc.Width -= (clientOffset);
 			rc.Height -= (clientOffset);
 
-			switch (this.CommandDock.Dock)
+			switch (this.CommandDock?.Dock)
 			{
 				case DockStyle.Left:
 					rc.Y += clientOffset;
@@ -425,7 +425,7 @@ internal class AutoHidePanel : Panel, IAutoHideHost
 	private void DoResize()
 	{
 		C1DockingTab.GlobalSuppressFlag = true;
-		C1DockingTab.CurrentSplitterState.StartSplit(this, this.dockingTab.SplitterWidth, this.resizeEdge, true);
+		C1DockingTab.CurrentSplitterState.Attach(this, this.dockingTab.SplitterWidth, this.resizeEdge, true);
 	}
 
 	private void HideLabels(Control control)

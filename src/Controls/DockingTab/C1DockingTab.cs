@@ -77,7 +77,7 @@ namespace C1.Win.Command
 		}
 		#endregion
 
-		float IDockHost.Progress
+		float IDockHost.ScaleFactor
 		{
 			get { return SavedSplitPosition; }
 			set { SavedSplitPosition = value; }
@@ -506,9 +506,9 @@ namespace C1.Win.Command
 		{
 			if (tabPage == null)
 				return;
-			if (tabPage.Parent == null || ((IAutoHideHost)tabPage.Parent).DockHostOwner == null)
+			if (tabPage.Parent == null || ((IAutoHideHost)tabPage.Parent).HostDock == null)
 				return;
-			C1CommandDock dock = ((IAutoHideHost)tabPage.Parent).DockHostOwner;
+			C1CommandDock dock = ((IAutoHideHost)tabPage.Parent).HostDock;
 
 			if (TabCount > 1 && TabPages.Contains(tabPage))
 			{

@@ -10,7 +10,6 @@ namespace C1.Win.Command
 	using System.Diagnostics.CodeAnalysis;
 	using System.Drawing.Design;
 	using C1.Win.Internal;
-	using C1.Win.Command.Internal;
 	using C1.Win.Command.Localization;
 	using C1.Win.Stateful.Internal;
 
@@ -23,7 +22,7 @@ namespace C1.Win.Command
 	[DesignerCategory("Component")]
 	[Serializable]
 	[System.Diagnostics.CodeAnalysis.SuppressMessage("Design", "CA1061:DoNotHideBaseClassMethods", Justification = "<Pending>")]
-	public class C1CommandLink : Component
+	public partial class C1CommandLink : Component
 	{
 		#region Ctor
 
@@ -1438,7 +1437,7 @@ namespace C1.Win.Command
 				int cSize = bar.BarAddIn.ItemSize;
 				if (!(bar is C1MainMenu) && this.HostControl != null)
 				{
-					cSize = (int)(this.HostControl.DeviceDpi/96d * cSize);
+					cSize = (int)(this.HostControl.GetDpi()/96d * cSize);
 				}
 				bool barLikeMenu = ((IC1CommandBar)bar).BarLikeMenu;
 
@@ -1811,7 +1810,7 @@ namespace C1.Win.Command
 			{
 				if (bar is C1ToolBar)
 				{
-					cSize = (int)(((IC1StyledControl)bar).Control.DeviceDpi / 96d * cSize);
+					cSize = (int)(((IC1StyledControl)bar).Control.GetDpi() / 96d * cSize);
 				}
 				_imgRect = r;
 				_imgRect.Size = new Size(cSize, cSize);

@@ -69,7 +69,7 @@ namespace C1.Win.Command
 	/// </summary>
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	[ListBindable(false)]
-	public class C1VisibleLinks : ArrayList
+	public partial class C1VisibleLinks : ArrayList
 	{
 		private IBarInternal _bar;
 
@@ -433,7 +433,7 @@ namespace C1.Win.Command
 	/// </summary>
 	[Editor("C1.Win.Command.Design.CommandLinksCollectionEditor", typeof(System.Drawing.Design.UITypeEditor))]
 	[ListBindable(false)]
-	public class C1CommandLinks : ArrayList
+	public partial class C1CommandLinks : ArrayList
 	{
 		private SortOrderComparer _comparer = new SortOrderComparer();
 
@@ -479,9 +479,9 @@ namespace C1.Win.Command
 		private C1CommandLink _checkOwner(object o)
 		{
 			C1CommandLink link = CastToCommandLink(o);
-			if (link.Owner != null)
-				link.Owner.Remove(link);
-			link.Owner = this;
+			if (link.CommandLinks != null)
+				link.CommandLinks.Remove(link);
+			link.CommandLinks = this;
 			return link;
 		}
 
@@ -489,8 +489,8 @@ namespace C1.Win.Command
 		private void _cleanLink(C1CommandLink link)
 		{
 			link.Measured = false;
-			if (link.Owner != null && (object)link.Owner == (object)this)
-				link.Owner = null;
+			if (link.CommandLinks != null && (object)link.CommandLinks == (object)this)
+				link.CommandLinks = null;
 			link.SetBounds(Rectangle.Empty);
 			link.PositionNestedControl(Rectangle.Empty);
 			link.DetachNestedControl(true);
@@ -515,7 +515,7 @@ namespace C1.Win.Command
 			_bar.VisibleLinks.Clear();
 			for (int i = 0; i < Count; i++)
 			{
-				this[i].Owner = null;
+				this[i].CommandLinks = null;
 				if (this[i].ClonedForMerge)
 				{
 					if (this[i].Command is C1CommandMenu)
@@ -544,7 +544,7 @@ namespace C1.Win.Command
 			_bar.VisibleLinks.Clear();
 			for (int i = 0; i < Count; i++)
 			{
-				this[i].Owner = null;
+				this[i].CommandLinks = null;
 				this[i].Command = null;
 			}
 			base.Clear();

@@ -115,7 +115,7 @@ internal class MainMenuAddIn : BarAddIn
 			if ( barparent.WindowState == FormWindowState.Minimized )
 				return;
 
-		if ( _bar.CommandHolder == null || _bar.CommandHolder.cw_ )
+		if ( _bar.CommandHolder == null || _bar.CommandHolder.AddInDeserializing )
 			if ( !_bar.DesignMode )
 				return;
 

@@ -26,7 +26,7 @@ namespace C1.Win.Command
 	[DefaultEvent("OnCommandClick")]
 	[Designer("C1.Win.Command.Design.C1CommandHolderDesigner")]
 	[DesignTimeVisible(true), C1Description("C1CommandHolder", "Represents a container for all commands on a form.")]
-	public class C1CommandHolder : System.ComponentModel.Component, ISupportInitialize, IExtenderProvider
+	public partial class C1CommandHolder : System.ComponentModel.Component, ISupportInitialize, IExtenderProvider
 	{
 		static C1CommandHolder s_activeHolder = null;
 
@@ -2729,7 +2729,7 @@ namespace C1.Win.Command
 				{
 					ch1.MainMenu.CommandLinks.RestoreCommands();
 				}
-				_mainMenu.MdiHelperInternal.HideButtonPanel();
+				_mainMenu.MdiHelperInternal.Detach();
 			}
 			if (_unmergedLinks != null)
 			{
@@ -2750,7 +2750,7 @@ namespace C1.Win.Command
 					{
 						// replicate style/theme info from child to parent
 						IBarInternal chBar = ch.MainMenu;
-						((IC1StyledControl)_mainMenu).StyleDescriptor.CopyFrom(chBar.StyleDescriptor, chBar.BackColor, chBar.ForeColor, chBar.BackHiColor, chBar.ForeHiColor,
+						((IC1StyledControl)_mainMenu).StyleDescriptor.CopyFromWithOverrides(chBar.StyleDescriptor, chBar.BackColor, chBar.ForeColor, chBar.BackHiColor, chBar.ForeHiColor,
 														ch.MainMenu.BackgroundImageLayout, ch.MainMenu.BackgroundImage);
 						_mainMenu.Font = ch.MainMenu.Font;
 						_mainMenu.ShowToolTips = ch.MainMenu.ShowToolTips;
@@ -2766,16 +2766,16 @@ namespace C1.Win.Command
 				}
 				_unmergedLinks.AddRange(_mainMenu.CommandLinks);
 				_mainMenu.CommandLinks.Clear();
-				if (_mainMenu.MdiHelperInternal.IsButtonPanelAdded && _mergedChild.ControlBox)
+				if (_mainMenu.MdiHelperInternal.IsAttached && _mergedChild.ControlBox)
 				{
-					_mainMenu.CommandLinks.Add(_mainMenu.MdiHelperInternal.ButtonPanelMnemonicLink);
+					_mainMenu.CommandLinks.Add(_mainMenu.MdiHelperInternal.MenuLink);
 				}
 				((ArrayList)_mainMenu.CommandLinks).AddRange(nonRecents);
 
 				// update menu display to account for window button overlap
 				if (_mergedChild.WindowState == FormWindowState.Maximized)
 				{
-					_mainMenu.MdiHelperInternal.ShowButtonPanel();
+					_mainMenu.MdiHelperInternal.Attach();
 				}
 				_mergedChild.Resize += new EventHandler(_mergedChild_Resize);
 			}
@@ -2823,11 +2823,11 @@ namespace C1.Win.Command
 			{
 				if (((Form)sender).WindowState == FormWindowState.Maximized)
 				{
-					_mainMenu.MdiHelperInternal.ShowButtonPanel();
+					_mainMenu.MdiHelperInternal.Attach();
 				}
 				else
 				{
-					_mainMenu.MdiHelperInternal.HideButtonPanel();
+					_mainMenu.MdiHelperInternal.Detach();
 				}
 			}
 		}

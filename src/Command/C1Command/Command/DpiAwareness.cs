@@ -44,7 +44,7 @@ internal static class DpiScaling
 	{
 		if (control != null)
 		{
-			return control.DeviceDpi;
+			return DeviceDpiOf(control);
 		}
 
 		if (lastMonitorDpi == 0)
@@ -53,6 +53,17 @@ internal static class DpiScaling
 		}
 
 		return lastMonitorDpi;
+	}
+
+	// Control.DeviceDpi came with .NET Framework 4.7; Mono's WinForms lacks it, and there the screen's DPI stands in.
+	private static readonly System.Reflection.PropertyInfo s_deviceDpi = typeof(Control).GetProperty("DeviceDpi");
+
+	private static int DeviceDpiOf(Control control)
+	{
+		if (s_deviceDpi != null)
+			return (int)s_deviceDpi.GetValue(control, null);
+		using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+			return (int)g.DpiX;
 	}
 
 	internal static void UpdateScaleFactor(this IDockHost cs, SizeF scaleFactor)

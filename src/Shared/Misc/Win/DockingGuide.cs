@@ -1089,7 +1089,7 @@ internal class DockingGuide : Form
             if (_dock != null)
                 return _dock.DockingStyle;
             else if (_tabParent != null)
-                return ((IAutoHideHost)_tabParent).OwnerDock.DockingStyle;
+                return ((IAutoHideHost)_tabParent).HostDock.DockingStyle;
             else
                 return DockingStyle.VS2005;
         }

@@ -520,7 +520,7 @@ namespace C1.Win.Command
         /// </summary>
         public int GetExtArrowWidth()
         {
-            return (int)((double)12 * new Control().DeviceDpi / 96.0);
+            return (int)((double)12 * new Control().GetDpi() / 96.0);
         } // GetExtArrowWidth
 
         /// <summary>

@@ -133,7 +133,7 @@ internal class EnumPropertyList : CustomizeValidator
         properties = new PropertyDescriptorCollection(descriptors).Sort(names);
     }
 
-    bool CustomizeValidator.ValidateValue(object oldValue, object newValue)
+    bool CustomizeValidator.UpdateValidValue(object oldValue, object newValue)
     {
         bool result = true;
         if (newValue == oldValue || ignoreNext && newValue.Equals(ignoredValue))

@@ -243,7 +243,7 @@ namespace C1.Win.Command
 						tmp.Refresh();
 					}
 
-					FloatingDockForm dw = new FloatingDockForm(this.CreateDockWindow(page), _masterDock, this, Location);
+					FloatingDockForm dw = new FloatingDockForm(this.CreateProxy(page), _masterDock, this, Location);
 					dw.BeginDrag(e);
 
 					page.RestoreLabelLocations(parents);

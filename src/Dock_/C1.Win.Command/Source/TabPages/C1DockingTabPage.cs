@@ -2183,7 +2183,7 @@ namespace C1.Win.Command
 			dropdownRect.Y += base.Top;
 			if (ownerControl != null)
 			{
-				ownerControl.TabPageList.ShowDropDown(dropdownRect);
+				ownerControl.TabPageList.ShowMenu(dropdownRect);
 			}
 		}
 

@@ -220,7 +220,7 @@ namespace C1.Win.Command
 					set;
 				}
 
-				internal void LoadThemeSettings(ThemeSettings settings, string text)
+				internal void LoadTheme(ThemeSettings settings, string text)
 				{
 					if (settings.HasValue(text + "\\Color"))
 					{

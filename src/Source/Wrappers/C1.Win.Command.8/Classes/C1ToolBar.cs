@@ -17,7 +17,7 @@ namespace C1.Win.Command
 	[Designer("C1.Win.Command.Design.C1ToolBarDesigner")]
 	[DesignerCategory("Form")]
 	[C1Description("C1ToolBar", "Creates a default or drop-down style toolbar with one or more buttons.")]
-	public class C1ToolBar : Control, IC1ThemeControl, IThemeHost, IBarInternal, IC1CommandBar, IC1StyledControl, ISupportSuperTooltip, IPropertyOwner, ILocationLock
+	public partial class C1ToolBar : Control, IC1ThemeControl, IThemeHost, IBarInternal, IC1CommandBar, IC1StyledControl, ISupportSuperTooltip, IPropertyOwner, ILocationLock
 	{
 		#region Ctors & dtor
 
@@ -625,7 +625,7 @@ namespace C1.Win.Command
 		{
 			get { return new CommandBarRenderer(); }
 		}
-		CustomizeValidator IPropertyOwner.GetValidator(string propertyName)
+		CustomizeValidator IPropertyOwner.GetUpdateValidator(string propertyName)
 		{
 			return m_validator;
 		}

@@ -20,7 +20,7 @@ namespace C1.Win.Command
             {
                 C1CommandMenu menu = (C1CommandMenu)bar;
                 if (menu.LinkedCommandLinks.Count == 1)
-                    return menu.LinkedCommandLinks[0].AccessibilityObject.Parent;
+                    return ((C1CommandLink)menu.LinkedCommandLinks[0]).AccessibilityObject.Parent;
             }
 
             return null;

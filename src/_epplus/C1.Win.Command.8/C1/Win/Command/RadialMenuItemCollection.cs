@@ -238,7 +238,7 @@ namespace C1.Win.Command
             return _itemList[idx];
         }
 
-        internal RadialMenuItemSlot GetSlotAt(int idx, int emptysectors = 0)
+        internal RadialMenuItemBase GetSlotAt(int idx, int emptysectors = 0)
         {
             var maxIdxVisible = _itemList.Count;
             if (emptysectors > maxIdxVisible)

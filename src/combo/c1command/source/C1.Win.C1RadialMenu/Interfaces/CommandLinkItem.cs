@@ -28,7 +28,7 @@ internal class CommandLinkItem : IMenuItem
 		}
 	}
 
-	public IMenuItem Parent
+	public IMenuItem ParentNode
 	{
 		get { return _owner; }
 		set { _owner = value; }
@@ -96,12 +96,12 @@ internal class CommandLinkItem : IMenuItem
 		return _subItems[index];
 	}
 
-	public IMenuItem GetChildAt(int uniqueId, int depth = 0)
+	public IMenuItem GetSectorItem(int uniqueId, int depth = 0)
 	{
 		return null;
 	}
 
-	public bool IsLeaf
+	public bool HasClickHandler
 	{
 		get
 		{
@@ -109,20 +109,20 @@ internal class CommandLinkItem : IMenuItem
 		}
 	}
 
-	public void PerformClick()
+	public void InvokeClick()
 	{
 		_commandLink.Command.PerformClick();
 	}
 
-	public void RaiseItemCheck(RadialMenuItemBase item)	{ }
-	public void RaiseItemUncheck(RadialMenuItemBase item)	{ }
-	public void RaiseItemOpened()							{ }
-	public void RaiseItemClosed()							{ }
-	public void RaiseItemOpening(CancelEventArgs e)		{ }
-	public void RaiseItemClosing(CancelEventArgs e)		{ }
+	public void NotifyChecked(RadialMenuItemBase item)	{ }
+	public void NotifyUnchecked(RadialMenuItemBase item)	{ }
+	public void NotifyOpened()							{ }
+	public void NotifyClosed()							{ }
+	public void NotifyOpening(CancelEventArgs e)		{ }
+	public void NotifyClosing(CancelEventArgs e)		{ }
 	public void RaiseCustomTooltipDisplaying(CustomTooltipDisplayingEventArgs e) { }
 
-	public object CommandLink
+	public object AsObject
 	{
 		get
 		{

@@ -38,7 +38,7 @@ internal class RadialMenuRootItem : IMenuItem
 		}
 	}
 
-	public IMenuItem ParentItem
+	public IMenuItem ParentNode
 	{
 		get
 		{
@@ -49,50 +49,50 @@ internal class RadialMenuRootItem : IMenuItem
 		}
 	}
 
-	public int ItemCount => _radialMenu.Items.Count;
+	public int ChildCount => _radialMenu.Items.Count;
 	public int SectorCount => _radialMenu.SectorCount;
 	public int SectorSpan => 1;
 	public int Sector => -1;
-	public IMenuItem GetItem(int index)
+	public IMenuItem GetChild(int index)
 	{
-		return _radialMenu?.Items?.GetAt(index);
+		return _radialMenu?.Items?.TryGetItem(index);
 	}
 
-	public IMenuItem GetItemAt(int uniqueId, int depth = 0)
+	public IMenuItem GetSectorItem(int uniqueId, int depth = 0)
 	{
-		return _radialMenu?.Items?.FindItem(uniqueId, depth);
+		return _radialMenu?.Items?.GetSlotAt(uniqueId, depth);
 	}
 
-	public bool IsLeaf => false;
+	public bool HasClickHandler => false;
 
-	public void PerformClick() { }
+	public void InvokeClick() { }
 
-	public void RaiseItemCheck(RadialMenuItemBase item)
+	public void NotifyChecked(RadialMenuItemBase item)
 	{
 		_radialMenu.OnItemCheck(new RadialMenuItemCheckEventArgs(item));
 	}
 
-	public void RaiseItemUncheck(RadialMenuItemBase item)
+	public void NotifyUnchecked(RadialMenuItemBase item)
 	{
 		_radialMenu.OnItemUncheck(new RadialMenuItemUncheckEventArgs(item));
 	}
 
-	public void RaiseItemOpened()
+	public void NotifyOpened()
 	{
 		_radialMenu.OnItemOpened(EventArgs.Empty);
 	}
 
-	public void RaiseItemClosed()
+	public void NotifyClosed()
 	{
 		_radialMenu.OnItemClosed(EventArgs.Empty);
 	}
 
-	public void RaiseItemOpening(CancelEventArgs e)
+	public void NotifyOpening(CancelEventArgs e)
 	{
 		_radialMenu.OnItemOpening(e);
 	}
 
-	public void RaiseItemClosing(CancelEventArgs e)
+	public void NotifyClosing(CancelEventArgs e)
 	{
 		_radialMenu.OnItemClosing(e);
 	}
@@ -102,7 +102,7 @@ internal class RadialMenuRootItem : IMenuItem
 		_radialMenu.OnCustomTooltipDisplaying(e);
 	}
 
-	public object Target => _radialMenu;
+	public object AsObject => _radialMenu;
 
 	#endregion
 }

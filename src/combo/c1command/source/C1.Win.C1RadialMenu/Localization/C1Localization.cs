@@ -11,6 +11,7 @@ namespace C1.Win.Command.Localization
 		public C1DescriptionAttribute(string key, string description) : base(typeof(DesignStrings), key, description)
 		{
 		}
+		public C1DescriptionAttribute(string key) : this(key, string.Empty) { }
 	}
 
 	/// <exclude/>

@@ -81,6 +81,7 @@ internal abstract class LayeredPopupWindow : NativeWindow
 
 		this.Bounds = formRect;
 		CreateParams cp = new CreateParams();
+		cp.Caption = string.Empty; // Mono's X11 driver cannot create a window with a null caption
 		if (this.OwnerForm != null)
 		{
 			cp.Parent = this.OwnerForm.Handle;

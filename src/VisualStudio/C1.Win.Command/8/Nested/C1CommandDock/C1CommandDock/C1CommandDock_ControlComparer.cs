@@ -25,9 +25,9 @@ internal class CommandDockOrder : IComparable
 		else if (comp.dock.Dock == System.Windows.Forms.DockStyle.Fill)
 			rtn = -1;
 
-		if (dock.DockAlign == comp.dock.DockAlign)
+		if (dock.Layer == comp.dock.Layer)
 			rtn = 0;
-		else if (dock.DockAlign == DockLayer.Primary)
+		else if (dock.Layer == DockLayer.Primary)
 			rtn = -1;
 		else
 			rtn = 1;

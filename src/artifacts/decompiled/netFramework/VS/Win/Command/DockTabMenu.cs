@@ -12,7 +12,7 @@ namespace C1.Win.Command
     private C1CommandHolder commandHolder;
     private C1ContextMenu contextMenu;
 
-    void IDisposable.Dispose()
+    public void Dispose()
     {
       if (this.commandHolder != null)
         this.commandHolder.Dispose();
@@ -32,7 +32,7 @@ namespace C1.Win.Command
     private void CreateMenu()
     {
       this.commandHolder = new C1CommandHolder(true);
-      this.commandHolder.Owner = (Component) this.owner;
+      this.commandHolder.Owner = (Control) this.owner;
       this.contextMenu = this.commandHolder.CreateCommand(typeof (C1ContextMenu)) as C1ContextMenu;
     }
 

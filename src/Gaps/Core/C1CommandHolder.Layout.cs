@@ -1,0 +1,14 @@
+// Written for the gap in GAPS.md: C1CommandHolder.AddInDeserializing (ToolBarLayoutAddIn:364; BarMenu:118 used
+// the obfuscated name cw_ for the same flag and now reads this one).
+
+namespace C1.Win.Command
+{
+	public partial class C1CommandHolder
+	{
+		/// <summary>
+		/// Gets or sets a value indicating that a toolbar layout is being applied (see <see cref="LayoutXml.XmlParse"/>);
+		/// while it is set, the bars of this holder postpone their layout.
+		/// </summary>
+		internal bool AddInDeserializing { get; set; }
+	}
+}

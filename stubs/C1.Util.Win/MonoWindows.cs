@@ -1,0 +1,344 @@
+// Stand-in helper for the maker's C1.Util.Win.Win32 off Windows: the managed side of the Win32 stand-in.
+// Emulates the few window/GDI calls the library makes (device contexts, bitmap selection, layered windows,
+// WindowFromPoint) with WinForms and System.Drawing. Plain NativeWindow handles (the layered popups) have no
+// Control under Mono, and Mono's XplatUI cannot show them, so they are mapped through X11 directly.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace C1.Util.Win
+{
+	internal static class MonoWindows
+	{
+		private sealed class DC
+		{
+			internal IntPtr Selected;
+		}
+
+		private sealed class RawWindow
+		{
+			internal Rectangle Bounds;
+			internal bool Visible;
+			internal Bitmap Image;
+		}
+
+		private static readonly Dictionary<IntPtr, DC> s_dcs = new Dictionary<IntPtr, DC>();
+		private static readonly Dictionary<IntPtr, RawWindow> s_raw = new Dictionary<IntPtr, RawWindow>();
+		private static long s_nextDC = 0x7DC00000;
+		private static bool s_filterAdded;
+
+		#region controls
+		internal static Control ControlFromHandle(IntPtr h)
+		{
+			try
+			{
+				return Control.FromHandle(h);
+			}
+			catch (InvalidCastException)
+			{
+				return null; // Mono: the handle belongs to a plain NativeWindow
+			}
+		}
+
+		internal static int ScreenDpi()
+		{
+			try
+			{
+				using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+					return (int)Math.Round(g.DpiX);
+			}
+			catch (Exception)
+			{
+				return 96;
+			}
+		}
+
+		internal static IntPtr WindowFromPoint(Point pt)
+		{
+			foreach (KeyValuePair<IntPtr, RawWindow> w in s_raw)
+			{
+				if (w.Value.Visible && w.Value.Bounds.Contains(pt))
+					return w.Key;
+			}
+			List<Form> forms = new List<Form>();
+			foreach (Form f in Application.OpenForms)
+				forms.Add(f);
+			forms.Reverse(); // the latest opened first
+			forms.Sort((a, b) => b.TopMost.CompareTo(a.TopMost)); // stable enough: top-most forms first
+			foreach (Form f in forms)
+			{
+				if (!f.Visible || !f.IsHandleCreated || !f.Bounds.Contains(pt))
+					continue;
+				Control c = f;
+				for (;;)
+				{
+					Control child = c.GetChildAtPoint(c.PointToClient(pt), GetChildAtPointSkip.Invisible);
+					if (child == null || !child.IsHandleCreated)
+						break;
+					c = child;
+				}
+				return c.Handle;
+			}
+			return IntPtr.Zero;
+		}
+
+		internal static Color SysColor(int index)
+		{
+			KnownColor[] map =
+			{
+				KnownColor.ScrollBar, KnownColor.Desktop, KnownColor.ActiveCaption, KnownColor.InactiveCaption,
+				KnownColor.Menu, KnownColor.Window, KnownColor.WindowFrame, KnownColor.MenuText, KnownColor.WindowText,
+				KnownColor.ActiveCaptionText, KnownColor.ActiveBorder, KnownColor.InactiveBorder, KnownColor.AppWorkspace,
+				KnownColor.Highlight, KnownColor.HighlightText, KnownColor.Control, KnownColor.ControlDark,
+				KnownColor.GrayText, KnownColor.ControlText, KnownColor.InactiveCaptionText, KnownColor.ControlLightLight,
+				KnownColor.ControlDarkDark, KnownColor.ControlLight, KnownColor.InfoText, KnownColor.Info,
+				KnownColor.Control, KnownColor.HotTrack, KnownColor.GradientActiveCaption,
+				KnownColor.GradientInactiveCaption, KnownColor.MenuHighlight, KnownColor.MenuBar,
+			};
+			return Color.FromKnownColor(index >= 0 && index < map.Length ? map[index] : KnownColor.Control);
+		}
+		#endregion
+
+		#region device contexts and bitmaps
+		internal static IntPtr NewDC()
+		{
+			IntPtr h = new IntPtr(s_nextDC++);
+			s_dcs[h] = new DC();
+			return h;
+		}
+
+		internal static bool FreeDC(IntPtr h)
+		{
+			return s_dcs.Remove(h);
+		}
+
+		internal static IntPtr SelectObject(IntPtr hdc, IntPtr obj)
+		{
+			DC dc;
+			if (!s_dcs.TryGetValue(hdc, out dc))
+				return IntPtr.Zero;
+			IntPtr old = dc.Selected;
+			dc.Selected = obj;
+			return old;
+		}
+
+		// Under Mono, Bitmap.GetHbitmap returns a GDI+ image copy; freeing it is GdipDisposeImage.
+		[DllImport("gdiplus")]
+		private static extern int GdipDisposeImage(IntPtr image);
+
+		internal static bool DeleteBitmap(IntPtr h)
+		{
+			if (h == IntPtr.Zero)
+				return false;
+			try
+			{
+				return GdipDisposeImage(h) == 0;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		internal static IntPtr LoadOemBitmap(int id)
+		{
+			using (Bitmap b = new Bitmap(16, 16))
+			{
+				using (Graphics g = Graphics.FromImage(b))
+				{
+					g.Clear(Color.White);
+					switch (id)
+					{
+						case 32760: // OBM_CHECK
+							g.DrawLines(Pens.Black, new[] { new Point(4, 8), new Point(6, 10), new Point(11, 5) });
+							g.DrawLines(Pens.Black, new[] { new Point(4, 9), new Point(6, 11), new Point(11, 6) });
+							break;
+						case 32739: // OBM_MNARROW
+							g.FillPolygon(Brushes.Black, new[] { new Point(6, 4), new Point(10, 8), new Point(6, 12) });
+							break;
+						default: // OBM_COMBO and the rest: a down arrow
+							g.FillPolygon(Brushes.Black, new[] { new Point(4, 6), new Point(12, 6), new Point(8, 10) });
+							break;
+					}
+				}
+				return b.GetHbitmap();
+			}
+		}
+		#endregion
+
+		#region raw (NativeWindow) windows
+		private static readonly Assembly s_swf = typeof(Control).Assembly;
+
+		[DllImport("libX11")]
+		private static extern int XMapWindow(IntPtr display, IntPtr window);
+		[DllImport("libX11")]
+		private static extern int XUnmapWindow(IntPtr display, IntPtr window);
+		[DllImport("libX11")]
+		private static extern int XRaiseWindow(IntPtr display, IntPtr window);
+		[DllImport("libX11")]
+		private static extern int XFlush(IntPtr display);
+
+		private static object Hwnd(IntPtr h, out IntPtr display)
+		{
+			display = IntPtr.Zero;
+			Type hwndType = s_swf.GetType("System.Windows.Forms.Hwnd");
+			Type x11 = s_swf.GetType("System.Windows.Forms.XplatUIX11");
+			if (hwndType == null || x11 == null)
+				return null;
+			FieldInfo df = x11.GetField("DisplayHandle", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+			display = df != null ? (IntPtr)df.GetValue(null) : IntPtr.Zero;
+			if (display == IntPtr.Zero)
+				return null;
+			return hwndType.GetMethod("ObjectFromHandle", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, new object[] { h });
+		}
+
+		private static void SetHwndProperty(object hwnd, string name, object value)
+		{
+			hwnd.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(hwnd, value, null);
+		}
+
+		private static IntPtr GetHwndWindow(object hwnd, string name)
+		{
+			return (IntPtr)hwnd.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(hwnd, null);
+		}
+
+		private static RawWindow Raw(IntPtr h)
+		{
+			RawWindow w;
+			if (!s_raw.TryGetValue(h, out w))
+			{
+				w = new RawWindow();
+				s_raw[h] = w;
+			}
+			return w;
+		}
+
+		internal static bool SetRawVisible(IntPtr h, bool visible)
+		{
+			RawWindow w;
+			bool was = s_raw.TryGetValue(h, out w) && w.Visible;
+			IntPtr display;
+			object hwnd = Hwnd(h, out display);
+			if (hwnd != null)
+			{
+				IntPtr whole = GetHwndWindow(hwnd, "WholeWindow");
+				IntPtr client = GetHwndWindow(hwnd, "ClientWindow");
+				if (visible)
+				{
+					XMapWindow(display, whole);
+					if (client != whole)
+						XMapWindow(display, client);
+					XRaiseWindow(display, whole);
+				}
+				else
+				{
+					XUnmapWindow(display, whole);
+				}
+				SetHwndProperty(hwnd, "Mapped", visible);
+				SetHwndProperty(hwnd, "Visible", visible);
+				XFlush(display);
+			}
+			if (visible)
+			{
+				Raw(h).Visible = true;
+				Paint(h);
+			}
+			else
+			{
+				// The library hides a layered window only right before NativeWindow.DestroyHandle, which in Mono's
+				// XplatUIX11.DestroyWindow casts the window to a Control's and throws for a plain NativeWindow.
+				// Unlisting the handle from NativeWindow's table makes that lookup give null, so the destroy works.
+				FieldInfo table = typeof(NativeWindow).GetField("window_collection", BindingFlags.Static | BindingFlags.NonPublic);
+				System.Collections.Hashtable windows = table != null ? table.GetValue(null) as System.Collections.Hashtable : null;
+				if (windows != null)
+				{
+					lock (windows)
+						windows.Remove(h);
+				}
+				if (w != null)
+				{
+					if (w.Image != null)
+						w.Image.Dispose();
+					s_raw.Remove(h);
+				}
+			}
+			return was;
+		}
+
+		internal static void SetRawBounds(IntPtr h, Rectangle r)
+		{
+			Type xplatui = s_swf.GetType("System.Windows.Forms.XplatUI");
+			MethodInfo mi = xplatui == null ? null : xplatui.GetMethod("SetWindowPos", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public,
+				null, new[] { typeof(IntPtr), typeof(int), typeof(int), typeof(int), typeof(int) }, null);
+			if (mi != null)
+				mi.Invoke(null, new object[] { h, r.X, r.Y, r.Width, r.Height });
+			Raw(h).Bounds = r;
+		}
+
+		internal static bool UpdateLayered(IntPtr hwnd, Rectangle bounds, IntPtr hdcSrc, Point src)
+		{
+			DC dc;
+			if (!s_dcs.TryGetValue(hdcSrc, out dc) || dc.Selected == IntPtr.Zero)
+				return false;
+			Bitmap image;
+			using (Image full = Image.FromHbitmap(dc.Selected))
+				image = ((Bitmap)full).Clone(new Rectangle(src, bounds.Size), System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+
+			Control c = ControlFromHandle(hwnd);
+			if (c != null)
+			{
+				Image old = c.BackgroundImage;
+				c.Bounds = bounds;
+				c.BackgroundImage = image;
+				if (old != null)
+					old.Dispose();
+				c.Invalidate();
+				return true;
+			}
+			RawWindow w = Raw(hwnd);
+			if (w.Image != null)
+				w.Image.Dispose();
+			w.Image = image;
+			if (w.Bounds != bounds)
+				SetRawBounds(hwnd, bounds);
+			if (!s_filterAdded)
+			{
+				Application.AddMessageFilter(new RepaintFilter());
+				s_filterAdded = true;
+			}
+			Paint(hwnd);
+			return true;
+		}
+
+		private static void Paint(IntPtr h)
+		{
+			RawWindow w;
+			if (!s_raw.TryGetValue(h, out w) || !w.Visible || w.Image == null)
+				return;
+			try
+			{
+				using (Graphics g = Graphics.FromHwnd(h))
+					g.DrawImage(w.Image, 0, 0, w.Image.Width, w.Image.Height);
+			}
+			catch (Exception)
+			{
+				// the window went away meanwhile
+			}
+		}
+
+		/// <summary>Repaints a layered window's last bitmap when X asks the window to repaint.</summary>
+		private sealed class RepaintFilter : IMessageFilter
+		{
+			public bool PreFilterMessage(ref Message m)
+			{
+				if (m.Msg == 0x000F && s_raw.ContainsKey(m.HWnd)) // WM_PAINT
+					Paint(m.HWnd);
+				return false;
+			}
+		}
+		#endregion
+	}
+}
