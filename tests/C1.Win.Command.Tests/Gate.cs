@@ -41,6 +41,53 @@ namespace C1.Win.Command.Tests
 	}
 
 	/// <summary>
+	/// Mouse and keyboard input as WinForms hands it to a control (Xvfb gives no real pointer to the tests).
+	/// </summary>
+	internal static class Input
+	{
+		private static void Call(Control c, string method, object arg)
+		{
+			typeof(Control).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic,
+				null, new[] { arg.GetType() }, null).Invoke(c, new[] { arg });
+		}
+
+		internal static void Move(Control c, System.Drawing.Point p)
+		{
+			Call(c, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
+			Gate.Pump(2);
+		}
+
+		internal static void Down(Control c, System.Drawing.Point p, MouseButtons b = MouseButtons.Left)
+		{
+			Call(c, "OnMouseDown", new MouseEventArgs(b, 1, p.X, p.Y, 0));
+			Gate.Pump(2);
+		}
+
+		internal static void Up(Control c, System.Drawing.Point p, MouseButtons b = MouseButtons.Left)
+		{
+			Call(c, "OnMouseUp", new MouseEventArgs(b, 1, p.X, p.Y, 0));
+			Gate.Pump(2);
+		}
+
+		/// <summary>Moves onto a point, presses and releases the button there.</summary>
+		internal static void Click(Control c, System.Drawing.Point p, MouseButtons b = MouseButtons.Left)
+		{
+			Move(c, p);
+			Down(c, p, b);
+			Up(c, p, b);
+		}
+
+		/// <summary>Hands a key to the control as a WM_KEYDOWN through its PreProcessMessage, then its key events.</summary>
+		internal static void Key(Control c, Keys key)
+		{
+			Message m = Message.Create(c.Handle, 0x100, (IntPtr)(int)(key & Keys.KeyCode), IntPtr.Zero);
+			if (!c.PreProcessMessage(ref m))
+				Call(c, "OnKeyDown", new KeyEventArgs(key));
+			Gate.Pump(2);
+		}
+	}
+
+	/// <summary>
 	/// Base of the tests that show a form.
 	/// </summary>
 	public abstract class FormTest : IDisposable

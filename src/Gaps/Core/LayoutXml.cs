@@ -461,8 +461,7 @@ namespace C1.Win.Command
 			{
 				floating.Close();
 			}
-			tb.LayoutAnchor = p;
-			tb.Location = p;
+			target.Move(tb, p);
 		}
 
 		// replaces the links of the toolbar by the ones of the layout element; existing links are kept
