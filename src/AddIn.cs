@@ -1328,7 +1328,7 @@ internal class TooltipWindow : System.Windows.Forms.Form
 		System.Windows.Forms.Cursor cursor = System.Windows.Forms.Cursor.Current;
 		
 		if (cursor != null)
-			pt.Y += cursor.Size.Height * 2 / 3;
+			pt.Y += (cursor.Size.Height > 0 ? cursor.Size.Height : SystemInformation.CursorSize.Height) * 2 / 3; // Mono's cursors have no size
 
 		return pt;
 	}

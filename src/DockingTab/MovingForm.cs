@@ -639,10 +639,13 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
         {
           if (DockingManagerList.GetManagersForControl(cc).NotifyQueryAllowDrop(cc, _dockableTabPanel, rect, ds, _originalTabPanel, _originalTabPanel.SelectedTab))
           {
-            bool cache = SecondaryIndicator.CurrentZone != DockZone.None && SecondaryIndicator.CurrentZone == DockZone.Center;
+            bool cache = SecondaryIndicator.CurrentZone != DockZone.None && SecondaryIndicator.CurrentZone == DockZone.TabAll;
             ShowOutline(rect, cache);
             return;
           }
+          // a refused drop leaves no anchor hot, so the drop floats as when docking is prevented
+          PrimaryIndicator.ResetAndHide();
+          SecondaryIndicator.ResetAndHide();
         }
         _movedCommandDock = null;
         _dockableTabPanel = null;
@@ -834,7 +837,7 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
       return dock.GetSideDock(DockStyle.Left, true);
     if (zone == DockZone.Right)
       return dock.GetSideDock(DockStyle.Right, true);
-    if (zone == DockZone.Fill || zone == DockZone.Center)
+    if (zone == DockZone.TabFill || zone == DockZone.TabAll)
       return dock.GetSideDock(DockStyle.Fill, false);
     return null;
   }
@@ -844,12 +847,12 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
     DockZone tabZone = SecondaryIndicator.CurrentZone;
 
     // join the tab pages into the target panel
-    if (tabZone == DockZone.Center || tabZone == DockZone.Fill && _dockableTabPanel != null)
+    if (tabZone == DockZone.TabAll || tabZone == DockZone.TabFill && _dockableTabPanel != null)
     {
       Control parentContainer = _originalTabPanel.Parent;
       C1CommandDock originalControlCommanDock = _originalTabPanel.MasterDock;
 
-      _originalTabPanel.Parent.SuspendLayout();
+      _originalTabPanel.Parent?.SuspendLayout();
       _dockableTabPanel.Parent.SuspendLayout();
       _originalTabPanel.SuspendSelectedIndexChanged();
       _dockableTabPanel.SuspendSelectedIndexChanged();
@@ -887,7 +890,7 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
         _dockableTabPanel.TabPages.Insert(insertIndex, cp);
       }
       _originalTabPanel.EndUpdate();
-      _originalTabPanel.Parent.ResumeLayout();
+      _originalTabPanel.Parent?.ResumeLayout();
       if (originalControlCommanDock != null && !_originalTabPanel.DummyFlag)
       {
         originalControlCommanDock.SuspendLayout();
@@ -1213,7 +1216,7 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
       Control parentContainer = _originalTabPanel.Parent;
       C1CommandDock originalControlCommanDock = _originalTabPanel.MasterDock;
 
-      _originalTabPanel.Parent.SuspendLayout();
+      _originalTabPanel.Parent?.SuspendLayout();
       _dockableTabPanel.Parent.SuspendLayout();
       _dockableTabPanel.SuspendSelectedIndexChanged();
       _originalTabPanel.SuspendSelectedIndexChanged();
@@ -1260,7 +1263,7 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
       }
       _originalTabPanel.RestorePageLocations(controlPlacementInfo);
       _originalTabPanel.EndUpdate();
-      _originalTabPanel.Parent.ResumeLayout();
+      _originalTabPanel.Parent?.ResumeLayout();
       if (originalControlCommanDock != null && !_originalTabPanel.DummyFlag)
       {
         originalControlCommanDock.SuspendLayout();

@@ -180,6 +180,48 @@ namespace C1.Util.Win
 		private static extern int XRaiseWindow(IntPtr display, IntPtr window);
 		[DllImport("libX11")]
 		private static extern int XFlush(IntPtr display);
+		[DllImport("libX11")]
+		private static extern IntPtr XCreateBitmapFromData(IntPtr display, IntPtr drawable, byte[] data, int width, int height);
+		[DllImport("libX11")]
+		private static extern int XFreePixmap(IntPtr display, IntPtr pixmap);
+		[DllImport("libXext.so.6")]
+		private static extern void XShapeCombineMask(IntPtr display, IntPtr window, int kind, int x, int y, IntPtr mask, int op);
+
+		// X has no per-pixel alpha here: the window takes the shape of the picture's visible pixels, so what lies
+		// under its transparent parts shows through (and nothing of an earlier picture stays there).
+		private static void ShapeToImage(IntPtr h, Bitmap image)
+		{
+			IntPtr display;
+			object hwnd = Hwnd(h, out display);
+			if (hwnd == null)
+				return;
+			int stride = (image.Width + 7) / 8;
+			byte[] bits = new byte[stride * image.Height];
+			System.Drawing.Imaging.BitmapData data = image.LockBits(new Rectangle(Point.Empty, image.Size),
+				System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+			int[] row = new int[image.Width];
+			for (int y = 0; y < image.Height; y++)
+			{
+				Marshal.Copy(data.Scan0 + y * data.Stride, row, 0, row.Length);
+				for (int x = 0; x < row.Length; x++)
+				{
+					if ((row[x] >> 24) != 0)
+						bits[y * stride + x / 8] |= (byte)(1 << (x % 8));
+				}
+			}
+			image.UnlockBits(data);
+			try
+			{
+				IntPtr whole = GetHwndWindow(hwnd, "WholeWindow");
+				IntPtr mask = XCreateBitmapFromData(display, whole, bits, image.Width, image.Height);
+				XShapeCombineMask(display, whole, 0, 0, 0, mask, 0); // ShapeBounding, ShapeSet
+				XFreePixmap(display, mask);
+			}
+			catch (DllNotFoundException)
+			{
+				// without the shape extension the window stays rectangular
+			}
+		}
 
 		private static object Hwnd(IntPtr h, out IntPtr display)
 		{
@@ -304,6 +346,7 @@ namespace C1.Util.Win
 			w.Image = image;
 			if (w.Bounds != bounds)
 				SetRawBounds(hwnd, bounds);
+			ShapeToImage(hwnd, image);
 			if (!s_filterAdded)
 			{
 				Application.AddMessageFilter(new RepaintFilter());

@@ -414,13 +414,35 @@ namespace C1.Util.Win
 
 		public static IntPtr GetSystemMenu(IntPtr hWnd, bool bRevert)
 		{
-			// X11 windows have no system menu
-			return IsWindows ? Native.GetSystemMenu(hWnd, bRevert) : IntPtr.Zero;
+			if (IsWindows)
+				return Native.GetSystemMenu(hWnd, bRevert);
+			// X11 windows have no system menu: a form with a control box stands for its own window menu
+			Form f = MonoWindows.ControlFromHandle(hWnd) as Form;
+			return f != null && f.ControlBox ? hWnd : IntPtr.Zero;
 		}
 
 		public static int GetMenuString(IntPtr hMenu, uint uIDItem, StringBuilder lpString, int nMaxCount, uint uFlag)
 		{
-			return IsWindows ? Native.GetMenuString(hMenu, uIDItem, lpString, nMaxCount, uFlag) : 0;
+			if (IsWindows)
+				return Native.GetMenuString(hMenu, uIDItem, lpString, nMaxCount, uFlag);
+			// the window menu of a form (see GetSystemMenu): the items Windows puts there, by SC_ command id
+			Form f = MonoWindows.ControlFromHandle(hMenu) as Form;
+			string text = null;
+			switch (f == null ? 0 : uIDItem)
+			{
+				case 0xF120: text = "&Restore"; break;
+				case 0xF010: text = "&Move"; break;
+				case 0xF000: text = "&Size"; break;
+				case 0xF020: text = "Mi&nimize"; break;
+				case 0xF030: text = "Ma&ximize"; break;
+				case 0xF060: text = f.IsMdiChild ? "&Close\tCtrl+F4" : "&Close\tAlt+F4"; break;
+				case 0xF040: text = f.IsMdiChild ? "Nex&t\tCtrl+F6" : null; break;
+			}
+			if (text == null)
+				return 0;
+			lpString.Length = 0;
+			lpString.Append(text, 0, Math.Min(text.Length, nMaxCount - 1));
+			return lpString.Length;
 		}
 		#endregion
 

@@ -424,6 +424,8 @@ internal partial class AutoHidePanel : Panel, IAutoHideHost
 
 	private void DoResize()
 	{
+		if (!DockingManagerList.GetManagersForControl(this.dockingTab).NotifyResizing(new ResizingEventArgs(this.dockingTab, this.resizeEdge)))
+			return;
 		C1DockingTab.GlobalSuppressFlag = true;
 		C1DockingTab.CurrentSplitterState.Attach(this, this.dockingTab.SplitterWidth, this.resizeEdge, true);
 	}

@@ -384,9 +384,16 @@ namespace C1.Win.Command
 		/// </summary>
 		public virtual Size MeasureText(string s, Graphics g)
 		{
-			SizeF size = g.MeasureString(s, ((IC1StyledControl)_bar).Font, PointF.Empty, TextFormat);
+			Font font = ((IC1StyledControl)_bar).Font;
+			SizeF size = g.MeasureString(s, font, PointF.Empty, TextFormat);
+			// GDI+ pads the text of a GenericDefault format by 1/6 em on each side (the links' layout counts on it);
+			// Mono's libgdiplus measures without it
+			if (s_monoGdiPlus && !string.IsNullOrEmpty(s))
+				size.Width += font.SizeInPoints * g.DpiX / 72f / 3f;
 			return new Size((int)Math.Round(size.Width), (int)Math.Round(size.Height));
 		}
+
+		private static readonly bool s_monoGdiPlus = Type.GetType("Mono.Runtime") != null;
 
 		/// <summary>
 		/// Called when the parent of the bar control changes: closes what the bar popped up.

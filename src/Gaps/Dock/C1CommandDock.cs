@@ -512,11 +512,11 @@ namespace C1.Win.Command
 		#region docking tabs
 
 		/// <summary>
-		/// Lays the dock out again from the current bounds of its children (after a tab got its bounds back).
+		/// Lays the dock out anew and sizes it to its children again (after a tab got its bounds back from auto-hide).
 		/// </summary>
 		internal void ResetLayout()
 		{
-			FromLocationSet = true;
+			FromLocationSet = false;
 			PerformLayout();
 		}
 

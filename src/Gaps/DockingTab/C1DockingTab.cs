@@ -184,6 +184,7 @@ namespace C1.Win.Command
 		protected virtual void OnTabPageMoved(TabPageMovedEventArgs e)
 		{
 			TabPageMoved?.Invoke(this, e);
+			DockingManagerList.GetManagersForControl(this).NotifyTabPageMoved(e);
 		}
 
 		/// <summary>Raises the <see cref="TabPageClosing"/> event.</summary>
@@ -1084,7 +1085,7 @@ namespace C1.Win.Command
 				foreach (C1DockingTabPage page in _pages)
 				{
 					if (page != null && page.TabVisible && !page.TabRect.IsEmpty && e.ClipRectangle.IntersectsWith(page.TabRect))
-						renderer.DrawUnpinnedTab(this, g, page, page.TabRect.Left, page.TabRect.Top, false);
+						renderer.DrawUnpinnedTab(this, g, page, _pages.IndexOf(page), _selectedIndex, false);
 				}
 				return;
 			}
@@ -1131,7 +1132,7 @@ namespace C1.Win.Command
 			DrawTabEventArgs de = new DrawTabEventArgs(g, page, r, false);
 			OnDrawTab(de);
 			if (!de.Done)
-				_themeRenderer.DrawTab(this, g, page, r.Left, r.Top);
+				_themeRenderer.DrawTab(this, g, page, _pages.IndexOf(page), _selectedIndex); // the renderer takes the index of the tab and of the selected tab
 		}
 
 		// the edge whose splitter band of a docked, pinned docking tab holds the point
@@ -1169,6 +1170,8 @@ namespace C1.Win.Command
 			AnchorStyles edge = SplitterEdgeAt(e.Location);
 			if (edge != AnchorStyles.None)
 			{
+				if (!DockingManagerList.GetManagersForControl(this).NotifyResizing(new ResizingEventArgs(this, edge)))
+					return;
 				GlobalSuppressFlag = true;
 				CurrentSplitterState.Attach(this, _splitterWidth, edge, true);
 				return;

@@ -332,24 +332,24 @@ namespace C1.Win.Command
 	/// </summary>
 	public enum ItemStateEnum
 	{
-		/// <summary>No particular state.</summary>
-		Default,
+		/// <summary>No particular state (the same as <see cref="Normal"/>).</summary>
+		Default = 0,
 		/// <summary>Normal.</summary>
-		Normal,
+		Normal = 0,
 		/// <summary>Under the mouse.</summary>
 		Hot,
 		/// <summary>Pressed.</summary>
 		Pressed,
 		/// <summary>Its submenu is open.</summary>
 		Open,
-		/// <summary>Selected.</summary>
-		Selected,
-		/// <summary>It has the keyboard focus.</summary>
-		Focused,
+		/// <summary>Selected: the hot link of a toolbar (the same as <see cref="Hot"/>).</summary>
+		Selected = Hot,
+		/// <summary>It has the keyboard focus: the current link of a main menu (the same as <see cref="Hot"/>).</summary>
+		Focused = Hot,
 		/// <summary>It is being dragged.</summary>
-		Dragged,
-		/// <summary>It is being dragged and has the keyboard focus.</summary>
-		Dragged_Focused
+		Dragged = Open + 1,
+		/// <summary>The current link of a main menu whose submenu is open (the same as <see cref="Open"/>).</summary>
+		Dragged_Focused = Open
 	}
 
 	/// <summary>
@@ -430,8 +430,8 @@ namespace C1.Win.Command
 		VerticalLeft,
 		/// <summary>Vertical, read from the top down.</summary>
 		VerticalRight,
-		/// <summary>No text.</summary>
-		None
+		/// <summary>No direction of its own: the same as <see cref="Default"/>.</summary>
+		None = Default
 	}
 
 	/// <summary>
@@ -439,10 +439,10 @@ namespace C1.Win.Command
 	/// </summary>
 	public enum ToolBarStyleEnum
 	{
-		/// <summary>The default look.</summary>
-		Default,
+		/// <summary>The default look: a toolbar (the same as <see cref="ToolBar"/>).</summary>
+		Default = 0,
 		/// <summary>A toolbar.</summary>
-		ToolBar,
+		ToolBar = 0,
 		/// <summary>A drop-down menu.</summary>
 		DropDownMenu
 	}

@@ -2724,6 +2724,7 @@ namespace C1.Win.Command
 			if (_mergedChild != null)
 			{
 				_mergedChild.Resize -= new EventHandler(_mergedChild_Resize);
+				_mergedChild.Closed -= new EventHandler(_mergedChild_Closed);
 				C1CommandHolder ch1 = HolderRegistry.Instance[_mergedChild] as C1CommandHolder;
 				if (ch1 != null && ch1.MainMenu != null)
 				{
@@ -2778,6 +2779,7 @@ namespace C1.Win.Command
 					_mainMenu.MdiHelperInternal.Attach();
 				}
 				_mergedChild.Resize += new EventHandler(_mergedChild_Resize);
+				_mergedChild.Closed += new EventHandler(_mergedChild_Closed);
 			}
 			_mainMenu.CommandLinks.EndUpdate();
 
@@ -2815,6 +2817,12 @@ namespace C1.Win.Command
 					Win32.SetMenu(_owner.Handle, IntPtr.Zero);
 				}
 			}
+		}
+
+		// Mono raises no MdiChildActivate when the last MDI child closes: unmerge its menu here
+		private void _mergedChild_Closed(object sender, EventArgs e)
+		{
+			_SetMergedMenu();
 		}
 
 		private void _mergedChild_Resize(object sender, EventArgs e)

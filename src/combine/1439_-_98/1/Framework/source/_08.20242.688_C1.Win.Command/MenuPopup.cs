@@ -1001,6 +1001,7 @@ internal class ShadowWindow : NativeWindow
 		cr.Height = _location.Height;
 		cr.Style = WS_POPUP;
 		cr.ExStyle = WS_EX_NOACTIVATE | WS_EX_LAYERED | WS_EX_TOOLWINDOW | WS_EX_TOPMOST;
+		cr.Caption = string.Empty;
 
 		CreateHandle(cr);
 		C1.Util.Win.Win32.ShowWindow(Handle, 4);

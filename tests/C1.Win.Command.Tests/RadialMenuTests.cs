@@ -1,0 +1,181 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace C1.Win.Command.Tests
+{
+	/// <summary>
+	/// The radial menu: a wheel shown at a point of a form, driven by the window messages a real pointer makes.
+	/// </summary>
+	public class RadialMenuTests : FormTest
+	{
+		private const int WM_MOUSEMOVE = 0x200, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202;
+		private readonly C1RadialMenu _menu;
+		private Point _centre; // the wheel's centre on the screen
+
+		public RadialMenuTests()
+		{
+			_menu = new C1RadialMenu(); // after the base class has passed the licence gate
+		}
+
+		public override void Dispose()
+		{
+			_menu.Dispose();
+			base.Dispose();
+		}
+
+		private void ShowAt(Point p)
+		{
+			Show();
+			_menu.ShowMenu(Form, p);
+			Gate.Pump();
+			_centre = Form.PointToScreen(p);
+		}
+
+		private NativeWindow Popup
+		{
+			get { return (NativeWindow)typeof(C1RadialMenu).GetField("_window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_menu); }
+		}
+
+		// Screen point in the middle of a sector of an eight-sector wheel (sector 0 at the top, clockwise).
+		private Point Sector(int sector, int radius = 70)
+		{
+			double a = (-90 + sector * 45) * Math.PI / 180;
+			return new Point(_centre.X + (int)Math.Round(Math.Cos(a) * radius), _centre.Y + (int)Math.Round(Math.Sin(a) * radius));
+		}
+
+		// Hands the popup the messages a real pointer makes: it moves there, then presses and releases the left button.
+		private void Click(Point screen)
+		{
+			NativeWindow w = Popup;
+			Cursor.Position = screen;
+			Send(w, WM_MOUSEMOVE);
+			Send(w, WM_LBUTTONDOWN);
+			Send(w, WM_LBUTTONUP);
+		}
+
+		private static void Send(NativeWindow w, int msg)
+		{
+			Message m = Message.Create(w.Handle, msg, IntPtr.Zero, IntPtr.Zero);
+			object[] args = { m };
+			typeof(NativeWindow).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(w, args);
+			Gate.Pump(2);
+		}
+
+		[Fact]
+		public void ShownMenuPaintsItemsInSectorsAndClickRunsTheItemAndItsCommand()
+		{
+			var item = new RadialMenuItem { Text = "Red", BackColor = Color.Red };
+			var command = new C1Command();
+			var commandItem = new RadialMenuCommandItem { Command = command, Sector = 2 };
+			_menu.Items.Add(item);
+			_menu.Items.Add(commandItem);
+			int clicks = 0, commandClicks = 0;
+			item.Click += (s, e) => clicks++;
+			command.Click += (s, e) => commandClicks++;
+
+			ShowAt(new Point(300, 250));
+			Assert.True(_menu.IsOpen);
+			Assert.Equal(Color.Red.ToArgb(), Pixel(Sector(0, 50)).ToArgb());
+
+			Click(Sector(0));
+			Assert.Equal(1, clicks);
+			Assert.False(_menu.IsOpen);
+
+			_menu.ShowMenu(Form, new Point(300, 250));
+			Gate.Pump();
+			Click(Sector(2));
+			Assert.Equal(1, commandClicks);
+			Assert.Equal(1, clicks);
+		}
+
+		[Fact]
+		public void SubItemsOpenAndTheCentreGoesBackUpAndAClickOutsideDismisses()
+		{
+			var parent = new RadialMenuItem { Text = "More" };
+			var child = new RadialMenuItem { Text = "Child" };
+			parent.Items.Add(child);
+			_menu.Items.Add(parent);
+			string events = "";
+			bool cancel = true;
+			_menu.ItemOpening += (s, e) => { events += "Opening "; e.Cancel = cancel; };
+			_menu.ItemOpened += (s, e) => events += "Opened ";
+			_menu.ItemClosing += (s, e) => events += "Closing ";
+			_menu.ItemClosed += (s, e) => events += "Closed ";
+			int childClicks = 0;
+			child.Click += (s, e) => childClicks++;
+
+			ShowAt(new Point(300, 250));
+			Click(Sector(0)); // cancelled: the top level stays
+			cancel = false;
+			Click(Sector(0));
+			Assert.Equal("Opening Opening Opened ", events);
+			Click(Sector(0)); // now the child
+			Assert.Equal(1, childClicks);
+
+			_menu.ShowMenu(Form, new Point(300, 250));
+			Gate.Pump();
+			Click(Sector(0));
+			events = "";
+			Click(_centre);
+			Assert.Equal("Closing Closed ", events);
+			Assert.True(_menu.IsOpen);
+			Click(Sector(0)); // back at the top: the parent opens again
+			Assert.Equal("Closing Closed Opening Opened ", events);
+
+			// a real click on the form: the pointer is outside the wheel, the press goes through the message loop
+			Cursor.Position = Form.PointToScreen(new Point(20, 20));
+			Type xplatui = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+			MethodInfo post = Array.Find(xplatui.GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public),
+				m => m.Name == "PostMessage" && m.GetParameters().Length == 4 && m.GetParameters()[1].ParameterType.IsEnum);
+			Type msg = post.GetParameters()[1].ParameterType;
+			post.Invoke(null, new object[] { Form.Handle, Enum.ToObject(msg, WM_LBUTTONDOWN), (IntPtr)1, (IntPtr)(20 | 20 << 16) });
+			Gate.Pump();
+			Assert.False(_menu.IsOpen);
+		}
+
+		[Fact]
+		public void GroupItemsCheckAndUncheckAndTheProgramChangesTheTooltip()
+		{
+			var a = new RadialMenuItem { Text = "A", GroupName = "g", ToolTip = "T" };
+			var b = new RadialMenuItem { Text = "B", GroupName = "g" };
+			_menu.Items.Add(a);
+			_menu.Items.Add(b);
+			string events = "";
+			_menu.ItemCheck += (s, e) => events += "Check " + e.Item.Text + " ";
+			_menu.ItemUncheck += (s, e) => events += "Uncheck " + e.Item.Text + " ";
+			_menu.CustomTooltipDisplaying += (s, e) => e.ToolTip = e.Item == a ? "A much longer tooltip" : e.ToolTip;
+			_menu.Style.Tooltip.BackColor = Color.Lime;
+
+			ShowAt(new Point(300, 250));
+			Cursor.Position = Sector(0);
+			Send(Popup, WM_MOUSEMOVE);
+			Point tip = new Point(_centre.X - 50, _centre.Y + 116);
+			Assert.Equal(Color.Lime.ToArgb(), Pixel(tip).ToArgb());
+			Cursor.Position = Sector(1); // an item without a tooltip: the old one goes away
+			Send(Popup, WM_MOUSEMOVE);
+			Assert.Equal(Form.BackColor.ToArgb(), Pixel(tip).ToArgb());
+
+			Click(Sector(0));
+			Assert.True(a.Checked);
+			_menu.ShowMenu(Form, new Point(300, 250));
+			Gate.Pump();
+			Click(Sector(1));
+			Assert.True(b.Checked);
+			Assert.False(a.Checked);
+			Assert.Equal("Check A Uncheck A Check B ", events);
+		}
+
+		private static Color Pixel(Point screen)
+		{
+			using (var shot = new Bitmap(1, 1))
+			{
+				using (Graphics g = Graphics.FromImage(shot))
+					g.CopyFromScreen(screen, Point.Empty, new Size(1, 1));
+				return shot.GetPixel(0, 0);
+			}
+		}
+	}
+}
