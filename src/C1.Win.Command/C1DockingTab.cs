@@ -1216,6 +1216,8 @@ namespace C1.Win.Command
 				_styleDescriptor = null;
 
 				DisposeScrollTimer();
+				_tabEditTextBox?.Dispose();
+				_tabEditCtxMenu?.Dispose();
 				if (TabDrawer != null)
 					TabDrawer.Dispose();
 			}

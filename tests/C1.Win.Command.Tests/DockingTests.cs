@@ -1,5 +1,6 @@
 // Tests of docking: dragging pages and docking tabs out (floating) and onto the docking guide, the docking manager's events,
-// Float in code, auto-hide with the pin and the slide, the splitter between docked tabs, and saving/restoring the layout.
+// Float in code, auto-hide with the pin and the slide, the splitters between docked tabs and at the dock's edge, proportional
+// resizing, and saving/restoring the layout.
 using System;
 using System.Drawing;
 using System.IO;
@@ -270,6 +271,43 @@ namespace C1.Win.Command.Tests
 			Assert.Equal(h1 - 100, t1.Height);
 			Assert.Equal(h2 + 100, t2.Height);
 			Assert.Equal(t1.Bottom, t2.Top);
+		}
+
+		[Fact]
+		public void TheSplitterOnTheDocksInnerEdgeResizesTheDockAndItsTab()
+		{
+			var left = AddDock(DockStyle.Left, "A");
+			var mgr = new C1DockingManager { ParentContainer = Form };
+			ResizeEventArgs resize = null;
+			mgr.Resize += (s, e) => resize = e;
+			Show();
+			var tab = TabOf(left);
+			int width = left.Width;
+			Input.Down(tab, new Point(tab.Width - 2, 100));
+			var overlay = C1DockingTab.CurrentSplitterState;
+			Input.Move(overlay, new Point(60, 0));
+			Input.Up(overlay, new Point(60, 0));
+			Assert.Same(left, resize.Control);
+			left.PerformLayout(); // the next layout keeps the width: the tab took it
+			Assert.Equal(width + 60, left.Width);
+			Assert.Equal(left.ClientSize, tab.Size);
+		}
+
+		[Fact]
+		public void ProportionalResizingKeepsTheDocksShareOfTheForm()
+		{
+			var left = AddDock(DockStyle.Left, "A");
+			var bottom = AddDock(DockStyle.Bottom, "B");
+			Show();
+			Size client = Form.ClientSize;
+			int w = left.Width, h = bottom.Height;
+			new C1DockingManager { ParentContainer = Form, ResizingMode = ResizingMode.Proportional };
+			Form.Size = new Size(1000, 700);
+			Gate.Pump();
+			Assert.InRange(left.Width - w * Form.ClientSize.Width / client.Width, -1, 1);
+			Assert.InRange(bottom.Height - h * Form.ClientSize.Height / client.Height, -1, 1);
+			Assert.Equal(left.ClientSize, TabOf(left).Size);
+			Assert.Equal(bottom.ClientSize, TabOf(bottom).Size);
 		}
 
 		// the same named docks, tabs and pages on a form

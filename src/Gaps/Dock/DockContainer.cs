@@ -22,6 +22,7 @@ public abstract class DockContainer : Control
 	private int _layoutNesting;
 	private int _contentThickness;
 	private bool _fromLocationSet;
+	private bool _sizingToContent;
 	private Control _placedControl;
 	private Point _placedLocation;
 
@@ -160,7 +161,18 @@ public abstract class DockContainer : Control
 	internal Size bn
 	{
 		get { return ClientSize; }
-		set { ClientSize = value; }
+		set
+		{
+			_sizingToContent = true;
+			try
+			{
+				ClientSize = value;
+			}
+			finally
+			{
+				_sizingToContent = false;
+			}
+		}
 	}
 
 	/// <summary>Gets the children of the dock.</summary>
@@ -250,6 +262,17 @@ public abstract class DockContainer : Control
 				tabShowing = null;
 			}
 		}
+	}
+
+	/// <summary>
+	/// Raises the Resize event. A size set from outside (in code, by a splitter or the form) passes to the docked
+	/// tabs: the layout pass that follows lays them out from the dock's size instead of sizing the dock to them.
+	/// </summary>
+	protected override void OnResize(System.EventArgs e)
+	{
+		if (!_sizingToContent && br)
+			_fromLocationSet = true;
+		base.OnResize(e);
 	}
 
 	/// <summary>

@@ -385,17 +385,7 @@ namespace C1.Win.Command
 			Control dock = Parent;
 			if (!_docking || dock == null)
 				return DockingStyleFlags.Border;
-			Rectangle client = dock.ClientRectangle;
-			Rectangle b = Bounds;
-			bool outer;
-			switch (edge)
-			{
-				case AnchorStyles.Left: outer = b.Left <= client.Left; break;
-				case AnchorStyles.Top: outer = b.Top <= client.Top; break;
-				case AnchorStyles.Right: outer = b.Right >= client.Right; break;
-				default: outer = b.Bottom >= client.Bottom; break;
-			}
-			if (!outer)
+			if (!IsDockEdge(edge))
 				return (edge == AnchorStyles.Right || edge == AnchorStyles.Bottom) ? DockingStyleFlags.Splitter : DockingStyleFlags.Border;
 			switch (dock.Dock)
 			{
@@ -404,6 +394,20 @@ namespace C1.Win.Command
 				case DockStyle.Top: return edge == AnchorStyles.Bottom ? DockingStyleFlags.Splitter : DockingStyleFlags.Border;
 				case DockStyle.Bottom: return edge == AnchorStyles.Top ? DockingStyleFlags.Splitter : DockingStyleFlags.Border;
 				default: return DockingStyleFlags.Border;
+			}
+		}
+
+		// whether the edge of this docked tab lies on the edge of its dock (the splitter there resizes the dock)
+		private bool IsDockEdge(AnchorStyles edge)
+		{
+			Rectangle client = Parent.ClientRectangle;
+			Rectangle b = Bounds;
+			switch (edge)
+			{
+				case AnchorStyles.Left: return b.Left <= client.Left;
+				case AnchorStyles.Top: return b.Top <= client.Top;
+				case AnchorStyles.Right: return b.Right >= client.Right;
+				default: return b.Bottom >= client.Bottom;
 			}
 		}
 
@@ -1173,7 +1177,7 @@ namespace C1.Win.Command
 				if (!DockingManagerList.GetManagersForControl(this).NotifyResizing(new ResizingEventArgs(this, edge)))
 					return;
 				GlobalSuppressFlag = true;
-				CurrentSplitterState.Attach(this, _splitterWidth, edge, true);
+				CurrentSplitterState.Attach(IsDockEdge(edge) ? Parent : this, _splitterWidth, edge, true);
 				return;
 			}
 			if (_scrollActive && (_leftArrowRect.Contains(e.Location) || _rightArrowRect.Contains(e.Location)))
