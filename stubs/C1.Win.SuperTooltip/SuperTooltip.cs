@@ -77,12 +77,4 @@ namespace C1.Win.SuperTooltip
 			base.Dispose(disposing);
 		}
 	}
-
-	/// <summary>
-	/// The super tooltip component.
-	/// </summary>
-	[ToolboxItem(true)]
-	public class C1SuperTooltip : C1SuperTooltipBase
-	{
-	}
 }

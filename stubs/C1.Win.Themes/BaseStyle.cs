@@ -48,8 +48,6 @@ namespace C1.Win.Themes
 		/// <param name="name">The name of the style, or null.</param>
 		public BaseStyle(BaseThemeProvider provider, string name)
 		{
-			Provider = provider;
-			Name = name;
 		}
 
 		/// <summary>
@@ -62,12 +60,6 @@ namespace C1.Win.Themes
 			: this(provider, name)
 		{
 		}
-
-		/// <summary>The theme provider that owns the style.</summary>
-		protected BaseThemeProvider Provider { get; private set; }
-
-		/// <summary>The name of the style.</summary>
-		protected string Name { get; private set; }
 
 		/// <summary>
 		/// Gets whether every property of the style (and of its nested styles) has its default value.

@@ -195,8 +195,7 @@ namespace C1.Win.Command
 			}
 			ArrayList bars = new ArrayList();
 			_holder.CollectToolBarsForHolder(bars);
-			List<C1CommandDock> docks = new List<C1CommandDock>();
-			FindDocks(_holder.Owner, docks);
+			C1Stack docks = C1CommandDock.GetDockingTabsRecursive(_holder.Owner, typeof(C1CommandDock), null);
 			Form master = MiscHelper.MasterParent(_holder.Owner) as Form;
 
 			List<C1ToolBar> applied = new List<C1ToolBar>();
@@ -368,22 +367,7 @@ namespace C1.Win.Command
 			return byText;
 		}
 
-		private static void FindDocks(Control parent, List<C1CommandDock> docks)
-		{
-			foreach (Control c in parent.Controls)
-			{
-				if (c is C1CommandDock)
-				{
-					docks.Add((C1CommandDock)c);
-				}
-				if (!(c is MdiClient))
-				{
-					FindDocks(c, docks);
-				}
-			}
-		}
-
-		private static C1CommandDock FindDock(List<C1CommandDock> docks, string id)
+		private static C1CommandDock FindDock(C1Stack docks, string id)
 		{
 			foreach (C1CommandDock dock in docks)
 			{
@@ -396,12 +380,12 @@ namespace C1.Win.Command
 		}
 
 		// a toolbar of the layout that the form does not have (created by the user in the customizer)
-		private C1ToolBar CreateToolBar(XmlElement el, List<C1CommandDock> docks, Form master)
+		private C1ToolBar CreateToolBar(XmlElement el, C1Stack docks, Form master)
 		{
 			C1CommandDock dock = FindDock(docks, el.GetAttribute("dock"));
 			if (dock == null && docks.Count > 0)
 			{
-				dock = docks[0];
+				dock = (C1CommandDock)docks[0];
 			}
 			if (dock == null)
 			{
@@ -428,7 +412,7 @@ namespace C1.Win.Command
 		}
 
 		// moves the toolbar to its dock and position, or to a floating window
-		private static void Place(C1ToolBar tb, XmlElement el, List<C1CommandDock> docks)
+		private static void Place(C1ToolBar tb, XmlElement el, C1Stack docks)
 		{
 			C1CommandDock target = FindDock(docks, el.GetAttribute("dock"));
 			if (target == null)

@@ -154,15 +154,6 @@ namespace C1.Win.Command
 		}
 
 		/// <summary>
-		/// Gets the number of strings in the collection.
-		/// </summary>
-		[Browsable(false)]
-		public int Count
-		{
-			get { return _order.Count; }
-		}
-
-		/// <summary>
 		/// Restores the default texts of all strings.
 		/// </summary>
 		public void Reset()

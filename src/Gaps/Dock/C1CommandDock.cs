@@ -516,7 +516,7 @@ namespace C1.Win.Command
 		/// </summary>
 		internal void ResetLayout()
 		{
-			FromLocationSet = false;
+			bu = false;
 			PerformLayout();
 		}
 

@@ -110,15 +110,6 @@ public abstract class DockContainer : Control
 		get { return br; }
 	}
 
-	/// <summary>
-	/// Gets whether the current layout pass comes from a location set on purpose (a reset or a restore).
-	/// </summary>
-	internal bool FromLocationSet
-	{
-		get { return _fromLocationSet; }
-		set { _fromLocationSet = value; }
-	}
-
 	#endregion
 
 	#region members used by DockLayoutEngine
@@ -217,10 +208,11 @@ public abstract class DockContainer : Control
 		get { return _placedLocation; }
 	}
 
-	/// <summary>Gets whether the current layout pass comes from a location set on purpose.</summary>
+	/// <summary>Gets or sets whether the current layout pass comes from a location set on purpose (a reset or a restore).</summary>
 	internal bool bu
 	{
 		get { return _fromLocationSet; }
+		set { _fromLocationSet = value; }
 	}
 
 	/// <summary>Gets or sets the size the dock keeps when it has no content.</summary>

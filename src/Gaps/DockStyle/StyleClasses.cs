@@ -268,12 +268,6 @@ namespace C1.Win.Command.Docking.Style
 			Margin = StyleReader.GetPadding(settings, _path + "\\Margin", Margin);
 			Padding = StyleReader.GetPadding(settings, _path + "\\Padding", Padding);
 		}
-
-		/// <summary>Returns the path of the style in the theme.</summary>
-		public override string ToString()
-		{
-			return _path;
-		}
 	}
 
 	#endregion
@@ -347,12 +341,6 @@ namespace C1.Win.Command.Docking.Style
 			TabShape = settings.i<TabShape>(_path + "\\TabShape", TabShape);
 			TextAlignment = settings.i<StringAlignment>(_path + "\\TextAlignment", TextAlignment);
 		}
-
-		/// <summary>Returns the path of the style in the theme.</summary>
-		public override string ToString()
-		{
-			return _path;
-		}
 	}
 
 	#endregion
@@ -409,12 +397,6 @@ namespace C1.Win.Command.Docking.Style
 			TabsSpacing = settings.GetInt(_path + "\\TabsSpacing", TabsSpacing);
 			_buttons.Load(settings, _path + "\\Button");
 		}
-
-		/// <summary>Returns the path of the style in the theme.</summary>
-		public override string ToString()
-		{
-			return _path;
-		}
 	}
 
 	#endregion
@@ -464,12 +446,6 @@ namespace C1.Win.Command.Docking.Style
 			Tab = settings.GetInt(_path + "\\Tab", 0);
 			Unpinned = settings.GetInt(_path + "\\Unpinned", 0);
 		}
-
-		/// <summary>Returns the path of the style in the theme.</summary>
-		public override string ToString()
-		{
-			return _path;
-		}
 	}
 
 	#endregion
@@ -509,12 +485,6 @@ namespace C1.Win.Command.Docking.Style
 		{
 			for (int i = 0; i < _colors.Length; i++)
 				_colors[i] = settings.GetColor(_path + "\\" + ((CaptionState)i).ToString(), SystemColors.ControlDark);
-		}
-
-		/// <summary>Returns the path of the style in the theme.</summary>
-		public override string ToString()
-		{
-			return _path;
 		}
 	}
 

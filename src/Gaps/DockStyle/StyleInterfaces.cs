@@ -43,8 +43,6 @@ namespace C1.Win.Command.Docking.Style
 		Image CloseImage { get; }
 		/// <summary>Gets the image of the tab list button, or null for the default.</summary>
 		Image ListImage { get; }
-		/// <summary>Gets the background color of the docking tab.</summary>
-		Color BackColor { get; }
 		/// <summary>Gets the styles of the page captions.</summary>
 		ICaptionsStyle Caption { get; }
 		/// <summary>Gets the styles of the tabs.</summary>

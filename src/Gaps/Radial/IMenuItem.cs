@@ -33,8 +33,6 @@ namespace C1.Win.Command
 		int SectorCount { get; }
 		/// <summary>Gets how many sectors of its parent the item occupies.</summary>
 		int SectorSpan { get; }
-		/// <summary>Gets the sector of its parent the item asks for (-1: next free one).</summary>
-		int Sector { get; }
 		/// <summary>Gets the sub-item at the index.</summary>
 		IMenuItem GetChild(int index);
 		/// <summary>Gets the sub-item placed in the slot <paramref name="index"/> of a wheel of
