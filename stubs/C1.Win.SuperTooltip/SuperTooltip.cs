@@ -1,4 +1,4 @@
-// Stand-in for the maker's C1.Win.SuperTooltip (ISupportSuperTooltip, C1SuperTooltipBase, C1SuperTooltip):
+// Stand-in for the maker's C1.Win.SuperTooltip (ISupportSuperTooltip, C1SuperTooltipBase):
 // only the members this library calls. The tooltip is shown with a System.Windows.Forms.ToolTip.
 using System.ComponentModel;
 using System.Drawing;
