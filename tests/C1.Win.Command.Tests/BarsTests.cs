@@ -41,11 +41,6 @@ namespace C1.Win.Command.Tests
 			return m;
 		}
 
-		private static Point Mid(C1CommandLink l)
-		{
-			Rectangle r = l.Bounds;
-			return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
-		}
 
 		// Hands a message to the application's message filters, as Application.Run's loop does.
 		private static bool Filter(Control c, int msg, Keys key, int lParam = 0)
@@ -69,11 +64,11 @@ namespace C1.Win.Command.Tests
 			Show();
 			C1CommandLink top = mm.CommandLinks[0];
 			Assert.True(top.Bounds.Width > 0 && top.Bounds.Height > 0);
-			Input.Click(mm, Mid(top));
+			Input.Click(mm, Input.Mid(top));
 			Form popup = ((IBarInternal)file).MenuForm;
 			Assert.NotNull(popup);
 			Assert.True(popup.Visible);
-			Input.Click(popup, Mid(file.CommandLinks[1]));
+			Input.Click(popup, Input.Mid(file.CommandLinks[1]));
 			Assert.Equal("Save;", _ran);
 			Assert.False(popup.Visible);
 
@@ -88,7 +83,7 @@ namespace C1.Win.Command.Tests
 			// a nested submenu opens from its link; its item runs
 			Filter(Form, WM_SYSKEYDOWN, Keys.F);
 			popup = ((IBarInternal)file).MenuForm;
-			Input.Click(popup, Mid(file.CommandLinks[2]));
+			Input.Click(popup, Input.Mid(file.CommandLinks[2]));
 			Form sub = ((IBarInternal)recent).MenuForm;
 			Assert.True(sub != null && sub.Visible && popup.Visible);
 			Filter(Form, WM_KEYDOWN, Keys.Escape);
@@ -97,7 +92,7 @@ namespace C1.Win.Command.Tests
 			Filter(Form, WM_KEYDOWN, Keys.Right);
 			sub = ((IBarInternal)recent).MenuForm;
 			Assert.True(sub.Visible);
-			Input.Click(sub, Mid(recent.CommandLinks[0]));
+			Input.Click(sub, Input.Mid(recent.CommandLinks[0]));
 			Assert.Equal("Save;Save;Doc;", _ran);
 			Assert.False(popup.Visible || sub.Visible);
 		}
@@ -127,7 +122,7 @@ namespace C1.Win.Command.Tests
 			Gate.Pump();
 			popup = ((IBarInternal)cm).MenuForm;
 			Assert.True(popup.Visible);
-			Input.Click(popup, Mid(cm.CommandLinks[0]));
+			Input.Click(popup, Input.Mid(cm.CommandLinks[0]));
 			Assert.Equal("Copy;", _ran);
 			Assert.False(popup.Visible);
 		}
@@ -161,8 +156,8 @@ namespace C1.Win.Command.Tests
 			Assert.Same(tb, box.Parent);
 			Assert.True(box.Visible && l[5].Bounds.Contains(box.Bounds), box.Bounds + " in " + l[5].Bounds);
 
-			Input.Click(tb, Mid(l[0]));
-			Input.Click(tb, Mid(l[3]));
+			Input.Click(tb, Input.Mid(l[0]));
+			Input.Click(tb, Input.Mid(l[3]));
 			Assert.Equal("New;Bold;", _ran);
 			Assert.False(bold.Checked);
 
@@ -172,7 +167,7 @@ namespace C1.Win.Command.Tests
 			Input.Click(tb, new Point(arrow.X + arrow.Width / 2, arrow.Y + arrow.Height / 2));
 			Form popup = ((IBarInternal)more).MenuForm;
 			Assert.True(popup != null && popup.Visible);
-			Input.Click(popup, Mid(more.CommandLinks[0]));
+			Input.Click(popup, Input.Mid(more.CommandLinks[0]));
 			Assert.Equal("New;Bold;Item;", _ran);
 			Input.Click(tb, new Point(l[4].Bounds.X + 3, l[4].Bounds.Y + l[4].Bounds.Height / 2));
 			Assert.Equal("New;Bold;Item;More;", _ran);
@@ -198,8 +193,8 @@ namespace C1.Win.Command.Tests
 			Show();
 
 			// the pointer rests on the button: its tooltip shows after the delay
-			Cursor.Position = tb.PointToScreen(Mid(save));
-			Input.Move(tb, Mid(save));
+			Cursor.Position = tb.PointToScreen(Input.Mid(save));
+			Input.Move(tb, Input.Mid(save));
 			for (int i = 0; i < 20; i++)
 			{
 				System.Threading.Thread.Sleep(50);
@@ -239,18 +234,18 @@ namespace C1.Win.Command.Tests
 
 			Assert.False(Filter(Form, WM_SYSKEYDOWN, Keys.Q)); // no link has Q
 			Assert.Null(((IBarInternal)file).MenuForm);
-			Input.Click(mm, Mid(mm.CommandLinks[0]));
+			Input.Click(mm, Input.Mid(mm.CommandLinks[0]));
 			Form popup = ((IBarInternal)file).MenuForm;
-			Input.Click(popup, Mid(file.CommandLinks[0]));
+			Input.Click(popup, Input.Mid(file.CommandLinks[0]));
 			Assert.Equal("", _ran);
 			Assert.True(popup.Visible);
 
 			file.CloseOnItemClick = false;
-			Input.Click(popup, Mid(file.CommandLinks[1]));
+			Input.Click(popup, Input.Mid(file.CommandLinks[1]));
 			Assert.Equal("On;", _ran);
 			Assert.True(popup.Visible);
 
-			Input.Click(mm, Mid(mm.CommandLinks[0]));
+			Input.Click(mm, Input.Mid(mm.CommandLinks[0]));
 			Assert.False(popup.Visible);
 			Assert.True(C1CommandStack.CurrentStack.IsEmpty);
 		}

@@ -26,33 +26,14 @@ namespace C1.Win.Command.Tests
 			return c;
 		}
 
-		private static Exception Error(Action a)
-		{
-			try { a(); } catch (Exception e) { return e; }
-			return null;
-		}
 
-		private static Point Mid(C1CommandLink l)
-		{
-			Rectangle r = l.Bounds;
-			return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
-		}
 
 		// Posts a WM_KEYDOWN into the message queue as the keyboard would (Mono's XplatUI), then runs the loop.
 		private static void PostKey(Control c, Keys key)
 		{
-			Post(c, 0x100, (IntPtr)(int)key, IntPtr.Zero);
+			Input.Post(c, 0x100, (IntPtr)(int)key, IntPtr.Zero);
 		}
 
-		private static void Post(Control c, int message, IntPtr wParam, IntPtr lParam)
-		{
-			Type x = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
-			Type msg = typeof(Form).Assembly.GetType("System.Windows.Forms.Msg");
-			x.GetMethod("PostMessage", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public,
-				null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null)
-				.Invoke(null, new object[] { c.Handle, Enum.ToObject(msg, message), wParam, lParam });
-			Gate.Pump(3);
-		}
 
 		[Fact]
 		public void ShortcutKeyReachingTheFormRunsItsCommand()
@@ -98,7 +79,7 @@ namespace C1.Win.Command.Tests
 		public void HolderIsFoundByFormAndBindsCommandsAndContextMenusToControls()
 		{
 			Assert.Same(_holder, C1CommandHolder.CommandHolderByForm(Form));
-			Assert.IsType<C1CommandException>(Error(() => C1CommandHolder.CreateCommandHolder(Form)));
+			Assert.IsType<C1CommandException>(Gate.Error(() => C1CommandHolder.CreateCommandHolder(Form)));
 			using (var other = new Form())
 				Assert.Null(C1CommandHolder.CommandHolderByForm(other));
 
@@ -108,8 +89,8 @@ namespace C1.Win.Command.Tests
 			Form.Controls.Add(button);
 			Form.Controls.Add(box);
 			Show();
-			Assert.IsType<C1CommandException>(Error(() => _holder.SetC1Command(new object(), save)));
-			Assert.IsType<ArgumentException>(Error(() => _holder.SetC1ContextMenu(new object(), new C1ContextMenu())));
+			Assert.IsType<C1CommandException>(Gate.Error(() => _holder.SetC1Command(new object(), save)));
+			Assert.IsType<ArgumentException>(Gate.Error(() => _holder.SetC1ContextMenu(new object(), new C1ContextMenu())));
 			_holder.SetC1Command(button, save);
 			Assert.Same(save, _holder.GetC1Command(button));
 			save.Enabled = false;
@@ -127,7 +108,7 @@ namespace C1.Win.Command.Tests
 			menu.CommandLinks.Add(new C1CommandLink(save));
 			_holder.SetC1ContextMenu(box, menu);
 			Assert.Same(menu, _holder.GetC1ContextMenu(box));
-			Post(box, 0x205, IntPtr.Zero, (IntPtr)((5 << 16) | 5)); // WM_RBUTTONUP
+			Input.Post(box, 0x205, IntPtr.Zero, (IntPtr)((5 << 16) | 5)); // WM_RBUTTONUP
 			Form popup = ((IBarInternal)menu).MenuForm;
 			Assert.NotNull(popup);
 			Assert.True(popup.Visible);
@@ -251,7 +232,7 @@ namespace C1.Win.Command.Tests
 				if (l is ToolBarCustomizeLink)
 					drop = l;
 			Assert.NotNull(drop);
-			Input.Click(tb, Mid(drop));
+			Input.Click(tb, Input.Mid(drop));
 			var options = (C1CommandMenu)drop.Command;
 			Assert.True(((IBarInternal)options).MenuForm != null && ((IBarInternal)options).MenuForm.Visible);
 			Assert.Equal("Pick buttons", options.CommandLinks[0].Command.Text);
@@ -272,7 +253,7 @@ namespace C1.Win.Command.Tests
 			tb.CommandLinks.Add(new C1CommandLink(bold));
 			Form.Controls.Add(tb);
 			Show();
-			Input.Click(tb, Mid(tb.CommandLinks[0]));
+			Input.Click(tb, Input.Mid(tb.CommandLinks[0]));
 			bold.PerformClick();
 			Assert.Equal("Open;Bold;", _ran);
 			Assert.Equal("Open;Bold;", clicked);

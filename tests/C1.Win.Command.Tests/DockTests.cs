@@ -43,7 +43,7 @@ namespace C1.Win.Command.Tests
 			{
 				Cursor.Position = p;
 				Control to = Captor(c);
-				Call(to, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.PointToClient(p).X, to.PointToClient(p).Y, 0));
+				Input.Call(to, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.PointToClient(p).X, to.PointToClient(p).Y, 0));
 			}
 			Control last = Captor(c);
 			if (last.Capture)
@@ -66,17 +66,7 @@ namespace C1.Win.Command.Tests
 			return s;
 		}
 
-		private static Point Mid(C1CommandLink l)
-		{
-			return new Point(l.Bounds.X + l.Bounds.Width / 2, l.Bounds.Y + l.Bounds.Height / 2);
-		}
 
-		private static void Call(Control c, string method, object arg)
-		{
-			typeof(Control).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic,
-				null, new[] { arg.GetType() }, null).Invoke(c, new[] { arg });
-			Gate.Pump(2);
-		}
 
 		[Fact]
 		public void ToolBarsLieInRowsAndMoveByTheGripWithinTheDockOffItAndBack()
@@ -118,13 +108,13 @@ namespace C1.Win.Command.Tests
 			foreach (C1CommandLink l in ((IBarInternal)tb).VisibleLinks)
 				if (l is ToolBarCustomizeLink)
 					drop = l;
-			Input.Click(tb, Mid(drop));
+			Input.Click(tb, Input.Mid(drop));
 			C1CommandMenu options = (C1CommandMenu)drop.Command;
 			Form popup = ((IBarInternal)options).MenuForm;
 			Assert.True(popup != null && popup.Visible);
 			C1CommandLink addRemove = options.CommandLinks[0];
 			Assert.Equal("&Add or Remove Buttons", addRemove.Command.Text);
-			Input.Click(popup, Mid(addRemove));
+			Input.Click(popup, Input.Mid(addRemove));
 			items = (C1CommandMenu)addRemove.Command;
 			sub = ((IBarInternal)items).MenuForm;
 			Assert.True(sub != null && sub.Visible);
@@ -149,14 +139,14 @@ namespace C1.Win.Command.Tests
 			Assert.Equal("One;Two;", Texts(items.CommandLinks, true));
 
 			// unchecking "Two" takes it off the toolbar
-			Input.Click(sub, Mid(items.CommandLinks[1]));
+			Input.Click(sub, Input.Mid(items.CommandLinks[1]));
 			Assert.Equal("One;", Texts(tb.CommandLinks, false));
 
 			// the menu shows it unchecked; "Reset Toolbar" brings it back
 			OpenAddRemove(tb, out items, out sub);
 			Assert.Equal("One;", Texts(items.CommandLinks, true));
 			Assert.Equal(_holder.UIStrings[UIStringsEnum.CustomizeReset], items.CommandLinks[2].Command.Text);
-			Input.Click(sub, Mid(items.CommandLinks[2]));
+			Input.Click(sub, Input.Mid(items.CommandLinks[2]));
 			Assert.Equal("One;Two;", Texts(tb.CommandLinks, false));
 			Assert.True(tb.CommandLinks[1].Bounds.Width > 0);
 		}
@@ -243,7 +233,7 @@ namespace C1.Win.Command.Tests
 			OpenAddRemove(tb, out C1CommandMenu items, out Form sub);
 			Assert.Equal("One;Two;Reset;", Texts(items.CommandLinks, false));
 			Assert.False(items.CommandLinks[0].Command.Enabled);
-			Input.Click(sub, Mid(items.CommandLinks[0]));
+			Input.Click(sub, Input.Mid(items.CommandLinks[0]));
 			Assert.Equal("One;Two;", Texts(tb.CommandLinks, false));
 			BarAddIn.PopDownAll(false);
 
@@ -257,27 +247,15 @@ namespace C1.Win.Command.Tests
 			Customizer().Close();
 		}
 
-		private static System.Exception Error(System.Action a)
-		{
-			try
-			{
-				a();
-			}
-			catch (System.Exception e)
-			{
-				return e;
-			}
-			return null;
-		}
 
 		[Fact]
 		public void DockHoldsEitherToolBarsOrDockingTabs()
 		{
 			AddToolBar("Standard", "One");
-			Assert.IsType<System.InvalidOperationException>(Error(() => _dock.Controls.Add(new C1DockingTab())));
+			Assert.IsType<System.InvalidOperationException>(Gate.Error(() => _dock.Controls.Add(new C1DockingTab())));
 			C1CommandDock tabs = new C1CommandDock { Dock = DockStyle.Left };
 			tabs.Controls.Add(new C1DockingTab());
-			Assert.IsType<System.InvalidOperationException>(Error(() => tabs.Controls.Add(new C1ToolBar())));
+			Assert.IsType<System.InvalidOperationException>(Gate.Error(() => tabs.Controls.Add(new C1ToolBar())));
 			tabs.Dispose();
 		}
 	}

@@ -33,6 +33,13 @@ namespace C1.Win.Command.Tests
 			GC.KeepAlive(FirstRefusal);
 		}
 
+		/// <summary>The exception that an action throws, or null.</summary>
+		internal static Exception Error(Action a)
+		{
+			try { a(); } catch (Exception e) { return e; }
+			return null;
+		}
+
 		internal static void Pump(int times = 5)
 		{
 			for (int i = 0; i < times; i++)
@@ -45,7 +52,8 @@ namespace C1.Win.Command.Tests
 	/// </summary>
 	internal static class Input
 	{
-		private static void Call(Control c, string method, object arg)
+		/// <summary>Calls a protected On... method of the control, then runs the loop.</summary>
+		internal static void Call(Control c, string method, object arg)
 		{
 			typeof(Control).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic,
 				null, new[] { arg.GetType() }, null).Invoke(c, new[] { arg });
@@ -75,6 +83,24 @@ namespace C1.Win.Command.Tests
 			Move(c, p);
 			Down(c, p, b);
 			Up(c, p, b);
+		}
+
+		/// <summary>The middle of a link on its bar.</summary>
+		internal static System.Drawing.Point Mid(C1CommandLink l)
+		{
+			System.Drawing.Rectangle r = l.Bounds;
+			return new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+		}
+
+		/// <summary>Posts a message into the message queue as the X server would (Mono's XplatUI), then runs the loop.</summary>
+		internal static void Post(Control c, int message, IntPtr wParam, IntPtr lParam)
+		{
+			Type x = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
+			Type msg = typeof(Form).Assembly.GetType("System.Windows.Forms.Msg");
+			x.GetMethod("PostMessage", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public,
+				null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null)
+				.Invoke(null, new object[] { c.Handle, Enum.ToObject(msg, message), wParam, lParam });
+			Gate.Pump(3);
 		}
 
 		/// <summary>Hands a key to the control as a WM_KEYDOWN through its PreProcessMessage, then its key events.</summary>

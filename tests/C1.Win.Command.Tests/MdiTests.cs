@@ -42,15 +42,10 @@ namespace C1.Win.Command.Tests
 			return forms;
 		}
 
-		private static Point Mid(C1CommandLink l)
-		{
-			Rectangle r = l.Bounds;
-			return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
-		}
 
 		private Form OpenWindowMenu()
 		{
-			Input.Click(_menu, Mid(_menu.CommandLinks[0]));
+			Input.Click(_menu, Input.Mid(_menu.CommandLinks[0]));
 			Form popup = ((IBarInternal)_window).MenuForm;
 			Assert.True(popup != null && popup.Visible);
 			return popup;
@@ -63,7 +58,7 @@ namespace C1.Win.Command.Tests
 			Assert.Same(docs[2], Form.ActiveMdiChild);
 			Form popup = OpenWindowMenu();
 			Assert.Equal("&1  Doc1,&2  Doc2,&3  Doc3", Texts(_window.CommandLinks));
-			Input.Click(popup, Mid(_window.CommandLinks[0]));
+			Input.Click(popup, Input.Mid(_window.CommandLinks[0]));
 			Assert.Same(docs[0], Form.ActiveMdiChild);
 		}
 
@@ -75,7 +70,7 @@ namespace C1.Win.Command.Tests
 			Gate.Pump();
 			Form popup = OpenWindowMenu();
 			Assert.Equal("&1  Doc1,&2  Doc3", Texts(_window.CommandLinks));
-			Input.Click(popup, Mid(_window.CommandLinks[0]));
+			Input.Click(popup, Input.Mid(_window.CommandLinks[0]));
 			Assert.Single(_window.CommandLinks.Cast<C1CommandLink>()); // the list is taken out when the menu closes
 			_list.ListHidden = true;
 			OpenWindowMenu();
@@ -118,7 +113,7 @@ namespace C1.Win.Command.Tests
 			AnswerSelector(1, s => listed = s);
 			Form popup = OpenWindowMenu();
 			Assert.Equal("&1  Doc1,&2  Doc4,More &Windows...", Texts(_window.CommandLinks));
-			Input.Click(popup, Mid(_window.CommandLinks[2]));
+			Input.Click(popup, Input.Mid(_window.CommandLinks[2]));
 			Assert.Equal(new[] { "Doc1", "Doc2", "Doc3", "Doc4" }, listed);
 			Assert.Same(docs[1], Form.ActiveMdiChild);
 		}
@@ -146,7 +141,7 @@ namespace C1.Win.Command.Tests
 			Assert.True(bar != null && bar.Visible);
 			C1CommandLink link = bar.CommandLinks.Cast<C1CommandLink>().Single(l => l.Command.Name == "cmd" + name);
 			Assert.True(link.Bounds.Width > 0);
-			Input.Click(bar, Mid(link));
+			Input.Click(bar, Input.Mid(link));
 		}
 
 		[Fact]

@@ -127,11 +127,7 @@ namespace C1.Win.Command.Tests
 
 			// a real click on the form: the pointer is outside the wheel, the press goes through the message loop
 			Cursor.Position = Form.PointToScreen(new Point(20, 20));
-			Type xplatui = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
-			MethodInfo post = Array.Find(xplatui.GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public),
-				m => m.Name == "PostMessage" && m.GetParameters().Length == 4 && m.GetParameters()[1].ParameterType.IsEnum);
-			Type msg = post.GetParameters()[1].ParameterType;
-			post.Invoke(null, new object[] { Form.Handle, Enum.ToObject(msg, WM_LBUTTONDOWN), (IntPtr)1, (IntPtr)(20 | 20 << 16) });
+			Input.Post(Form, WM_LBUTTONDOWN, (IntPtr)1, (IntPtr)(20 | 20 << 16));
 			Gate.Pump();
 			Assert.False(_menu.IsOpen);
 		}

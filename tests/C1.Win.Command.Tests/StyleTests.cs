@@ -58,10 +58,6 @@ namespace C1.Win.Command.Tests
 			return bmp;
 		}
 
-		private static Point Mid(C1CommandLink l)
-		{
-			return new Point(l.Bounds.X + l.Bounds.Width / 2, l.Bounds.Y + l.Bounds.Height / 2);
-		}
 
 		// the colour of a pixel, the darkest pixel of a rectangle
 		private static Color At(Bitmap b, int x, int y) { return b.GetPixel(x, y); }
@@ -121,7 +117,7 @@ namespace C1.Win.Command.Tests
 				Assert.True(Has(b, newLink.ImageRect, Color.Lime));
 				Assert.False(Has(b, newLink.ImageRect, Color.White));	// the corner colour is transparent
 				// the checked link: a frame around a lighter fill than the bar
-				int y = Mid(boldLink).Y, x = boldLink.Bounds.X;
+				int y = Input.Mid(boldLink).Y, x = boldLink.Bounds.X;
 				while (At(b, x, y) == normal)
 					x++;
 				Assert.NotEqual(At(b, x, y), At(b, x + 3, y));
@@ -136,14 +132,14 @@ namespace C1.Win.Command.Tests
 			hot = normal;
 			for (int i = 0; i < 3 && hot == normal; i++)
 			{
-				MoveTo(bar, Mid(newLink));
+				MoveTo(bar, Input.Mid(newLink));
 				using (Bitmap b = Paint(bar))
 					hot = At(b, p.X, p.Y);
 			}
-			Input.Down(bar, Mid(newLink));
+			Input.Down(bar, Input.Mid(newLink));
 			using (Bitmap b = Paint(bar))
 				pressed = At(b, p.X, p.Y);
-			Input.Up(bar, Mid(newLink));
+			Input.Up(bar, Input.Mid(newLink));
 			Assert.NotEqual(normal, hot);
 			Assert.NotEqual(hot, pressed);
 			Assert.NotEqual(normal, pressed);
@@ -161,19 +157,19 @@ namespace C1.Win.Command.Tests
 			Color normal, hot;
 			using (Bitmap b = Paint(menu))
 				normal = At(b, p.X, p.Y);
-			MoveTo(menu, Mid(fileLink));
+			MoveTo(menu, Input.Mid(fileLink));
 			using (Bitmap b = Paint(menu))
 				hot = At(b, p.X, p.Y);
 			Assert.NotEqual(normal, hot);
 
-			Input.Click(menu, Mid(fileLink));
+			Input.Click(menu, Input.Mid(fileLink));
 			MenuPopup popup = OpenPopup();
 			Assert.NotNull(popup);
 			C1CommandLink newLink = _file.CommandLinks[0], boldLink = _file.CommandLinks[1], exitLink = _file.CommandLinks[2];
 			Color item;
 			using (Bitmap b = Paint(popup))
 			{
-				item = At(b, newLink.TextRect.Right + 2, Mid(newLink).Y);
+				item = At(b, newLink.TextRect.Right + 2, Input.Mid(newLink).Y);
 				Assert.True(Has(b, newLink.ImageRect, Color.Lime));
 				// the checked link: its check box filled apart from the image bar, with a dark mark
 				Rectangle check = boldLink.CheckRect;
@@ -188,9 +184,9 @@ namespace C1.Win.Command.Tests
 					foreach (C1CommandLink l in _file.CommandLinks)
 						Assert.True(l.TextRect.Width >= g.MeasureString(l.Text, _file.Font).Width, l.Text);
 			}
-			MoveTo(popup, Mid(newLink));
+			MoveTo(popup, Input.Mid(newLink));
 			using (Bitmap b = Paint(popup))
-				Assert.NotEqual(item, At(b, newLink.TextRect.Right + 2, Mid(newLink).Y));
+				Assert.NotEqual(item, At(b, newLink.TextRect.Right + 2, Input.Mid(newLink).Y));
 		}
 
 		[Fact]
@@ -248,7 +244,7 @@ namespace C1.Win.Command.Tests
 			C1.Win.Themes.Shared.IC1ThemeControl themed = bar;
 			themed.ThemeChanged(Theme("C1ToolBar", "Bar", Color.Yellow, "Buttons\\Hot", Color.Red, "Buttons\\Checked", Color.Blue));
 			Assert.IsType<ThemedCommandRenderer>(((IC1StyledControl)bar).StyleDescriptor);
-			MoveTo(bar, Mid(newLink));
+			MoveTo(bar, Input.Mid(newLink));
 			using (Bitmap b = Paint(bar))
 			{
 				Assert.Equal(Color.Yellow.ToArgb(), At(b, back.X, back.Y).ToArgb());
