@@ -173,10 +173,12 @@ namespace C1.Win.Command {
 						}
 						break;
 					case Win32.WM_KEYDOWN:
+						if ((int)m.WParam == (int)Keys.F10) goto case Win32.WM_SYSKEYDOWN; // Mono sends F10 as WM_KEYDOWN
 						pendingReleaseAlt = false;
 						ret = InvokeDefaultCommand(m);
 						break;
 					case Win32.WM_KEYUP:
+						if (pendingReleaseAlt) goto case Win32.WM_SYSKEYUP; // Mono sends the released Alt or F10 as WM_KEYUP
 						pendingReleaseAlt = false;
 						break;
 					case Win32.WM_LBUTTONDOWN:
@@ -312,6 +314,7 @@ namespace C1.Win.Command {
 							break;
 						// Navigate Keys
 						case Win32.WM_KEYDOWN:
+							if ((int)m.WParam == (int)Keys.F10) goto case Win32.WM_SYSKEYDOWN; // Mono sends F10 as WM_KEYDOWN
 							PreviewKeyDownEventArgs e	= new PreviewKeyDownEventArgs((Keys)(int)m.WParam);
 							KeyEventArgs keyDown		= new KeyEventArgs((Keys)(int)m.WParam);
 							if (isMainMenu) {

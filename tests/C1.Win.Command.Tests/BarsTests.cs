@@ -51,7 +51,7 @@ namespace C1.Win.Command.Tests
 			return done;
 		}
 
-		private const int WM_KEYDOWN = 0x100, WM_SYSKEYDOWN = 0x104, WM_RBUTTONUP = 0x205;
+		private const int WM_KEYDOWN = 0x100, WM_KEYUP = 0x101, WM_SYSKEYDOWN = 0x104, WM_RBUTTONUP = 0x205;
 
 		[Fact]
 		public void MainMenuDropsItsMenuAndClickRunsCommand()
@@ -95,6 +95,43 @@ namespace C1.Win.Command.Tests
 			Input.Click(sub, Input.Mid(recent.CommandLinks[0]));
 			Assert.Equal("Save;Save;Doc;", _ran);
 			Assert.False(popup.Visible || sub.Visible);
+		}
+	
+		[Fact]
+		public void F10OrALoneAltEntersTheMainMenuAsMonoSendsThemAndAMnemonicDropsItsMenu()
+		{
+			C1CommandMenu file = Menu("&File", Cmd("&Open"));
+			C1CommandMenu edit = Menu("&Edit", Cmd("&Copy"));
+			var mm = new C1MainMenu();
+			mm.CommandLinks.Add(new C1CommandLink(file));
+			mm.CommandLinks.Add(new C1CommandLink(edit));
+			Form.Controls.Add(mm);
+			Show();
+
+			// Mono's X11 driver sends F10 as WM_KEYDOWN/WM_KEYUP and the lone Alt's release as WM_KEYUP
+			Action<int, Keys> post = (msg, key) => Input.Post(Form, msg, (IntPtr)(int)key, IntPtr.Zero);
+			post(WM_KEYDOWN, Keys.F10);
+			post(WM_KEYUP, Keys.F10);
+			Assert.False(C1CommandStack.CurrentStack.IsEmpty);
+			post(WM_KEYDOWN, Keys.Escape);
+			Assert.True(C1CommandStack.CurrentStack.IsEmpty);
+			post(WM_KEYDOWN, Keys.F10);
+			post(WM_KEYUP, Keys.F10);
+			post(WM_KEYDOWN, Keys.F10); // a second F10 leaves the menu again
+			Assert.True(C1CommandStack.CurrentStack.IsEmpty);
+
+			post(WM_KEYDOWN, Keys.F10);
+			post(WM_KEYUP, Keys.F10);
+			post(WM_KEYDOWN, Keys.E);
+			Form popup = ((IBarInternal)edit).MenuForm;
+			Assert.True(popup != null && popup.Visible);
+			BarAddIn.PopDownAll(false);
+
+			post(WM_SYSKEYDOWN, Keys.Menu);
+			post(WM_KEYUP, Keys.Menu);
+			post(WM_KEYDOWN, Keys.E);
+			popup = ((IBarInternal)edit).MenuForm;
+			Assert.True(popup != null && popup.Visible);
 		}
 	
 		[Fact]
