@@ -134,14 +134,18 @@ namespace C1.Win.Command.Tests
 			return _menu.Controls.OfType<C1ToolBar>().FirstOrDefault(t => t.Text == "MDISysMenu");
 		}
 
-		// Clicks the system button of the maximized child that runs the named command.
+		// Clicks the system button of the maximized child that runs the named command, through the message queue as a
+		// real click comes (Mono focuses the control that a WM_LBUTTONDOWN reaches when it can be selected).
 		private void ClickSysButton(string name)
 		{
 			C1ToolBar bar = SysButtons();
 			Assert.True(bar != null && bar.Visible);
 			C1CommandLink link = bar.CommandLinks.Cast<C1CommandLink>().Single(l => l.Command.Name == "cmd" + name);
 			Assert.True(link.Bounds.Width > 0);
-			Input.Click(bar, Input.Mid(link));
+			Point p = Input.Mid(link);
+			Input.Move(bar, p);
+			Input.Post(bar, 0x201, (IntPtr)1, (IntPtr)(p.Y << 16 | p.X)); // WM_LBUTTONDOWN
+			Input.Post(bar, 0x202, IntPtr.Zero, (IntPtr)(p.Y << 16 | p.X)); // WM_LBUTTONUP
 		}
 
 		[Fact]
@@ -153,6 +157,7 @@ namespace C1.Win.Command.Tests
 			Assert.Equal("_popSysMenu", _menu.CommandLinks[0].Command.Name);
 			ClickSysButton("Restore");
 			Assert.Equal(FormWindowState.Normal, docs[1].WindowState);
+			Assert.Same(docs[1], Form.ActiveMdiChild);
 			Assert.Null(SysButtons());
 			Assert.NotEqual("_popSysMenu", _menu.CommandLinks[0].Command?.Name);
 

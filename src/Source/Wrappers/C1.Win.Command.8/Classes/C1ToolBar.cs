@@ -42,6 +42,7 @@ namespace C1.Win.Command
 			SetStyle(ControlStyles.UserPaint, true);
 			SetStyle(ControlStyles.AllPaintingInWmPaint, true);
 			SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+			SetStyle(ControlStyles.Selectable, false); // a click leaves the focus where it was (Mono focuses a selectable control it clicks)
 			m_barAddIn = new ToolBarLayoutAddIn(this);
 			m_visibleLinks = new C1VisibleLinks(this);
 			m_commandLinks = new C1CommandLinks(this);
