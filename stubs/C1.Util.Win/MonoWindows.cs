@@ -60,7 +60,7 @@ namespace C1.Util.Win
 		{
 			foreach (KeyValuePair<IntPtr, RawWindow> w in s_raw)
 			{
-				if (w.Value.Visible && w.Value.Bounds.Contains(pt))
+				if (w.Value.Visible && w.Value.Bounds.Contains(pt) && !Transparent(w.Value, pt))
 					return w.Key;
 			}
 			List<Form> forms = new List<Form>();
@@ -83,6 +83,12 @@ namespace C1.Util.Win
 				return c.Handle;
 			}
 			return IntPtr.Zero;
+		}
+
+		// As Windows hit-tests a layered window: where its picture is fully transparent the point is not in it.
+		private static bool Transparent(RawWindow w, Point pt)
+		{
+			return w.Image != null && w.Image.GetPixel(pt.X - w.Bounds.X, pt.Y - w.Bounds.Y).A == 0;
 		}
 
 		internal static Color SysColor(int index)

@@ -3,6 +3,7 @@
 // user32/gdi32 entry points are missing) it does the same work through WinForms/System.Drawing (see MonoWindows.cs).
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -52,7 +53,9 @@ namespace C1.Util.Win
 		private const uint SWP_NOSIZE = 0x0001;
 		private const uint SWP_NOMOVE = 0x0002;
 		private const uint SWP_NOZORDER = 0x0004;
+		private const uint SWP_NOACTIVATE = 0x0010;
 		private const uint SWP_SHOWWINDOW = 0x0040;
+		private const uint SPI_GETNONCLIENTMETRICS = 0x0029;
 		#endregion
 
 		#region structures and enums
@@ -231,7 +234,17 @@ namespace C1.Util.Win
 					c.BringToFront();
 			}
 			if ((uFlags & SWP_SHOWWINDOW) != 0)
+			{
+				// Mono's Form focuses itself when it is shown, and X11 gives the focus to no disabled window: with
+				// SWP_NOACTIVATE the window is disabled at the X level while it is shown, so the focus stays where it was.
+				MethodInfo enable = (uFlags & SWP_NOACTIVATE) == 0 ? null : typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI")
+					.GetMethod("EnableWindow", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(IntPtr), typeof(bool) }, null);
+				if (enable != null)
+					enable.Invoke(null, new object[] { hWnd, false });
 				c.Visible = true;
+				if (enable != null)
+					enable.Invoke(null, new object[] { hWnd, c.Enabled });
+			}
 			else if ((uFlags & SWP_HIDEWINDOW) != 0)
 				c.Visible = false;
 			return true;
@@ -314,7 +327,38 @@ namespace C1.Util.Win
 		{
 			if (IsWindows)
 				return Native.SystemParametersInfo(uiAction, uiParam, ref pvParam, fWinIni);
-			return false; // X11 has no non-client metrics: callers fall back to Control.DefaultFont
+			if (uiAction != SPI_GETNONCLIENTMETRICS)
+				return false;
+			// X11 has no non-client metrics: the sizes and fonts WinForms gives for them
+			pvParam.iBorderWidth = SystemInformation.BorderMultiplierFactor;
+			pvParam.iScrollWidth = SystemInformation.VerticalScrollBarWidth;
+			pvParam.iScrollHeight = SystemInformation.HorizontalScrollBarHeight;
+			pvParam.iCaptionWidth = SystemInformation.CaptionButtonSize.Width;
+			pvParam.iCaptionHeight = SystemInformation.CaptionButtonSize.Height;
+			pvParam.lfCaptionFont = LogFont(SystemFonts.CaptionFont);
+			pvParam.iSmCaptionWidth = SystemInformation.ToolWindowCaptionButtonSize.Width;
+			pvParam.iSmCaptionHeight = SystemInformation.ToolWindowCaptionButtonSize.Height;
+			pvParam.lfSmCaptionFont = LogFont(SystemFonts.SmallCaptionFont);
+			pvParam.iMenuWidth = SystemInformation.MenuButtonSize.Width;
+			pvParam.iMenuHeight = SystemInformation.MenuButtonSize.Height;
+			pvParam.lfMenuFont = LogFont(SystemFonts.MenuFont);
+			pvParam.lfStatusFont = LogFont(SystemFonts.StatusFont);
+			pvParam.lfMessageFont = LogFont(SystemFonts.MessageBoxFont);
+			return true;
+		}
+
+		// Mono's Font.ToLogFont writes the face name as ANSI bytes, so the LOGFONTW is filled here.
+		private static LOGFONT LogFont(Font font)
+		{
+			LOGFONT lf = new LOGFONT();
+			lf.lfHeight = -(int)Math.Round(font.SizeInPoints * MonoWindows.ScreenDpi() / 72f);
+			lf.lfWeight = font.Bold ? 700 : 400;
+			lf.lfItalic = (byte)(font.Italic ? 1 : 0);
+			lf.lfUnderline = (byte)(font.Underline ? 1 : 0);
+			lf.lfStrikeOut = (byte)(font.Strikeout ? 1 : 0);
+			lf.lfCharSet = font.GdiCharSet;
+			lf.lfFaceName = font.Name;
+			return lf;
 		}
 		#endregion
 

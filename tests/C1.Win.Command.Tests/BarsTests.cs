@@ -51,6 +51,17 @@ namespace C1.Win.Command.Tests
 			return done;
 		}
 
+		// Waits as the pointer rests until the tooltip shows (within a second).
+		private static bool TooltipShows()
+		{
+			for (int i = 0; i < 20; i++)
+			{
+				System.Threading.Thread.Sleep(50);
+				Gate.Pump();
+			}
+			return Application.OpenForms.Cast<Form>().Any(f => f is TooltipWindow && f.Visible);
+		}
+
 		private const int WM_KEYDOWN = 0x100, WM_SYSKEYDOWN = 0x104, WM_RBUTTONUP = 0x205;
 
 		[Fact]
@@ -195,13 +206,8 @@ namespace C1.Win.Command.Tests
 			// the pointer rests on the button: its tooltip shows after the delay
 			Cursor.Position = tb.PointToScreen(Input.Mid(save));
 			Input.Move(tb, Input.Mid(save));
-			for (int i = 0; i < 20; i++)
-			{
-				System.Threading.Thread.Sleep(50);
-				Gate.Pump();
-			}
+			Assert.True(TooltipShows());
 			Assert.Same(save, TooltipWindow.CurrentOwner);
-			Assert.True(Application.OpenForms.Cast<Form>().Any(f => f is TooltipWindow && f.Visible));
 
 			AccessibleObject bar = tb.AccessibilityObject;
 			Assert.Equal(1, bar.GetChildCount());
@@ -222,6 +228,27 @@ namespace C1.Win.Command.Tests
 		}
 	
 		[Fact]
+		public void TooltipLeavesTheFocusInTheTextBoxAndTheNextButtonHotTracks()
+		{
+			var tb = new C1ToolBar { CommandHolder = _holder, Location = new Point(0, 40) };
+			C1CommandLink save = new C1CommandLink(Cmd("&Save")) { ToolTipText = "Save" }, open = new C1CommandLink(Cmd("&Open"));
+			tb.CommandLinks.AddRange(new[] { save, open });
+			var box = new TextBox { Location = new Point(0, 100) };
+			Form.Controls.Add(tb);
+			Form.Controls.Add(box);
+			Show();
+			box.Focus();
+			Action<C1CommandLink> hover = l => { Cursor.Position = tb.PointToScreen(Input.Mid(l)); Input.Move(tb, Input.Mid(l)); };
+
+			hover(open); // the pointer comes onto Save from another button
+			hover(save);
+			Assert.True(TooltipShows());
+			Assert.True(box.Focused);
+			hover(open);
+			Assert.NotEqual(ItemStateEnum.Normal, open.State);
+		}
+
+		[Fact]
 		public void MenuKeepsOpenForDisabledItemsAndWhenAskedAndClosesOnItsLink()
 		{
 			C1Command off = Cmd("&Off");
@@ -236,12 +263,12 @@ namespace C1.Win.Command.Tests
 			Assert.Null(((IBarInternal)file).MenuForm);
 			Input.Click(mm, Input.Mid(mm.CommandLinks[0]));
 			Form popup = ((IBarInternal)file).MenuForm;
-			Input.Click(popup, Input.Mid(file.CommandLinks[0]));
+			Input.PostClick(popup, Input.Mid(file.CommandLinks[0]));
 			Assert.Equal("", _ran);
 			Assert.True(popup.Visible);
 
 			file.CloseOnItemClick = false;
-			Input.Click(popup, Input.Mid(file.CommandLinks[1]));
+			Input.PostClick(popup, Input.Mid(file.CommandLinks[1]));
 			Assert.Equal("On;", _ran);
 			Assert.True(popup.Visible);
 

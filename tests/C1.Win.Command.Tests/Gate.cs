@@ -103,6 +103,16 @@ namespace C1.Win.Command.Tests
 			Gate.Pump(3);
 		}
 
+		/// <summary>A left click as X delivers it: the pointer moves onto the point of the control, then the button's
+		/// messages go through the message loop and its filters.</summary>
+		internal static void PostClick(Control c, System.Drawing.Point p)
+		{
+			Cursor.Position = c.PointToScreen(p);
+			IntPtr at = (IntPtr)((p.Y << 16) | (p.X & 0xFFFF));
+			Post(c, 0x201, (IntPtr)1, at); // WM_LBUTTONDOWN, MK_LBUTTON
+			Post(c, 0x202, IntPtr.Zero, at); // WM_LBUTTONUP
+		}
+
 		/// <summary>Hands a key to the control as a WM_KEYDOWN through its PreProcessMessage, then its key events.</summary>
 		internal static void Key(Control c, Keys key)
 		{

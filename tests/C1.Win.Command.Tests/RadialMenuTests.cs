@@ -125,10 +125,9 @@ namespace C1.Win.Command.Tests
 			Click(Sector(0)); // back at the top: the parent opens again
 			Assert.Equal("Closing Closed Opening Opened ", events);
 
-			// a real click on the form: the pointer is outside the wheel, the press goes through the message loop
-			Cursor.Position = Form.PointToScreen(new Point(20, 20));
-			Input.Post(Form, WM_LBUTTONDOWN, (IntPtr)1, (IntPtr)(20 | 20 << 16));
-			Gate.Pump();
+			// a real click on the form just beside the wheel, in a corner of its square window: it goes through the message loop
+			Rectangle square = (Rectangle)Popup.GetType().GetProperty("Bounds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Popup, null);
+			Input.PostClick(Form, Form.PointToClient(new Point(square.X + 3, square.Y + 3)));
 			Assert.False(_menu.IsOpen);
 		}
 
