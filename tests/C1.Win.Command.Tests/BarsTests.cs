@@ -62,7 +62,7 @@ namespace C1.Win.Command.Tests
 			return Application.OpenForms.Cast<Form>().Any(f => f is TooltipWindow && f.Visible);
 		}
 
-				private const int WM_KEYDOWN = 0x100, WM_KEYUP = 0x101, WM_SYSKEYDOWN = 0x104, WM_RBUTTONUP = 0x205;
+		private const int WM_KEYDOWN = 0x100, WM_KEYUP = 0x101, WM_SYSKEYDOWN = 0x104, WM_RBUTTONUP = 0x205;
 
 		[Fact]
 		public void MainMenuDropsItsMenuAndClickRunsCommand()
