@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a: BarAddIn, the base of MenuCommandAddIn (AddIn.cs), MainMenuAddIn (BarMenu.cs)
+// Written for a gap of the first commit: BarAddIn, the base of MenuCommandAddIn (AddIn.cs), MainMenuAddIn (BarMenu.cs)
 // and ToolBarLayoutAddIn. For one bar (IBarInternal) it tracks the current link, hit-tests the links as the
 // subclasses lay them out, hot-tracks and invokes them with the mouse, navigates them with the keyboard,
 // pops bars up and down through C1CommandStack, runs the hover timer and shows tooltips (TooltipWindow).

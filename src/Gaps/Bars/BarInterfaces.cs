@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Interfaces": IC1StyledControl, IC1CommandBar and IBarInternal,
+// Written for a gap of the first commit: IC1StyledControl, IC1CommandBar and IBarInternal,
 // the contracts C1MainMenu, C1ToolBar, C1CommandMenu (and C1DockingTab for the styled part) implement,
 // mostly explicitly. Members and accessors are taken from those implementations and their callers.
 using System.ComponentModel;

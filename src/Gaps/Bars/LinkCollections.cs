@@ -1,4 +1,4 @@
-// Written for the gaps in GAPS.md 2: the members of C1CommandLinks, C1VisibleLinks, C1CommandLink (di_),
+// Written for the gaps of the first commit: the members of C1CommandLinks, C1VisibleLinks, C1CommandLink (di_),
 // C1SideCaption (Visible, b, c) and C1ToolBar.TopBar that the add-ins and the renderer call.
 // The short names are kept as the callers use them; their meaning comes from the call sites
 // (AddIn.cs, BarMenu.cs, ToolBarLayoutAddIn.cs, DX.cs, MenuPopup.cs, CommandBarRenderer.cs).

@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md: C1CommandHolder.AddInDeserializing (ToolBarLayoutAddIn:364; BarMenu:118 used
+// Written for a gap of the first commit: C1CommandHolder.AddInDeserializing (ToolBarLayoutAddIn:364; BarMenu:118 used
 // the obfuscated name cw_ for the same flag and now reads this one).
 
 namespace C1.Win.Command

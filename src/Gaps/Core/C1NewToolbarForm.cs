@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md: C1NewToolbarForm, the dialog of the toolbar customizer that asks for the name
+// Written for a gap of the first commit: C1NewToolbarForm, the dialog of the toolbar customizer that asks for the name
 // of a new toolbar (or a new name when renaming one). Created by class name (C1CommandHolder.NewToolbarFormClassName).
 using System;
 using System.Drawing;

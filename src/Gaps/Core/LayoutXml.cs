@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md: LayoutXml, the toolbar layout of a C1CommandHolder as an XML string
+// Written for a gap of the first commit: LayoutXml, the toolbar layout of a C1CommandHolder as an XML string
 // (C1CommandHolder.Layout, SaveDefaultLayout, LayoutReset, ResetToolbar, LayoutSave/LoadInAppConfig) and back,
 // plus the default-layout lookups h and i used by the toolbar's "Add or Remove Buttons" menu (ToolBarCustomizeLink).
 //

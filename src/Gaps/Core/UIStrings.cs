@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md: UIStrings / UIStringsEnum, the overridable user interface texts of
+// Written for a gap of the first commit: UIStrings / UIStringsEnum, the overridable user interface texts of
 // C1CommandHolder and C1DockingTab (indexer, AddInOrder, Reset, ShouldSerialize, CollectionChanged).
 using System;
 using System.Collections;

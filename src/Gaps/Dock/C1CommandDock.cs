@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a: C1CommandDock, the docking container of toolbars and docking tabs.
+// Written for a gap of the first commit: C1CommandDock, the docking container of toolbars and docking tabs.
 // Members, names and behaviour are worked out from its callers (MovingForm, DockingGuide, DockLayoutEngine,
 // ToolBarLayoutAddIn, DX, the reflectors, FloatingCaptionForm/FloatingCaptionRegistry, C1DockingTab and others).
 using System;

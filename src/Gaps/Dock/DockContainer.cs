@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a: DockContainer, the base of C1CommandDock. It holds the row layout state that
+// Written for a gap of the first commit: DockContainer, the base of C1CommandDock. It holds the row layout state that
 // DockLayoutEngine, ControlPlacementTracker and DockLayoutItem read (the short members keep the names they use).
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a: DockRow, one row (a column in a vertical dock) of a C1CommandDock as
+// Written for a gap of the first commit: DockRow, one row (a column in a vertical dock) of a C1CommandDock as
 // DockLayoutEngine builds it. The short member names are the ones DockLayoutEngine uses.
 using System;
 using System.Collections.Generic;

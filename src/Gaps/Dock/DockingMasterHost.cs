@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a/1c: DockingMasterHost, the view of a C1CommandDock as the master dock of
+// Written for a gap of the first commit: DockingMasterHost, the view of a C1CommandDock as the master dock of
 // docking tabs (C1DockingTab.IsInMasterDock reads and edits the list through it).
 using System.Collections;
 

@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Docking drawing and style layer": BoxRenderer, which draws the boxes
+// Written for a gap of the first commit: BoxRenderer, which draws the boxes
 // (tabs, captions, buttons) and tab dividers of the docking tab renderer (Office365TabPageRenderer.cs) with GDI+.
 using System;
 using System.Drawing;

@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Theme and style descriptors": CaptionBrushProvider, a background
+// Written for a gap of the first commit: CaptionBrushProvider, a background
 // read from a theme (ThemeSettings.GetNode, ButtonThemeData.Background) that makes the brush of a caption
 // or box (C1SideCaption.Painter in Dialogs.cs, the docking tab styles).
 using System.Drawing;

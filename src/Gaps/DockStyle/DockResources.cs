@@ -1,5 +1,5 @@
-// Written for the gap in GAPS.md 1a "Docking drawing and style layer" (and resources.txt, "Missing resource-holder
-// CODE"): DockResources, the images, string formats and small drawing helpers of the docking tabs. The images are
+// Written for a gap of the first commit: DockResources, the images, string formats and small drawing helpers
+// that the docking tabs and their pages, the tab renderer, FloatingDockForm and SplitterOverlay read. The images are
 // drawn in code: small glyph bitmaps (black on transparent, so ImageStore.GetImage can tint them) and patterns.
 using System;
 using System.Drawing;

@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Docking drawing and style layer": DockTabMetrics, the metrics of the
+// Written for a gap of the first commit: DockTabMetrics, the metrics of the
 // docking guide diamond of one DockingStyle (filled in by DockingStyleMetrics in _Resources.cs, read by
 // DockingGuide.GetHighlightBitmap to blank out the arms of the diamond that are not offered).
 using System.Drawing;

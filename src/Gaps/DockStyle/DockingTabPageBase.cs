@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Docking drawing and style layer": DockingTabPageBase, the base of the
+// Written for a gap of the first commit: DockingTabPageBase, the base of the
 // docking tab renderer TabPageRenderer (Office365TabPageRenderer.cs). C1DockingTab.ThemeRenderer hands it out:
 // the layout code asks it for tab margins, offsets and overlaps, the auto-hide panel for its background, and the
 // pages for their renderer.

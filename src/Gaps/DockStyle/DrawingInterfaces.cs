@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Docking drawing and style layer": the interfaces of
+// Written for a gap of the first commit: the interfaces of
 // C1.Win.Command.Docking.Drawing through which the tab page renderer (Office365TabPageRenderer.cs)
 // sees a docking tab and its pages, and the caption state enumeration.
 using System.Drawing;

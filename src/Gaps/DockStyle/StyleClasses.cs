@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Docking drawing and style layer": the style classes of
+// Written for a gap of the first commit: the style classes of
 // C1.Win.Command.Docking.Style that DockingTabStyle.cs builds from the "C1Command\C1DockingTab" sheet
 // (CaptionStyle, TabsStyle, TabAreaStyle, CornersStyle, BorderColorsStyle, each loaded by a(SettingsBase)),
 // with the box and button styles they are made of. Without a theme they hold system colors, so tabs and

@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Docking drawing and style layer": the interfaces of
+// Written for a gap of the first commit: the interfaces of
 // C1.Win.Command.Docking.Style that DockingTabStyle.cs implements and Office365TabPageRenderer.cs reads,
 // and the element state enumeration.
 using System.Drawing;

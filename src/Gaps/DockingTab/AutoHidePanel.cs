@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 2: AutoHidePanel.InvalidateLayout (C1DockingTabPages:117,128)
+// Written for the gaps of the first commit: AutoHidePanel.InvalidateLayout (C1DockingTabPages:117,128)
 // and the obfuscated flag `i` read by DockLayoutEngine:374.
 using System;
 

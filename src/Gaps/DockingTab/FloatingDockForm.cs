@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 2: FloatingDockForm.SetFloatingFormValues (Controls/DockingTab/C1DockingTab.cs:521,533).
+// Written for a gap of the first commit: FloatingDockForm.SetFloatingFormValues (Controls/DockingTab/C1DockingTab.cs:521,533).
 using C1.Win.Command;
 
 internal sealed partial class FloatingDockForm

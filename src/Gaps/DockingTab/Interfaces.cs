@@ -1,4 +1,4 @@
-// Written for the gaps in GAPS.md 1a (Interfaces): the small interfaces of the docking tab layer
+// Written for the gaps of the first commit: the small interfaces of the docking tab layer
 // (IAutoHideHost, IDockingHost, IDockTabSettings, IDockingTabHost, IDockingTabResizable,
 // IDockingTabStyleSource, ILocationLock, and the global IDockHost used by DpiAwareness).
 using System.Drawing;

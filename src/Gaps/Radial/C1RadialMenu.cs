@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a (C1RadialMenu): the radial menu component. A program fills Items and
+// Written for a gap of the first commit: C1RadialMenu, the radial menu component. A program fills Items and
 // shows the wheel at a point of a control with ShowMenu; RadialMenuRootItem ties the items to it and
 // raises its events; RadialMenuWindow (a LayeredPopupWindow) paints the wheel and handles the mouse.
 using System;

@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a/4 (IMenuItem): the one node interface of the radial menu tree,
+// Written for a gap of the first commit: IMenuItem, the one node interface of the radial menu tree,
 // implemented by RadialMenuItemBase (explicitly), RadialMenuRootItem (the menu itself) and
 // CommandLinkItem (a C1CommandLink of a C1CommandMenu shown as a radial item).
 using System.ComponentModel;

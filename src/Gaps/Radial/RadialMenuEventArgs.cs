@@ -1,4 +1,4 @@
-// Written for the gaps in GAPS.md 1a: the event data of the C1RadialMenu events
+// Written for the gaps of the first commit: the event data of the C1RadialMenu events
 // (CustomTooltipDisplaying, ItemCheck, ItemUncheck), as RadialMenuRootItem creates them.
 using System;
 

@@ -1,4 +1,4 @@
-// Written for the gaps in GAPS.md 1a (namespace C1.Win.Command.Styles.RadialMenu): the style classes of the
+// Written for the gaps of the first commit (namespace C1.Win.Command.Styles.RadialMenu): the style classes of the
 // C1RadialMenu (RadialMenuStyle and its parts), property bags on C1.Win.Themes.BaseStyle like NavigationButtonStyles.
 // Colours left Color.Empty in the Hot/Pressed/Disabled states fall back to the Default state when painted.
 using System;

@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a (C1RadialMenu, "its popup window"): the LayeredPopupWindow that shows
+// Written for a gap of the first commit: the popup window of C1RadialMenu (ShowMenu makes it), a LayeredPopupWindow that shows
 // one level of a C1RadialMenu as a wheel of sectors around the navigation button, and handles the mouse:
 // a sector click runs the item (or opens its sub-items), the centre goes back up or closes the menu.
 using System;

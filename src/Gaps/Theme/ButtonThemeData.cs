@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Theme and style descriptors": ButtonThemeData, the themed background
+// Written for a gap of the first commit: ButtonThemeData, the themed background
 // of a button state (VsdOffice2007.BtnColors.ThemeData) or of a menu side caption (C1CommandMenu).
 
 using System.Drawing;

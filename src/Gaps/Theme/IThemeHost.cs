@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Interfaces" / section 2: IThemeHost, a control that can carry a C1 theme.
+// Written for a gap of the first commit: IThemeHost, a control that can carry a C1 theme.
 // Callers that used the other names (ThemeSettings, IsMainMenu, bz) now read ThemeValues and IsThemed.
 
 namespace C1.Win.Command

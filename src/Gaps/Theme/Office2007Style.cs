@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Theme and style descriptors": Office2007Style, the Office 2007 (blue)
+// Written for a gap of the first commit: Office2007Style, the Office 2007 (blue)
 // color tables of buttons and menus that CommandBarRenderer paints with. ThemedCommandRenderer starts from them
 // and replaces what the theme gives.
 

@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Theme and style descriptors": SettingsBase, the base of ThemeSettings.
+// Written for a gap of the first commit: SettingsBase, the base of ThemeSettings.
 // Style classes (DockingTabStyle and the docking styles) read theme values through it by path.
 
 using System.Drawing;

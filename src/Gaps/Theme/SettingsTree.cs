@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Theme and style descriptors": SettingsTree, the rule set of a theme.
+// Written for a gap of the first commit: SettingsTree, the rule set of a theme.
 // ThemeSettings reads every theme value through it by a backslash-separated path (C1Command\C1ToolBar\...).
 
 using System;

@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Theme and style descriptors": StandardStyleDescriptor, the style of a bar
+// Written for a gap of the first commit: StandardStyleDescriptor, the style of a bar
 // that has no theme (VisualStyleDescriptor.CreateStyleDescriptor). Its colors come from the bar's own
 // BackColor, ForeColor, BackHiColor and ForeHiColor and from the system colors. It is an Office2007Style
 // because CommandBarRenderer paints every bar through the Office 2007 color tables.

@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a "Theme and style descriptors": the part of ThemeSettings that implements
+// Written for a gap of the first commit: the part of ThemeSettings that implements
 // SettingsBase, and the theme it was read from (C1ContextMenu applies it to the menu it shows).
 
 using C1.Win.Command;

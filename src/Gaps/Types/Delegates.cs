@@ -1,4 +1,4 @@
-// Written for the gaps in GAPS.md 1a ("Delegates"): the event handler delegates whose EventArgs
+// Written for the gaps of the first commit: the event handler delegates whose EventArgs
 // classes the library has, in the form (object sender, XxxEventArgs e) that their handlers take.
 using System;
 

@@ -1,4 +1,4 @@
-// Written for the gaps in GAPS.md 1a ("Enums, with the values used"): the enumerations that the library's
+// Written for the gaps of the first commit: the enumerations that the library's
 // files use and that the first commit did not hold. Values and names come from their callers.
 using System;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-// Written for the gaps in GAPS.md 1a: the small interfaces through which the flags editors
+// Written for the gaps of the first commit: the small interfaces through which the flags editors
 // (FlagsConverter, EnumPropertyList) validate a flags property of the control that owns it.
 
 /// <summary>

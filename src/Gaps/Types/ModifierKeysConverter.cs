@@ -1,4 +1,4 @@
-// Written for the gap in GAPS.md 1a: the type converter of C1DockingTab.DockPreventModifierKey,
+// Written for a gap of the first commit: the type converter of C1DockingTab.DockPreventModifierKey (its TypeConverter attribute),
 // a Keys value that may hold only the modifier keys.
 using System;
 using System.ComponentModel;
