@@ -852,7 +852,7 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
       Control parentContainer = _originalTabPanel.Parent;
       C1CommandDock originalControlCommanDock = _originalTabPanel.MasterDock;
 
-      _originalTabPanel.Parent?.SuspendLayout();
+      _originalTabPanel.Parent.SuspendLayout();
       _dockableTabPanel.Parent.SuspendLayout();
       _originalTabPanel.SuspendSelectedIndexChanged();
       _dockableTabPanel.SuspendSelectedIndexChanged();
@@ -890,7 +890,7 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
         _dockableTabPanel.TabPages.Insert(insertIndex, cp);
       }
       _originalTabPanel.EndUpdate();
-      _originalTabPanel.Parent?.ResumeLayout();
+      _originalTabPanel.Parent.ResumeLayout();
       if (originalControlCommanDock != null && !_originalTabPanel.DummyFlag)
       {
         originalControlCommanDock.SuspendLayout();
@@ -1216,7 +1216,7 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
       Control parentContainer = _originalTabPanel.Parent;
       C1CommandDock originalControlCommanDock = _originalTabPanel.MasterDock;
 
-      _originalTabPanel.Parent?.SuspendLayout();
+      _originalTabPanel.Parent.SuspendLayout();
       _dockableTabPanel.Parent.SuspendLayout();
       _dockableTabPanel.SuspendSelectedIndexChanged();
       _originalTabPanel.SuspendSelectedIndexChanged();
@@ -1263,7 +1263,7 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
       }
       _originalTabPanel.RestorePageLocations(controlPlacementInfo);
       _originalTabPanel.EndUpdate();
-      _originalTabPanel.Parent?.ResumeLayout();
+      _originalTabPanel.Parent.ResumeLayout();
       if (originalControlCommanDock != null && !_originalTabPanel.DummyFlag)
       {
         originalControlCommanDock.SuspendLayout();

@@ -932,6 +932,9 @@ namespace C1.Win.Command
 				tab.TabPages.Add(page);
 				tab.SelectedIndex = 0;
 			}
+			// a parent of its own, never shown, until the drop moves the proxy into a dock, a tab or a floating
+			// window: FloatingDockForm suspends and resumes the layout of the parent of the tab it moves
+			new Control().Controls.Add(tab);
 			return tab;
 		}
 
