@@ -77,7 +77,7 @@ internal partial class AutoHidePanel : Panel, IAutoHideHost
 			rc.Width -= (clientOffset);
 			rc.Height -= (clientOffset);
 
-			switch (this.CommandDock?.Dock)
+			switch (this.CommandDock.Dock)
 			{
 				case DockStyle.Left:
 					rc.Y += clientOffset;
@@ -424,8 +424,6 @@ internal partial class AutoHidePanel : Panel, IAutoHideHost
 
 	private void DoResize()
 	{
-		if (!DockingManagerList.GetManagersForControl(this.dockingTab).NotifyResizing(new ResizingEventArgs(this.dockingTab, this.resizeEdge)))
-			return;
 		C1DockingTab.GlobalSuppressFlag = true;
 		C1DockingTab.CurrentSplitterState.Attach(this, this.dockingTab.SplitterWidth, this.resizeEdge, true);
 	}

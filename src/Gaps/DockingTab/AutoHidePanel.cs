@@ -1,6 +1,7 @@
 // Written for the gaps of the first commit: AutoHidePanel.InvalidateLayout (C1DockingTabPages:117,128)
 // and the obfuscated flag `i` read by DockLayoutEngine:374.
 using System;
+using System.Windows.Forms;
 
 internal partial class AutoHidePanel
 {
@@ -25,6 +26,17 @@ internal partial class AutoHidePanel
 	internal bool i
 	{
 		get { return _layoutInvalid && IsShowing; }
+	}
+
+	/// <summary>
+	/// Lays out the page shown in the slide. With no page there is nothing to lay out, and the layout engine
+	/// is not run (as in .NET): Mono's would read <see cref="DisplayRectangle"/>, which needs the dock of the
+	/// docking tab, and the panel is made (and sized) with the docking tab, before the tab is docked.
+	/// </summary>
+	protected override void OnLayout(LayoutEventArgs levent)
+	{
+		if (Controls.Count > 0)
+			base.OnLayout(levent);
 	}
 
 	protected override void OnVisibleChanged(EventArgs e)
