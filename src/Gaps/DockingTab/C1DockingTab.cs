@@ -144,9 +144,14 @@ namespace C1.Win.Command
 			return e.Cancel;
 		}
 
-		/// <summary>Raises the <see cref="SelectedIndexChanged"/> event, and <see cref="SelectedTabChanged"/> when the tab changed.</summary>
+		/// <summary>
+		/// Raises the <see cref="SelectedIndexChanged"/> event, and <see cref="SelectedTabChanged"/> when the tab changed.
+		/// The tab of a page selected out of sight (picked from the tab list, or set in code) is scrolled into the row first.
+		/// </summary>
 		protected virtual void OnSelectedIndexChanged(EventArgs e)
 		{
+			if (IsSelectedIndexHidden())
+				ScrollToSelectedTab();
 			SelectedIndexChanged?.Invoke(this, e);
 			CheckSelectedTabChanged();
 		}

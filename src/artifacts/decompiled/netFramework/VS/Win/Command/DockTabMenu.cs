@@ -85,7 +85,6 @@ namespace C1.Win.Command
       if (!this.owner.ValidateSelectedPage())
         return;
       this.owner.SelectedTab = ((C1Command) sender).UserData as C1DockingTabPage;
-      this.owner.ScrollToSelectedTab();
     }
   }
 }
