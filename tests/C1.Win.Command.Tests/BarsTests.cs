@@ -18,12 +18,6 @@ namespace C1.Win.Command.Tests
 			Cursor.Position = new Point(1270, 1020); // the pointer of the screen away from the forms
 		}
 
-		public override void Dispose()
-		{
-			BarAddIn.PopDownAll(false); // a failed test leaves no menu open for the next
-			base.Dispose();
-		}
-
 		private C1Command Cmd(string text)
 		{
 			C1Command c = _holder.CreateCommand();

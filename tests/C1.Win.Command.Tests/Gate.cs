@@ -134,6 +134,7 @@ namespace C1.Win.Command.Tests
 
 		public virtual void Dispose()
 		{
+			BarAddIn.PopDownAll(false); // a menu a test leaves open does not reach the next
 			Form.Dispose();
 			Gate.Pump(2);
 		}

@@ -333,10 +333,6 @@ namespace C1.Win.Command
 				{
 					s_activeHolder = null;
 				}
-				// the menus opened from this holder's bars close with it
-				IBarInternal root = C1CommandStack.CurrentStack.RootBar;
-				if (root != null && root.CommandHolder == this)
-					BarAddIn.PopDownAll(false);
 				_DetachFromMasterHolder();
 				if (_timer != null)
 				{
