@@ -59,6 +59,18 @@ namespace C1.Win.Command.Tests
 			Assert.Equal(new[] { "changing 1", "changing 1", "changed 1", "changing 0", "changed 0" }, log);
 		}
 
+		[Fact]
+		public void RemovingAPageKeepsTheSelectedPageSelected()
+		{
+			var tab = MakeTab(4);
+			tab.SelectedIndex = 3;
+			C1DockingTabPage selected = tab.SelectedTab;
+			tab.TabPages.RemoveAt(1);
+			Assert.Same(selected, tab.SelectedTab);
+			tab.Controls.Remove(tab.TabPages[0]); // as the designer removes a page
+			Assert.Same(selected, tab.SelectedTab);
+		}
+
 		[Theory]
 		[InlineData(TabAlignment.Top)]
 		[InlineData(TabAlignment.Bottom)]

@@ -115,7 +115,7 @@ namespace C1.Win.Command
 			Control page = get_page(index);
 			if (this.DockingTab != null && this.DockingTab.SlidePanel != null)
 				this.DockingTab.SlidePanel.InvalidateLayout(false);
-			base.RemoveAt(index); // the controls collection raises PageRemovedEvent
+			base.RemoveAt(index);
 		}
 
 		/// <summary>
