@@ -77,12 +77,12 @@ namespace C1.Win.Command.Tests
 			command.Click += (s, e) => commandClicks++;
 
 			ShowAt(new Point(300, 250));
-			Assert.True(_menu.IsOpen);
+			Assert.NotNull(Popup);
 			Assert.Equal(Color.Red.ToArgb(), Pixel(Sector(0, 50)).ToArgb());
 
 			Click(Sector(0));
 			Assert.Equal(1, clicks);
-			Assert.False(_menu.IsOpen);
+			Assert.Null(Popup);
 
 			_menu.ShowMenu(Form, new Point(300, 250));
 			Gate.Pump();
@@ -121,7 +121,7 @@ namespace C1.Win.Command.Tests
 			events = "";
 			Click(_centre);
 			Assert.Equal("Closing Closed ", events);
-			Assert.True(_menu.IsOpen);
+			Assert.NotNull(Popup);
 			Click(Sector(0)); // back at the top: the parent opens again
 			Assert.Equal("Closing Closed Opening Opened ", events);
 
@@ -129,7 +129,7 @@ namespace C1.Win.Command.Tests
 			Cursor.Position = Form.PointToScreen(new Point(20, 20));
 			Input.Post(Form, WM_LBUTTONDOWN, (IntPtr)1, (IntPtr)(20 | 20 << 16));
 			Gate.Pump();
-			Assert.False(_menu.IsOpen);
+			Assert.Null(Popup);
 		}
 
 		[Fact]

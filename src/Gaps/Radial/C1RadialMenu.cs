@@ -126,15 +126,6 @@ namespace C1.Win.Command
 			}
 		}
 
-		/// <summary>
-		/// Gets whether the menu is shown.
-		/// </summary>
-		[Browsable(false)]
-		public bool IsOpen
-		{
-			get { return _window != null; }
-		}
-
 		#endregion
 
 		#region Show / hide
