@@ -26,14 +26,11 @@ namespace C1.Win.Command.Tests
 			return c;
 		}
 
-
-
 		// Posts a WM_KEYDOWN into the message queue as the keyboard would (Mono's XplatUI), then runs the loop.
 		private static void PostKey(Control c, Keys key)
 		{
 			Input.Post(c, 0x100, (IntPtr)(int)key, IntPtr.Zero);
 		}
-
 
 		[Fact]
 		public void ShortcutKeyReachingTheFormRunsItsCommand()

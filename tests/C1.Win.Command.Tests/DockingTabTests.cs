@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.Command;
 using Xunit;
+using static C1.Win.Command.Tests.Input;
 
 namespace C1.Win.Command.Tests
 {
@@ -17,19 +18,6 @@ namespace C1.Win.Command.Tests
 				tab.TabPages.Add(new C1DockingTabPage { Text = i < texts.Length ? texts[i] : "Page " + i });
 			Show();
 			return tab;
-		}
-
-		private static Point Center(Rectangle r)
-		{
-			return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
-		}
-
-		// a mouse event with the button held, as WinForms hands it to the control
-		private static void Mouse(Control c, string method, Point p, int clicks = 1)
-		{
-			typeof(Control).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, p.X, p.Y, 0) });
-			Gate.Pump(2);
 		}
 
 		[Fact]
@@ -209,13 +197,13 @@ namespace C1.Win.Command.Tests
 			var tab = MakeTab(2);
 			Point at = Center(tab.TabPages[0].TabBounds);
 			Input.Click(tab, at);
-			Mouse(tab, "OnMouseDoubleClick", at, 2);
+			Input.DoubleClick(tab, at);
 			var field = typeof(C1DockingTab).GetField("_tabEditTextBox", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 			Assert.Null(field.GetValue(tab)); // the tab editor was never shown
 
 			tab.CanRenameTabs = true;
 			Input.Click(tab, at);
-			Mouse(tab, "OnMouseDoubleClick", at, 2);
+			Input.DoubleClick(tab, at);
 			var editor = (ToolStripTextBox)field.GetValue(tab);
 			Assert.True(editor.Owner.Visible);
 			Assert.Equal("Page 0", editor.Text);
@@ -233,16 +221,21 @@ namespace C1.Win.Command.Tests
 			C1DockingTabPage page = tab.TabPages[0];
 			var moves = new List<string>();
 			tab.TabPageMoved += (s, e) => moves.Add(e.OldIndex + ">" + e.NewIndex);
+			var mgr = new C1DockingManager { ParentContainer = Form };
+			TabPageMovedEventArgs moved = null;
+			mgr.TabPageMoved += (s, e) => moved = e;
 			Point from = Center(page.TabBounds), to = Center(tab.TabPages[2].TabBounds);
 			Input.Move(tab, from);
 			Input.Down(tab, from);
-			Mouse(tab, "OnMouseMove", new Point((from.X + to.X) / 2, from.Y));
-			Mouse(tab, "OnMouseMove", to);
+			Input.Drag(tab, new Point((from.X + to.X) / 2, from.Y));
+			Input.Drag(tab, to);
 			Input.Up(tab, to);
 			Assert.Same(page, tab.TabPages[2]);
 			Assert.Same(page, tab.SelectedTab);
 			Assert.Equal("0>1", moves[0]);
 			Assert.Equal("1>2", moves[moves.Count - 1]);
+			Assert.Same(page, moved.TabPage);
+			Assert.Equal(2, moved.NewIndex);
 			Assert.True(page.TabBounds.Left > tab.TabPages[1].TabBounds.Left);
 		}
 

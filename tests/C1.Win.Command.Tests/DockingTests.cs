@@ -7,6 +7,7 @@ using System.IO;
 using System.Windows.Forms;
 using C1.Win.Command;
 using Xunit;
+using static C1.Win.Command.Tests.Input;
 
 namespace C1.Win.Command.Tests
 {
@@ -28,15 +29,6 @@ namespace C1.Win.Command.Tests
 			Form.Controls.Add(dock);
 			return dock;
 		}
-
-		private static void Drag(Control c, Point p)
-		{
-			typeof(Control).GetMethod("OnMouseMove", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 0, p.X, p.Y, 0) });
-			Gate.Pump(2);
-		}
-
-		private static Point Center(Rectangle r) => new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
 
 		private C1DockingTab TabOf(C1CommandDock dock) => (C1DockingTab)dock.Controls[0];
 
@@ -144,24 +136,6 @@ namespace C1.Win.Command.Tests
 			DropAt(fl, Form.PointToScreen(Center(FloatingDockForm.PrimaryIndicator.BottomBounds)));
 			Assert.True(b.Owner.Floating);
 			Assert.Equal(new[] { "A", "D" }, Names(tab));
-		}
-
-		[Fact]
-		public void MovingATabAlongTheTabsRaisesTheManagersTabPageMoved()
-		{
-			var tab = TabOf(AddDock(DockStyle.Left, "A", "B"));
-			tab.CanMoveTabs = true;
-			var mgr = new C1DockingManager { ParentContainer = Form };
-			TabPageMovedEventArgs moved = null;
-			mgr.TabPageMoved += (s, e) => moved = e;
-			Show();
-			var b = tab.TabPages[1];
-			Input.Down(tab, Center(b.TabRect));
-			Drag(tab, Center(tab.TabPages[0].TabRect));
-			Input.Up(tab, Center(b.TabRect));
-			Assert.Equal(new[] { "B", "A" }, Names(tab));
-			Assert.Same(b, moved.TabPage);
-			Assert.Empty(Form.OwnedForms);
 		}
 
 		[Fact]

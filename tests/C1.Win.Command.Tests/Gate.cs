@@ -85,11 +85,30 @@ namespace C1.Win.Command.Tests
 			Up(c, p, b);
 		}
 
+		/// <summary>Moves onto a point with the left button held (a drag), then runs the loop.</summary>
+		internal static void Drag(Control c, System.Drawing.Point p)
+		{
+			Call(c, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, p.X, p.Y, 0));
+			Gate.Pump(2);
+		}
+
+		/// <summary>The second click of a double click on a point.</summary>
+		internal static void DoubleClick(Control c, System.Drawing.Point p)
+		{
+			Call(c, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0));
+			Gate.Pump(2);
+		}
+
+		/// <summary>The middle of a rectangle.</summary>
+		internal static System.Drawing.Point Center(System.Drawing.Rectangle r)
+		{
+			return new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+		}
+
 		/// <summary>The middle of a link on its bar.</summary>
 		internal static System.Drawing.Point Mid(C1CommandLink l)
 		{
-			System.Drawing.Rectangle r = l.Bounds;
-			return new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+			return Center(l.Bounds);
 		}
 
 		/// <summary>Posts a message into the message queue as the X server would (Mono's XplatUI), then runs the loop.</summary>
@@ -146,8 +165,7 @@ namespace C1.Win.Command.Tests
 		public void FirstLicensedControlIsRefusedAndTheRefusalIsRemembered()
 		{
 			Assert.IsType<LicenseException>(Gate.FirstRefusal);
-			using (var bar = new C1ToolBar())
-				Assert.NotNull(bar);
+			Assert.Null(Gate.Error(() => new C1ToolBar().Dispose()));
 		}
 	}
 }
