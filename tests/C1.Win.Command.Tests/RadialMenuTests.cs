@@ -77,12 +77,12 @@ namespace C1.Win.Command.Tests
 			command.Click += (s, e) => commandClicks++;
 
 			ShowAt(new Point(300, 250));
-			Assert.True(_menu.IsOpen);
+			Assert.NotNull(Popup);
 			Assert.Equal(Color.Red.ToArgb(), Pixel(Sector(0, 50)).ToArgb());
 
 			Click(Sector(0));
 			Assert.Equal(1, clicks);
-			Assert.False(_menu.IsOpen);
+			Assert.Null(Popup);
 
 			_menu.ShowMenu(Form, new Point(300, 250));
 			Gate.Pump();
@@ -121,14 +121,14 @@ namespace C1.Win.Command.Tests
 			events = "";
 			Click(_centre);
 			Assert.Equal("Closing Closed ", events);
-			Assert.True(_menu.IsOpen);
+			Assert.NotNull(Popup);
 			Click(Sector(0)); // back at the top: the parent opens again
 			Assert.Equal("Closing Closed Opening Opened ", events);
 
 			// a real click on the form just beside the wheel, in a corner of its square window: it goes through the message loop
 			Rectangle square = (Rectangle)Popup.GetType().GetProperty("Bounds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Popup, null);
 			Input.PostClick(Form, Form.PointToClient(new Point(square.X + 3, square.Y + 3)));
-			Assert.False(_menu.IsOpen);
+			Assert.Null(Popup);
 		}
 
 		[Fact]

@@ -1,7 +1,8 @@
-// Written for the gaps in GAPS.md 2 (C1DockingTab, 53 missing members): the raise-event methods of the
-// events DT4 declares, RefreshLayout(bool, bool), the tab layout helpers the layout code of DTSrc calls,
-// update/scroll/close/hit-test/proxy members, the IAutoHideHost and IDockingTabHost members, and the
-// control overrides (paint, mouse, layout, parenting) through which the fields of DT4 come into play.
+// Written for the gaps of the first commit in C1DockingTab: the raise-event methods of the events that
+// C1.Win.C1DockingTab.4/C1DockingTab.cs declares, RefreshLayout(bool, bool), the tab layout helpers that the layout
+// code of Source/WinForms/Command/C1DockingTab/C1DockingTab.cs calls, update/scroll/close/hit-test/proxy members,
+// the IAutoHideHost and IDockingTabHost members, and the control overrides (paint, mouse, layout, parenting)
+// through which the fields of C1.Win.C1DockingTab.4/C1DockingTab.cs come into play.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -143,9 +144,14 @@ namespace C1.Win.Command
 			return e.Cancel;
 		}
 
-		/// <summary>Raises the <see cref="SelectedIndexChanged"/> event, and <see cref="SelectedTabChanged"/> when the tab changed.</summary>
+		/// <summary>
+		/// Raises the <see cref="SelectedIndexChanged"/> event, and <see cref="SelectedTabChanged"/> when the tab changed.
+		/// The tab of a page selected out of sight (picked from the tab list, or set in code) is scrolled into the row first.
+		/// </summary>
 		protected virtual void OnSelectedIndexChanged(EventArgs e)
 		{
+			if (IsSelectedIndexHidden())
+				ScrollToSelectedTab();
 			SelectedIndexChanged?.Invoke(this, e);
 			CheckSelectedTabChanged();
 		}
@@ -931,6 +937,9 @@ namespace C1.Win.Command
 				tab.TabPages.Add(page);
 				tab.SelectedIndex = 0;
 			}
+			// a parent of its own, never shown, until the drop moves the proxy into a dock, a tab or a floating
+			// window: FloatingDockForm suspends and resumes the layout of the parent of the tab it moves
+			new Control().Controls.Add(tab);
 			return tab;
 		}
 
