@@ -367,7 +367,6 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
 
   public void BeginDrag(MouseEventArgs e)
   {
-    Capture = true;
     _movingForm = true;
     if (_originalTabPanel.Parent is FloatingDockForm)
     {
@@ -396,6 +395,7 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
     this.Location = new Point(newLocation.X, newLocation.Y);
 
     BeginOutline();
+    Capture = true;
   }
 
   private void EndDrag(Point screenPoint)
@@ -685,7 +685,9 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
     {
       case WM_NCLBUTTONDOWN:
         _mouseLeftButtonDownInNcArea = true;
-        if (ThemeRenderer.IsAeroThemeActive() && !IsSizingCursor())
+        // Mono sends a press on the caption as WM_NCLBUTTONDOWN even where WM_NCHITTEST answered HTCLIENT: take it as the client press it is
+        bool client = m.WParam == (IntPtr)HTCLIENT;
+        if (ThemeRenderer.IsAeroThemeActive() && !IsSizingCursor() || client)
         {
           m.Msg = WM_LBUTTONDOWN;
           IntPtr res1 = m.Result;
@@ -697,7 +699,8 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
             _mouseLeftButtonDown = false;
           }
         }
-        base.WndProc(ref m);
+        if (!client)
+          base.WndProc(ref m);
 
         _mouseLeftButtonDownInNcArea = false;
         break;

@@ -383,5 +383,75 @@ namespace C1.Util.Win
 			}
 		}
 		#endregion
+
+		#region window shapes
+		private static readonly HashSet<Control> s_shaped = new HashSet<Control>();
+
+		[StructLayout(LayoutKind.Sequential)]
+		private struct XRectangle
+		{
+			internal short X, Y;
+			internal ushort Width, Height;
+		}
+
+		[DllImport("libXext.so.6")]
+		private static extern void XShapeCombineRectangles(IntPtr display, IntPtr window, int kind, int x, int y, XRectangle[] rects, int count, int op, int ordering);
+
+		/// <summary>
+		/// Windows gives a window the shape of its Region; Mono's X11 driver only clips the painting to it (and applies no
+		/// TransparencyKey), so the window stays a solid rectangle. A control shown through ShowWindow takes the shape of
+		/// its Region from then on.
+		/// </summary>
+		internal static void FollowRegion(Control c)
+		{
+			if (s_shaped.Add(c))
+			{
+				c.RegionChanged += (s, e) => ShapeToRegion((Control)s);
+				c.Disposed += (s, e) => s_shaped.Remove((Control)s);
+			}
+			ShapeToRegion(c);
+		}
+
+		private static void ShapeToRegion(Control c)
+		{
+			IntPtr display = IntPtr.Zero;
+			object hwnd = c.IsHandleCreated ? Hwnd(c.Handle, out display) : null;
+			if (hwnd == null)
+				return;
+			IntPtr whole = GetHwndWindow(hwnd, "WholeWindow");
+			Region region = c.Region;
+			try
+			{
+				bool infinite;
+				using (Graphics g = c.CreateGraphics())
+					infinite = region == null || region.IsInfinite(g);
+				if (infinite)
+				{
+					XShapeCombineMask(display, whole, 0, 0, 0, IntPtr.Zero, 0); // no shape: the whole rectangle
+				}
+				else
+				{
+					RectangleF[] scans;
+					using (Region inside = region.Clone())
+					{
+						inside.Intersect(new Rectangle(Point.Empty, c.Size)); // nothing outside the window counts
+						scans = inside.GetRegionScans(new System.Drawing.Drawing2D.Matrix());
+					}
+					XRectangle[] rects = new XRectangle[scans.Length];
+					for (int i = 0; i < scans.Length; i++)
+					{
+						Rectangle r = Rectangle.Round(scans[i]);
+						rects[i] = new XRectangle { X = (short)r.X, Y = (short)r.Y, Width = (ushort)r.Width, Height = (ushort)r.Height };
+					}
+					XShapeCombineRectangles(display, whole, 0, 0, 0, rects, rects.Length, 0, 0); // ShapeBounding, ShapeSet, Unsorted
+				}
+				XFlush(display);
+			}
+			catch (DllNotFoundException)
+			{
+				// without the shape extension the window stays rectangular
+			}
+		}
+		#endregion
 	}
 }

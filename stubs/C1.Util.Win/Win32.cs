@@ -198,6 +198,8 @@ namespace C1.Util.Win
 				return MonoWindows.SetRawVisible(hWnd, nCmdShow != SW_HIDE);
 			bool was = c.Visible;
 			c.Visible = nCmdShow != SW_HIDE;
+			if (c.Visible)
+				MonoWindows.FollowRegion(c);
 			return was;
 		}
 

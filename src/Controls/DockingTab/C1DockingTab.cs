@@ -342,9 +342,8 @@ namespace C1.Win.Command
 		/// <param name="pageProperties">Page properties to save</param>
 		public static void SaveLayout(Form form, string filename, params string[] pageProperties)
 		{
-			FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.Read);
-			SaveLayout(form, fs, pageProperties);
-			fs.Close();
+			using (FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.Read))
+				SaveLayout(form, fs, pageProperties);
 		}
 
 		/// <summary>
@@ -373,9 +372,8 @@ namespace C1.Win.Command
 		/// <param name="filename">Layout file name</param>
 		public static void RestoreLayout(Form form, string filename)
 		{
-			FileStream fs = new FileStream(filename, FileMode.Open);
-			RestoreLayout(form, fs);
-			fs.Close();
+			using (FileStream fs = new FileStream(filename, FileMode.Open))
+				RestoreLayout(form, fs);
 		}
 
 		private static void ClearTabFlags(Control c)

@@ -715,6 +715,8 @@ namespace C1.Win.Command
 		// override methods - mouse actions
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
+			if (!_controlWithinContainer)
+				return;	// a move that Mono still delivers after Detach()
 			var pt = new Point(e.X, e.Y);
 
 			if (_sizeWidth)

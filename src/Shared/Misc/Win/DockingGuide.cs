@@ -639,6 +639,7 @@ internal class DockingGuide : Form
         if (_finalStyle != filalStyleOld)
         {
             Region region = new Region();
+            region.MakeEmpty(); // only the two zones are repainted (Mono can't clip an infinite region to the guide's shape)
             GetRegion(region, filalStyleOld);
             GetRegion(region, _finalStyle);
             Invalidate(region);
