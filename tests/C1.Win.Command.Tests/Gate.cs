@@ -103,6 +103,33 @@ namespace C1.Win.Command.Tests
 			Gate.Pump(3);
 		}
 
+		[System.Runtime.InteropServices.DllImport("libXtst.so.6")]
+		private static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, ulong delay);
+		[System.Runtime.InteropServices.DllImport("libXtst.so.6")]
+		private static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, ulong delay);
+		[System.Runtime.InteropServices.DllImport("libX11")]
+		private static extern int XFlush(IntPtr display);
+
+		/// <summary>
+		/// The real X pointer (the XTest extension, as xdotool drives it): moves to a screen point and, if asked, presses
+		/// or releases the left button there, then runs the loop, so that Mono's X11 driver makes the messages it makes
+		/// for a user's mouse.
+		/// </summary>
+		internal static void Pointer(System.Drawing.Point screen, bool? press = null)
+		{
+			IntPtr d = (IntPtr)typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUIX11")
+				.GetField("DisplayHandle", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+			XTestFakeMotionEvent(d, -1, screen.X, screen.Y, 0);
+			if (press.HasValue)
+				XTestFakeButtonEvent(d, 1, press.Value, 0);
+			XFlush(d);
+			for (int i = 0; i < 10; i++)
+			{
+				System.Threading.Thread.Sleep(10);
+				Application.DoEvents();
+			}
+		}
+
 		/// <summary>Hands a key to the control as a WM_KEYDOWN through its PreProcessMessage, then its key events.</summary>
 		internal static void Key(Control c, Keys key)
 		{

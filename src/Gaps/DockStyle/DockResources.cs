@@ -290,6 +290,36 @@ namespace C1.Win.Command
 		}
 
 		/// <summary>
+		/// Draws a text as <see cref="Graphics.DrawString(string, Font, Brush, RectangleF, StringFormat)"/> does. A format
+		/// with <see cref="StringFormatFlags.DirectionVertical"/> is drawn as horizontal text turned a quarter clockwise
+		/// (libgdiplus under Mono mis-draws that flag; the rotated transform draws the same everywhere).
+		/// </summary>
+		/// <param name="g">The graphics to draw on.</param>
+		/// <param name="text">The text.</param>
+		/// <param name="font">The font.</param>
+		/// <param name="brush">The brush of the text.</param>
+		/// <param name="bounds">The rectangle to draw in.</param>
+		/// <param name="format">The format of the text.</param>
+		internal static void DrawString(Graphics g, string text, Font font, Brush brush, Rectangle bounds, StringFormat format)
+		{
+			if ((format.FormatFlags & StringFormatFlags.DirectionVertical) == 0)
+			{
+				g.DrawString(text, font, brush, bounds, format);
+				return;
+			}
+			using (StringFormat horizontal = (StringFormat)format.Clone())
+			{
+				horizontal.FormatFlags &= ~StringFormatFlags.DirectionVertical;
+				System.Drawing.Drawing2D.GraphicsState state = g.Save();
+				// turned about the top right corner: the text runs down from there, the rectangle's height is its length
+				g.TranslateTransform(bounds.Right, bounds.Top);
+				g.RotateTransform(90f);
+				g.DrawString(text, font, brush, new RectangleF(0, 0, bounds.Height, bounds.Width), horizontal);
+				g.Restore(state);
+			}
+		}
+
+		/// <summary>
 		/// Returns the text to draw on a tab: one line, without surrounding white space.
 		/// </summary>
 		/// <param name="text">The text of the page.</param>

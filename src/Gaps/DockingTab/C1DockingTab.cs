@@ -335,14 +335,9 @@ namespace C1.Win.Command
 		{
 			if (locations == null)
 				return;
-			foreach (C1DockingTabPage page in _pages)
-			{
-				if (page != null)
-				{
-					page.RestoreLabelLocations(locations);
-					return; // the dictionary holds the labels of every page
-				}
-			}
+			// the callers restore after the pages have moved out to another tab: the saved controls are set directly
+			foreach (KeyValuePair<Control, Point> saved in locations)
+				saved.Key.Location = saved.Value;
 		}
 
 		// collects the mnemonic characters of the tab texts (used by ProcessMnemonic)
@@ -1089,7 +1084,7 @@ namespace C1.Win.Command
 				foreach (C1DockingTabPage page in _pages)
 				{
 					if (page != null && page.TabVisible && !page.TabRect.IsEmpty && e.ClipRectangle.IntersectsWith(page.TabRect))
-						renderer.DrawUnpinnedTab(this, g, page, _pages.IndexOf(page), _selectedIndex, false);
+						renderer.DrawUnpinnedTab(this, g, page, _pages.IndexOf(page), _selectedIndex, _dockVert); // the last argument tells the renderer the strip is vertical
 				}
 				return;
 			}

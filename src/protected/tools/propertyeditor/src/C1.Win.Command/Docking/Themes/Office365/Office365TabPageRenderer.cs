@@ -1106,7 +1106,7 @@ internal class TabPageRenderer : DockingTabPageBase, IDockingTabPageRenderer
                 format.Trimming = StringTrimming.None;
             }
         }
-        g.DrawString(s, font, brush, layoutRectangle, format);
+        DockResources.DrawString(g, s, font, brush, layoutRectangle, format);
     }
 
     #endregion
