@@ -398,15 +398,17 @@ namespace C1.Util.Win
 		private static extern void XShapeCombineRectangles(IntPtr display, IntPtr window, int kind, int x, int y, XRectangle[] rects, int count, int op, int ordering);
 
 		/// <summary>
-		/// Windows gives a window the shape of its Region; Mono's X11 driver only clips the painting to it (and applies no
-		/// TransparencyKey), so the window stays a solid rectangle. A control shown through ShowWindow takes the shape of
-		/// its Region from then on.
+		/// Windows gives a window the shape of its Region and makes a form's TransparencyKey colour see-through; Mono's X11
+		/// driver only clips the painting to the Region and ignores the key, so the window stays a solid rectangle. A control
+		/// shown through ShowWindow takes the shape of its Region (of what it paints off the key, if it has no Region) from
+		/// then on.
 		/// </summary>
 		internal static void FollowRegion(Control c)
 		{
 			if (s_shaped.Add(c))
 			{
 				c.RegionChanged += (s, e) => ShapeToRegion((Control)s);
+				c.Resize += (s, e) => ShapeToRegion((Control)s);
 				c.Disposed += (s, e) => s_shaped.Remove((Control)s);
 			}
 			ShapeToRegion(c);
@@ -425,7 +427,17 @@ namespace C1.Util.Win
 				bool infinite;
 				using (Graphics g = c.CreateGraphics())
 					infinite = region == null || region.IsInfinite(g);
-				if (infinite)
+				Form form = c as Form;
+				if (infinite && form != null && !form.TransparencyKey.IsEmpty && c.Width > 0 && c.Height > 0)
+				{
+					using (Bitmap image = new Bitmap(c.Width, c.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb))
+					{
+						c.DrawToBitmap(image, new Rectangle(Point.Empty, c.Size));
+						image.MakeTransparent(form.TransparencyKey);
+						ShapeToImage(c.Handle, image);
+					}
+				}
+				else if (infinite)
 				{
 					XShapeCombineMask(display, whole, 0, 0, 0, IntPtr.Zero, 0); // no shape: the whole rectangle
 				}

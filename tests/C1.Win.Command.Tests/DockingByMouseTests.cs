@@ -59,9 +59,12 @@ namespace C1.Win.Command.Tests
 			}
 		}
 
-		[Fact]
-		public void ADraggedPageFollowsThePointerOverAGuideThatShowsOnlyItsTargetsAndFloatsWhereDropped()
+		[Theory]
+		[InlineData(DockingStyle.VS2010)] // the guide's Region shapes it
+		[InlineData(DockingStyle.VS2005)] // the guide has no Region: its TransparencyKey shapes it
+		public void ADraggedPageFollowsThePointerOverAGuideThatShowsOnlyItsTargetsAndFloatsWhereDropped(DockingStyle style)
 		{
+			((C1CommandDock)_left.Parent).DockingStyle = ((C1CommandDock)_right.Parent).DockingStyle = style;
 			var b = _left.TabPages[1];
 			Point drop = Form.PointToScreen(new Point(400, 250));
 			DragTo(Center(_left, b.TabBounds), drop);
