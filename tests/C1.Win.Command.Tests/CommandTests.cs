@@ -183,6 +183,10 @@ namespace C1.Win.Command.Tests
 			Assert.Equal(all, Texts(tb.CommandLinks));
 			_holder.Layout = two;
 			Assert.Equal("New Save", Texts(tb.CommandLinks));
+			// after a reset the same layout string applies again
+			_holder.LayoutReset();
+			_holder.Layout = two;
+			Assert.Equal("New Save", Texts(tb.CommandLinks));
 			_holder.LayoutKeyName = "CommandTestsLayout";
 			_holder.LayoutSaveInAppConfig();
 			_holder.ResetToolbar("Std");

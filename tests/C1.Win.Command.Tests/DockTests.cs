@@ -249,10 +249,57 @@ namespace C1.Win.Command.Tests
 
 
 		[Fact]
+		public void CommandDraggedFromTheCustomizersCommandsPageLandsWhereItIsDropped()
+		{
+			C1ToolBar tb = AddToolBar("Standard", "One", "Two");
+			_holder.Commands.Add(new C1Command { Text = "Print", Name = "StandardPrint" });
+			foreach (C1Command c in _holder.Commands)
+				c.Category = "File";
+			Show();
+			_holder.Customize();
+			Gate.Pump();
+			C1CustomizerForm customizer = Customizer();
+			TabControl tabs = Find<TabControl>(customizer, x => true);
+			// the controls of both pages lie on their page, where the user sees and clicks them
+			foreach (TabPage page in tabs.TabPages)
+				foreach (Control c in page.Controls)
+					Assert.True(page.ClientRectangle.Contains(c.Bounds), c.Text + " " + c.Bounds + " on " + page.ClientSize);
+			tabs.SelectedIndex = 1;
+			Gate.Pump();
+			C1ToolBar commands = Find<C1ToolBar>(customizer, x => x != tb);
+			C1CommandLink print = commands.CommandLinks[2];
+			Assert.Equal("Print", print.Command.Text);
+
+			// press on Print, move onto Two and release: while the button is held, the X server sends the pointer
+			// events to the commands bar, and Mono hands them to the dragger that holds the capture in the bar's
+			// coordinates
+			Point down = commands.PointToScreen(Input.Mid(print));
+			Cursor.Position = down;
+			Input.Down(commands, Input.Mid(print));
+			Control dragger = (Control)typeof(CommandLinkDragger).GetField("_ldd", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+			Point onTwo = tb.PointToScreen(Input.Mid(tb.CommandLinks[1]));
+			foreach (Point screen in new[] { down, new Point(down.X + 8, down.Y), onTwo })
+			{
+				Cursor.Position = screen;
+				Point p = commands.PointToClient(screen);
+				Input.Post(dragger, 0x200, (System.IntPtr)1, (System.IntPtr)((p.Y << 16) | (p.X & 0xFFFF)));
+			}
+			Point up = commands.PointToClient(onTwo);
+			Input.Post(dragger, 0x202, System.IntPtr.Zero, (System.IntPtr)((up.Y << 16) | (up.X & 0xFFFF)));
+			Assert.Equal("One;Print;Two;", Texts(tb.CommandLinks, false));
+			Assert.Equal(3, commands.CommandLinks.Count);
+			customizer.Close();
+		}
+
+		[Fact]
 		public void DockHoldsEitherToolBarsOrDockingTabs()
 		{
 			AddToolBar("Standard", "One");
-			Assert.IsType<System.InvalidOperationException>(Gate.Error(() => _dock.Controls.Add(new C1DockingTab())));
+			C1DockingTab refused = new C1DockingTab();
+			Assert.IsType<System.InvalidOperationException>(Gate.Error(() => _dock.Controls.Add(refused)));
+			// the refused tab is not left in the dock, which still takes toolbars
+			Assert.False(_dock.Controls.Contains(refused));
+			AddToolBar("Edit", "Two");
 			C1CommandDock tabs = new C1CommandDock { Dock = DockStyle.Left };
 			tabs.Controls.Add(new C1DockingTab());
 			Assert.IsType<System.InvalidOperationException>(Gate.Error(() => tabs.Controls.Add(new C1ToolBar())));

@@ -136,6 +136,14 @@ namespace C1.Win.Command.Tests
 				using (Bitmap b = Paint(bar))
 					hot = At(b, p.X, p.Y);
 			}
+			// hot colours set by the application show on the hot link at the next paint
+			bar.BackHiColor = Color.Red;
+			bar.ForeHiColor = Color.Yellow;
+			using (Bitmap b = Paint(bar))
+			{
+				Assert.True(Has(b, newLink.Bounds, Color.Red));
+				Assert.True(Has(b, newLink.TextRect, Color.Yellow));
+			}
 			Input.Down(bar, Input.Mid(newLink));
 			using (Bitmap b = Paint(bar))
 				pressed = At(b, p.X, p.Y);
@@ -143,6 +151,20 @@ namespace C1.Win.Command.Tests
 			Assert.NotEqual(normal, hot);
 			Assert.NotEqual(hot, pressed);
 			Assert.NotEqual(normal, pressed);
+		}
+
+		[Fact]
+		public void ToolBarInDropDownMenuStylePaintsItsLinks()
+		{
+			C1ToolBar bar = new C1ToolBar { CommandHolder = _holder, ToolBarStyle = ToolBarStyleEnum.DropDownMenu };
+			bar.CommandLinks.AddRange(Links());
+			Form.Controls.Add(bar);
+			Show();
+			using (Bitmap b = Paint(bar))
+			{
+				Assert.True(Has(b, bar.CommandLinks[0].ImageRect, Color.Lime));
+				Assert.True(Darkest(b, bar.CommandLinks[1].TextRect) < 3 * 60);
+			}
 		}
 
 		[Fact]

@@ -65,6 +65,7 @@ namespace C1.Win.Command
 
 			// toolbars page
 			TabPage toolbarsPage = new TabPage("Toolbars");
+			toolbarsPage.Size = new Size(356, 264);
 			m_toolbarList = new CheckedListBox();
 			m_toolbarList.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom;
 			m_toolbarList.Location = new Point(6, 6);
@@ -84,6 +85,7 @@ namespace C1.Win.Command
 
 			// commands page
 			TabPage commandsPage = new TabPage("Commands");
+			commandsPage.Size = new Size(356, 264);
 			Label categories = new Label();
 			categories.AutoSize = true;
 			categories.Location = new Point(6, 6);

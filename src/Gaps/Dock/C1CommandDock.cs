@@ -821,24 +821,45 @@ namespace C1.Win.Command
 		#region implementation
 
 		/// <summary>
-		/// Raises the ControlAdded event: a dock holds either toolbars or docking tabs; a docking tab takes this
-		/// dock as its master dock.
+		/// The dock's children: a dock holds either toolbars or docking tabs, so a control of the other kind is
+		/// refused before it is added.
+		/// </summary>
+		private class CommandDockControlCollection : Control.ControlCollection
+		{
+			private readonly C1CommandDock owner;
+
+			public CommandDockControlCollection(C1CommandDock owner)
+				: base(owner) { this.owner = owner; }
+
+			public override void Add(Control value)
+			{
+				if ((value is C1DockingTab && owner.HasToolBars) || (value is C1ToolBar && owner.br))
+					throw new InvalidOperationException(Strings.BothToolbarAndDockingTab);
+				base.Add(value);
+			}
+		}
+
+		/// <summary>
+		/// Creates the collection that refuses a toolbar in a dock of docking tabs and a docking tab in a dock
+		/// of toolbars.
+		/// </summary>
+		protected override Control.ControlCollection CreateControlsInstance()
+		{
+			return new CommandDockControlCollection(this);
+		}
+
+		/// <summary>
+		/// Raises the ControlAdded event: a docking tab takes this dock as its master dock.
 		/// </summary>
 		protected override void OnControlAdded(ControlEventArgs e)
 		{
 			C1DockingTab tab = e.Control as C1DockingTab;
 			if (tab != null)
 			{
-				if (HasToolBars)
-					throw new InvalidOperationException(Strings.BothToolbarAndDockingTab);
 				if (tab.Dock != DockStyle.None)
 					tab.Dock = DockStyle.None;
 				if (tab.MasterDock == null)
 					tab.MasterDock = this;
-			}
-			else if (e.Control is C1ToolBar && br)
-			{
-				throw new InvalidOperationException(Strings.BothToolbarAndDockingTab);
 			}
 			base.OnControlAdded(e);
 		}

@@ -3062,6 +3062,7 @@ namespace C1.Win.Command
 		/// </summary>
 		public void LayoutReset()
 		{
+			_layout = string.Empty;
 			_commandXML.Unsupported = true;
 			_commandXML.XmlParse(_defaultLayout);
 			foreach (C1CommandHolder ch in _associatedHolders)

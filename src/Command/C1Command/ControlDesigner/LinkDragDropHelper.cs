@@ -156,7 +156,7 @@ internal class CommandLinkDragger : System.Windows.Forms.Control
 
 			_dragging = false;
 
-			Point p = PointToScreen(new Point(e.X, e.Y));
+			Point p = Control.MousePosition;
 
 			_hoverBar = FindBarFromScreenPoint(p);
 
@@ -206,7 +206,7 @@ internal class CommandLinkDragger : System.Windows.Forms.Control
 
 	protected override void OnMouseMove(MouseEventArgs e)
 	{
-		Point p = PointToScreen(new Point(e.X, e.Y));
+		Point p = Control.MousePosition;
 
 		if (!_dragging)
 		{

@@ -944,15 +944,15 @@ namespace C1.Win.Command
             // Back color for the image bar area
             if (!commandLink.IsRecent && vsd.BackImage == null)
             {
-                brush = vsd.CreateBrush(ControlPaint.LightLight(GetBackColor((C1CommandMenu)commandLink.Bar, vsd, ItemStateEnum.Normal)));
+                brush = vsd.CreateBrush(ControlPaint.LightLight(GetBackColor(commandLink.Bar as C1CommandMenu, vsd, ItemStateEnum.Normal)));
             }
             else if (vsd.BackImage != null && vsd.BackImageInImageBar)
             {
-                brush = vsd.CreateBrush(GetBackColor((C1CommandMenu)commandLink.Bar, vsd, ItemStateEnum.Normal));
+                brush = vsd.CreateBrush(GetBackColor(commandLink.Bar as C1CommandMenu, vsd, ItemStateEnum.Normal));
             }
             else
             {
-                brush = vsd.CreateForeBrush(GetBackColor((C1CommandMenu)commandLink.Bar, vsd, ItemStateEnum.Normal));
+                brush = vsd.CreateForeBrush(GetBackColor(commandLink.Bar as C1CommandMenu, vsd, ItemStateEnum.Normal));
             }
 
             // Rounded corners

@@ -2391,6 +2391,9 @@ namespace C1.Win.Command
 		/// <param name="e">An <see cref="EventArgs"/> that contains the event data.</param>
 		protected virtual void OnBackHiColorChanged(EventArgs e)
 		{
+			if (m_styleDescriptor != null)
+				m_styleDescriptor.Reset();
+			Invalidate();
 			if (this.BackHiColorChangedEvent != null)
 				this.BackHiColorChangedEvent(this, e);
 		}
@@ -2403,6 +2406,9 @@ namespace C1.Win.Command
 		/// <param name="e">An <see cref="EventArgs"/> that contains the event data.</param>
 		protected virtual void OnForeHiColorChanged(EventArgs e)
 		{
+			if (m_styleDescriptor != null)
+				m_styleDescriptor.Reset();
+			Invalidate();
 			if (this.ForeHiColorChangedEvent != null)
 				this.ForeHiColorChangedEvent(this, e);
 		}
