@@ -2392,6 +2392,9 @@ namespace C1.Win.Command
 		/// <param name="e">An <see cref="EventArgs"/> that contains the event data.</param>
 		protected virtual void OnBackHiColorChanged(EventArgs e)
 		{
+			if (m_styleDescriptor != null)
+				m_styleDescriptor.Reset();
+			Invalidate();
 			if (this.BackHiColorChangedEvent != null)
 				this.BackHiColorChangedEvent(this, e);
 		}
@@ -2404,6 +2407,9 @@ namespace C1.Win.Command
 		/// <param name="e">An <see cref="EventArgs"/> that contains the event data.</param>
 		protected virtual void OnForeHiColorChanged(EventArgs e)
 		{
+			if (m_styleDescriptor != null)
+				m_styleDescriptor.Reset();
+			Invalidate();
 			if (this.ForeHiColorChangedEvent != null)
 				this.ForeHiColorChangedEvent(this, e);
 		}
