@@ -186,6 +186,42 @@ namespace C1.Util.Win
 		private static extern int XFreePixmap(IntPtr display, IntPtr pixmap);
 		[DllImport("libXext.so.6")]
 		private static extern void XShapeCombineMask(IntPtr display, IntPtr window, int kind, int x, int y, IntPtr mask, int op);
+		[DllImport("libX11")]
+		private static extern IntPtr XDefaultRootWindow(IntPtr display);
+		[DllImport("libX11")]
+		private static extern int XReparentWindow(IntPtr display, IntPtr window, IntPtr parent, int x, int y);
+		[DllImport("libX11")]
+		private static extern int XSelectInput(IntPtr display, IntPtr window, IntPtr mask);
+
+		/// <summary>
+		/// Fits a raw window to how Windows treats it. A WS_POPUP window given a parent is a top-level window that
+		/// the parent only owns, placed in screen coordinates; Mono's X11 driver makes it an X child of the parent,
+		/// so it is moved to the root window. And the window asks X for no enter events: Mono's loop takes an enter
+		/// that follows a released pointer grab (the window shown under the pointer from a MouseUp, while the control
+		/// still has the capture) to be a control's and fails on a plain NativeWindow; Windows sends none anyway.
+		/// </summary>
+		private static void Adopt(object hwnd, IntPtr display)
+		{
+			const int WS_POPUP = unchecked((int)0x80000000), WS_CHILD = 0x40000000, EnterWindowMask = 0x10;
+			Type type = hwnd.GetType();
+			int style = Convert.ToInt32(type.GetField("initial_style", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hwnd));
+			IntPtr whole = GetHwndWindow(hwnd, "WholeWindow");
+			if ((style & (WS_POPUP | WS_CHILD)) == WS_POPUP && type.GetProperty("Parent", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(hwnd, null) != null)
+			{
+				SetHwndProperty(hwnd, "Parent", null);
+				XReparentWindow(display, whole, XDefaultRootWindow(display), (int)type.GetField("x", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hwnd),
+					(int)type.GetField("y", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hwnd));
+			}
+			Type attributesType = s_swf.GetType("System.Windows.Forms.XWindowAttributes");
+			MethodInfo get = s_swf.GetType("System.Windows.Forms.XplatUIX11").GetMethod("XGetWindowAttributes", BindingFlags.Static | BindingFlags.NonPublic);
+			foreach (IntPtr window in new[] { whole, GetHwndWindow(hwnd, "ClientWindow") })
+			{
+				object[] args = { display, window, Activator.CreateInstance(attributesType) };
+				get.Invoke(null, args);
+				long mask = ((IntPtr)attributesType.GetField("your_event_mask", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(args[2])).ToInt64();
+				XSelectInput(display, window, new IntPtr(mask & ~EnterWindowMask));
+			}
+		}
 
 		// X has no per-pixel alpha here: the window takes the shape of the picture's visible pixels, so what lies
 		// under its transparent parts shows through (and nothing of an earlier picture stays there).
@@ -270,6 +306,7 @@ namespace C1.Util.Win
 				IntPtr client = GetHwndWindow(hwnd, "ClientWindow");
 				if (visible)
 				{
+					Adopt(hwnd, display);
 					XMapWindow(display, whole);
 					if (client != whole)
 						XMapWindow(display, client);
@@ -312,6 +349,10 @@ namespace C1.Util.Win
 
 		internal static void SetRawBounds(IntPtr h, Rectangle r)
 		{
+			IntPtr display;
+			object hwnd = Hwnd(h, out display);
+			if (hwnd != null)
+				Adopt(hwnd, display);
 			Type xplatui = s_swf.GetType("System.Windows.Forms.XplatUI");
 			MethodInfo mi = xplatui == null ? null : xplatui.GetMethod("SetWindowPos", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public,
 				null, new[] { typeof(IntPtr), typeof(int), typeof(int), typeof(int), typeof(int) }, null);

@@ -11,13 +11,14 @@ namespace C1.Win.Command.Tests
 	/// </summary>
 	public class RadialMenuTests : FormTest
 	{
-		private const int WM_MOUSEMOVE = 0x200, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202;
+		private const int WM_MOUSEMOVE = 0x200, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202, WM_RBUTTONDOWN = 0x204, WM_RBUTTONUP = 0x205;
 		private readonly C1RadialMenu _menu;
 		private Point _centre; // the wheel's centre on the screen
 
 		public RadialMenuTests()
 		{
 			_menu = new C1RadialMenu(); // after the base class has passed the licence gate
+			Form.Location = new Point(60, 40); // not at the screen's origin: the wheel is asked for in the form's coordinates
 		}
 
 		public override void Dispose()
@@ -162,6 +163,62 @@ namespace C1.Win.Command.Tests
 			Assert.True(b.Checked);
 			Assert.False(a.Checked);
 			Assert.Equal("Check A Uncheck A Check B ", events);
+		}
+
+		[Fact]
+		public void WheelShownFromAMouseUpUnderThePointerLeavesTheLoopRunning()
+		{
+			_menu.Items.Add(new RadialMenuItem { Text = "Red", BackColor = Color.Red });
+			Point at = new Point(300, 250);
+			Form.MouseUp += (s, e) => { if (e.Button == MouseButtons.Right) _menu.ShowMenu(Form, e.Location); };
+			Show();
+			Cursor.Position = Form.PointToScreen(at);
+			Gate.Pump();
+
+			// a right-click as the X server reports it: the control has the pointer grabbed from the press until after MouseUp
+			IntPtr xy = (IntPtr)(at.X | at.Y << 16);
+			Exception error = Gate.Error(() =>
+			{
+				Input.Post(Form, WM_RBUTTONDOWN, (IntPtr)2, xy);
+				Input.Post(Form, WM_RBUTTONUP, IntPtr.Zero, xy);
+				Gate.Pump();
+			});
+			Assert.Null(error);
+			Assert.True(_menu.IsOpen);
+		}
+
+		[Fact]
+		public void MnemonicAmpersandOfATextIsNotDrawn()
+		{
+			var item = new RadialMenuItem { Text = "New", BackColor = Color.White };
+			_menu.Items.Add(item);
+			ShowAt(new Point(300, 250));
+			Rectangle plain = Ink(new Rectangle(_centre.X - 22, _centre.Y - 80, 44, 28));
+			_menu.HideMenu();
+			item.Text = "&New";
+			ShowAt(new Point(300, 250));
+			Rectangle mnemonic = Ink(new Rectangle(_centre.X - 22, _centre.Y - 80, 44, 28));
+			Assert.False(plain.IsEmpty);
+			Assert.True(Math.Abs(plain.Left - mnemonic.Left) <= 1 && Math.Abs(plain.Right - mnemonic.Right) <= 1, plain + " vs " + mnemonic);
+		}
+
+		// The box around the dark pixels (the text) of a part of the screen.
+		private static Rectangle Ink(Rectangle screen)
+		{
+			Rectangle ink = Rectangle.Empty;
+			using (var shot = new Bitmap(screen.Width, screen.Height))
+			{
+				using (Graphics g = Graphics.FromImage(shot))
+					g.CopyFromScreen(screen.Location, Point.Empty, screen.Size);
+				for (int y = 0; y < shot.Height; y++)
+					for (int x = 0; x < shot.Width; x++)
+					{
+						Color c = shot.GetPixel(x, y);
+						if (c.R + c.G + c.B < 300)
+							ink = ink.IsEmpty ? new Rectangle(x, y, 1, 1) : Rectangle.Union(ink, new Rectangle(x, y, 1, 1));
+					}
+			}
+			return ink;
 		}
 
 		private static Color Pixel(Point screen)

@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using System.Drawing.Text;
 using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.Command;
@@ -464,7 +465,7 @@ internal class RadialMenuWindow : LayeredPopupWindow
 			float width = Math.Max(40, (float)(2 * Math.PI * radius * sweep / 360) - 4);
 			var r = new RectangleF(centre.X - width / 2, top + imageSize, width, textHeight);
 			using (var brush = new SolidBrush(fore))
-			using (var format = new StringFormat { Alignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter, FormatFlags = StringFormatFlags.NoWrap })
+			using (var format = new StringFormat { Alignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter, FormatFlags = StringFormatFlags.NoWrap, HotkeyPrefix = HotkeyPrefix.Show })
 			{
 				g.DrawString(text, font, brush, r, format);
 			}
