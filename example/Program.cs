@@ -44,9 +44,9 @@ namespace C1CommandExample
 			C1MainMenu mainMenu = new C1MainMenu { Dock = DockStyle.Top };
 			mainMenu.CommandLinks.AddRange(new[] { new C1CommandLink(fileMenu), new C1CommandLink(formatMenu) });
 
-			// a toolbar in a command dock at the top
+			// a toolbar in a command dock at the top, its buttons showing their text (the commands have no images)
 			C1CommandDock dock = new C1CommandDock { Dock = DockStyle.Top };
-			C1ToolBar toolBar = new C1ToolBar { Text = "Standard", CommandHolder = holder };
+			C1ToolBar toolBar = new C1ToolBar { Text = "Standard", CommandHolder = holder, ButtonLookHorz = ButtonLookFlags.Text };
 			toolBar.CommandLinks.AddRange(new[] { new C1CommandLink(newCmd), new C1CommandLink(openCmd), new C1CommandLink(boldCmd) });
 			dock.Controls.Add(toolBar);
 
