@@ -186,6 +186,8 @@ namespace C1.Util.Win
 		private static extern int XFreePixmap(IntPtr display, IntPtr pixmap);
 		[DllImport("libXext.so.6")]
 		private static extern void XShapeCombineMask(IntPtr display, IntPtr window, int kind, int x, int y, IntPtr mask, int op);
+		[DllImport("libXext.so.6")]
+		private static extern void XShapeCombineRectangles(IntPtr display, IntPtr window, int kind, int x, int y, IntPtr rectangles, int count, int op, int ordering);
 		[DllImport("libX11")]
 		private static extern IntPtr XDefaultRootWindow(IntPtr display);
 		[DllImport("libX11")]
@@ -307,6 +309,18 @@ namespace C1.Util.Win
 				if (visible)
 				{
 					Adopt(hwnd, display);
+					if (w == null || w.Image == null)
+					{
+						// a layered window shows nothing (and takes no pointer) until it is given its first picture
+						try
+						{
+							XShapeCombineRectangles(display, whole, 0, 0, 0, IntPtr.Zero, 0, 0, 0); // ShapeBounding, no rectangles, ShapeSet
+						}
+						catch (DllNotFoundException)
+						{
+							// without the shape extension the window stays rectangular
+						}
+					}
 					XMapWindow(display, whole);
 					if (client != whole)
 						XMapWindow(display, client);

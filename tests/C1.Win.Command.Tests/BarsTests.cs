@@ -249,5 +249,28 @@ namespace C1.Win.Command.Tests
 			Assert.False(popup.Visible);
 			Assert.True(C1CommandStack.CurrentStack.IsEmpty);
 		}
+
+		[Fact]
+		public void MenuDroppedByKeyUnderTheRestingPointerIsMovedFromItsFirstItem()
+		{
+			C1CommandMenu file = Menu("&File", Cmd("&New"), Cmd("&Open"), Cmd("&Save"));
+			var mm = new C1MainMenu();
+			mm.CommandLinks.Add(new C1CommandLink(file));
+			Form.Controls.Add(mm);
+			Show();
+			Filter(Form, WM_SYSKEYDOWN, Keys.F);
+			Form popup = ((IBarInternal)file).MenuForm;
+			Point save = popup.PointToScreen(Input.Mid(file.CommandLinks[2]));
+			Filter(Form, WM_KEYDOWN, Keys.Escape);
+			Filter(Form, WM_KEYDOWN, Keys.Escape);
+
+			// the pointer rests where Save will be; the menu (and its shadow) appear under it without a move
+			Cursor.Position = save;
+			Gate.Pump();
+			Filter(Form, WM_SYSKEYDOWN, Keys.F);
+			Filter(Form, WM_KEYDOWN, Keys.Down);
+			Filter(Form, WM_KEYDOWN, Keys.Enter);
+			Assert.Equal("Open;", _ran);
+		}
 	}
 }
