@@ -183,7 +183,7 @@ namespace C1.Win.Command.Tests
 				Gate.Pump();
 			});
 			Assert.Null(error);
-			Assert.True(_menu.IsOpen);
+			Assert.NotNull(Popup);
 		}
 
 		[Fact]
