@@ -141,7 +141,7 @@ namespace C1.Win.Command.Tests
 			bar.ForeHiColor = Color.Yellow;
 			using (Bitmap b = Paint(bar))
 			{
-				Assert.True(Has(b, newLink.Bounds, Color.Red));
+				Assert.Equal(Color.Red.ToArgb(), At(b, newLink.Bounds.X + 2, newLink.Bounds.Y + 3).ToArgb());	// the frame too
 				Assert.True(Has(b, newLink.TextRect, Color.Yellow));
 			}
 			Input.Down(bar, Input.Mid(newLink));

@@ -60,7 +60,7 @@ namespace C1.Win.Command
 			Color checkedBack = BlendColors(hi, back, 0.7f);
 
 			btnColorTable[TOOLBAR.TS_NORMAL] = Solid(SystemColors.ControlDark, SystemColors.ControlLightLight, ForeColor, back, Color.Transparent);
-			btnColorTable[TOOLBAR.TS_HOT] = Solid(hi, hi, ForeHiColor, hi, pressed);
+			btnColorTable[TOOLBAR.TS_HOT] = Solid(hi, hi, ForeHiColor, hi, hi);
 			btnColorTable[TOOLBAR.TS_PRESSED] = Solid(pressed, pressed, ForeHiColor, pressed, pressed);
 			btnColorTable[TOOLBAR.TS_CHECKED] = Solid(hi, hi, ForeColor, checkedBack, hi);
 			btnColorTable[TOOLBAR.TS_HOTCHECKED] = Solid(pressed, pressed, ForeHiColor, hi, pressed);
