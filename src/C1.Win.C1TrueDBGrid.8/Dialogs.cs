@@ -854,11 +854,11 @@ namespace C1.Win.Command
 						g.TranslateTransform(xc, yc);
 						g.RotateTransform(180);
 						Rectangle rc = new Rectangle(-_textRect.Width / 2, -_textRect.Height / 2, _textRect.Width, _textRect.Height);
-						g.DrawString(_caption, Font, fontBrush, rc, format);
+						DockResources.DrawString(g, _caption, Font, fontBrush, rc, format);
 						g.EndContainer(containerState);
 					}
 					else
-						g.DrawString(_caption, Font, fontBrush, _textRect, format);
+						DockResources.DrawString(g, _caption, Font, fontBrush, _textRect, format);
 				}
 
 			}

@@ -330,5 +330,31 @@ namespace C1.Win.Command.Tests
 			Filter(Form, WM_KEYDOWN, Keys.Enter);
 			Assert.Equal("Open;", _ran);
 		}
+
+		[Fact]
+		public void SideCaptionDrawsItsWholeTextAlongTheStrip()
+		{
+			var menu = new C1CommandMenu();
+			menu.SideCaption.Text = "Editing";
+			menu.SideCaption.ForeColor = Color.White;
+			menu.SideCaption.BarGradientBegin = menu.SideCaption.BarGradientEnd = Color.Navy;
+			menu.SideCaption.b(new Rectangle(0, 0, 24, 120));
+			int light = 0, top = 120, bottom = 0;
+			using (var shot = new Bitmap(24, 120))
+			{
+				using (Graphics g = Graphics.FromImage(shot))
+					menu.SideCaption.c(g);
+				for (int x = 0; x < 24; x++)
+					for (int y = 0; y < 120; y++)
+						if (shot.GetPixel(x, y).GetBrightness() > 0.7f)
+						{
+							light++;
+							top = Math.Min(top, y);
+							bottom = Math.Max(bottom, y);
+						}
+			}
+			// the text runs up the strip: light pixels over the length of "Editing", not a few letters
+			Assert.True(light > 60 && bottom - top > 30, light + " light pixels from y " + top + " to " + bottom);
+		}
 	}
 }
