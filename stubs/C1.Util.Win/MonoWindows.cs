@@ -192,8 +192,6 @@ namespace C1.Util.Win
 		private static extern int XFreePixmap(IntPtr display, IntPtr pixmap);
 		[DllImport("libXext.so.6")]
 		private static extern void XShapeCombineMask(IntPtr display, IntPtr window, int kind, int x, int y, IntPtr mask, int op);
-		[DllImport("libXext.so.6")]
-		private static extern void XShapeCombineRectangles(IntPtr display, IntPtr window, int kind, int x, int y, IntPtr rectangles, int count, int op, int ordering);
 		[DllImport("libX11")]
 		private static extern IntPtr XDefaultRootWindow(IntPtr display);
 		[DllImport("libX11")]
@@ -320,7 +318,7 @@ namespace C1.Util.Win
 						// a layered window shows nothing (and takes no pointer) until it is given its first picture
 						try
 						{
-							XShapeCombineRectangles(display, whole, 0, 0, 0, IntPtr.Zero, 0, 0, 0); // ShapeBounding, no rectangles, ShapeSet
+							XShapeCombineRectangles(display, whole, 0, 0, 0, new XRectangle[0], 0, 0, 0); // ShapeBounding, no rectangles, ShapeSet
 						}
 						catch (DllNotFoundException)
 						{
