@@ -39,7 +39,7 @@ namespace C1.Win.Command.Tests
 			return tab;
 		}
 
-		private static Point Center(Control c, Rectangle r) => c.PointToScreen(new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+		private static Point Center(Control c, Rectangle r) => c.PointToScreen(Input.Center(r));
 
 		// presses at from, moves to the point in steps; the button stays down
 		private static void DragTo(Point from, Point to)
