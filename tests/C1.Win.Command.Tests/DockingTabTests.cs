@@ -45,6 +45,12 @@ namespace C1.Win.Command.Tests
 			Assert.False(tab.TabPages[0].Visible);
 			tab.SelectedIndex = 0;
 			Assert.Equal(new[] { "changing 1", "changing 1", "changed 1", "changing 0", "changed 0" }, log);
+
+			// an index on a hidden last tab selects the nearest visible tab
+			tab.TabPages.Add(new C1DockingTabPage());
+			tab.TabPages[1].TabVisible = tab.TabPages[2].TabVisible = false;
+			tab.SelectedIndex = 2;
+			Assert.Equal(0, tab.SelectedIndex);
 		}
 
 		[Fact]

@@ -1010,6 +1010,7 @@ namespace C1.Win.Command
 
 		private int FindVisibleTabIndex(int idx)
 		{
+			int start = Math.Min(idx, _pages.Count - 1);
 			for (int i = 0; i < _pages.Count; i++)
 			{
 				if (idx < -1)
@@ -1027,8 +1028,10 @@ namespace C1.Win.Command
 				if (_pages[idx].TabVisible)
 					return idx;
 
-				if (idx + 1 < _pages.Count)
+				if (idx >= start && idx + 1 < _pages.Count)
 					idx++;
+				else if (idx >= start)
+					idx = start - 1;
 				else
 					idx--;
 			}
