@@ -40,7 +40,7 @@ internal class ImageCache : IDisposable
 			return null;
 
 		var colorString = ToString(color, "");
-		var name = $"{image.GetHashCode()}_{colorString}";
+		var name = $"{image.GetHashCode()}_{colorString}_{white}";
 		if (_models.ContainsKey(name))
 		{
 			return _models[name];
@@ -77,7 +77,10 @@ internal class ImageCache : IDisposable
 			return s_cache[name];
 		using (var stream = GetResourceStream(name))
 		{
-			var image = Image.FromStream(stream);
+			// the image keeps reading its stream, so it gets a copy that stays open
+			var memory = new MemoryStream();
+			stream.CopyTo(memory);
+			var image = Image.FromStream(memory);
 			return s_cache[name] = image;
 		}
 	}
