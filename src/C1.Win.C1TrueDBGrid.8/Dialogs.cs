@@ -799,6 +799,7 @@ namespace C1.Win.Command
 			if (Painter != null)
 				backBrush = Painter.GetBackgroundBrush(_bounds);
 
+			bool ownsBrush = backBrush == null;
 			if(backBrush == null)
 				backBrush = new LinearGradientBrush(_bounds, BarGradientBegin, BarGradientEnd, GradientDirection);
 
@@ -815,6 +816,8 @@ namespace C1.Win.Command
 			}
 			else
 			g.FillRectangle(backBrush, _bounds);
+			if (ownsBrush)
+				backBrush.Dispose();
 
 			if (Image != null || _icon != null)
 			{
@@ -835,6 +838,8 @@ namespace C1.Win.Command
 					}
 
 					g.DrawImage(img, _imageRect, 0, 0, img.Width, img.Height, GraphicsUnit.Pixel);
+					if (_icon != null)
+						img.Dispose();
 				}
 			}
 
