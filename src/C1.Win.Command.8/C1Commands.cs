@@ -138,12 +138,13 @@ namespace C1.Win.Command
 		/// <param name="c">The ICollection whose elements should be added to the end of the collection.</param>
 		public override void AddRange(ICollection c)
 		{
+			ArrayList toAdd = new ArrayList();
 			foreach(object o in c)
 			{
-				if(!CheckAdd(o))
-					return;
+				if(CheckAdd(o))
+					toAdd.Add(o);
 			}
-			base.AddRange (c);
+			base.AddRange (toAdd);
 		}
 
 		/// <summary>
@@ -164,12 +165,13 @@ namespace C1.Win.Command
 		/// <param name="c">The ICollection whose elements should be added to the collection.</param>
 		public override void InsertRange(int index, ICollection c)
 		{
+			ArrayList toAdd = new ArrayList();
 			foreach(object o in c)
 			{
-				if(!CheckAdd(o))
-					return;
+				if(CheckAdd(o))
+					toAdd.Add(o);
 			}
-			base.InsertRange (index, c);
+			base.InsertRange (index, toAdd);
 		}
 
 
