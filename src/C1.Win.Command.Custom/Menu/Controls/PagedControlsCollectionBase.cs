@@ -336,7 +336,7 @@ using System.Collections;
 		{
 			// implicit index check
 			get_page(index);
-			if(index == pageIndex)
+			if(HasPage() && index == pageIndex)
 			{
 				OnPageRemoved(page, pageIndex);
 				page = null;
@@ -344,7 +344,13 @@ using System.Collections;
 			}
 			else
 			{
-				owner.Controls.RemoveAt(remap_index(index));
+				int realIndex = remap_index(index);
+				if(page != null && owner.Controls[realIndex] == page)
+				{
+					page = null;
+					pageIndex = -1;
+				}
+				owner.Controls.RemoveAt(realIndex);
 				updateOwner();
 			}
 		}
