@@ -269,7 +269,10 @@ internal partial class AutoHidePanel : Panel, IAutoHideHost
 	protected override void WndProc(ref Message m)
 	{
 		if (this.dockingTab == null || this.dockingTab.Parent == null)
+		{
+			base.WndProc(ref m);
 			return;
+		}
 
 		if (m.Msg == 0x84) // WM_NCHITTEST
 		{
