@@ -414,7 +414,7 @@ internal static class DpiScaling
 
 	private static int ScaleFromDpiToDpi(int orgValue, int orgDpi, int currentDpi)
 	{
-		return (int)(orgValue * ((double)orgDpi / (double)currentDpi));
+		return (int)(orgValue * ((double)currentDpi / (double)orgDpi));
 	}
 
 	private static Point ScaleFromDpiToDpi(Point orgValue, int orgDpi, int currentDpi)
