@@ -239,6 +239,8 @@ namespace C1.Win.Command {
 						Point p3 = MessageHandler.LParamToPoint(m.LParam);
 						if (p3.X < 0 && p3.Y < 0) {
 							p3 = GetContextPoint(c);
+						} else {
+							p3 = c.PointToClient(p3);
 						}
                         ret = ShowContextMenu(c, p3);
 						break;
