@@ -312,8 +312,10 @@ namespace C1.Win.Command.Tests
 			fl.Size = new Size(350, 250);
 			left.SelectedIndex = 1;
 			Find(Form, "RightTab").AutoHiding = true;
+			left.TabPages[0].TabBackColor = Color.Red;
+			left.TabPages[1].TabForeColor = Color.FromArgb(10, 20, 30);
 			var stream = new MemoryStream();
-			C1DockingTab.SaveLayout(Form, stream);
+			C1DockingTab.SaveLayout(Form, stream, "TabBackColor", "TabForeColor");
 			using (var other = new Form { Width = 800, Height = 600 })
 			{
 				Build(other);
@@ -324,6 +326,8 @@ namespace C1.Win.Command.Tests
 				var l2 = Find(other, "LeftTab");
 				Assert.Equal(new[] { "Left0", "Left2" }, Names(l2));
 				Assert.Equal("Left2", l2.SelectedTab.Name);
+				Assert.Equal(Color.Red, l2.TabPages[0].TabBackColor);
+				Assert.Equal(Color.FromArgb(10, 20, 30).ToArgb(), l2.TabPages[1].TabForeColor.ToArgb());
 				Assert.True(Find(other, "RightTab").AutoHiding);
 				var fl2 = Assert.IsType<FloatingDockForm>(Assert.Single(other.OwnedForms));
 				Assert.Equal(fl.Bounds, fl2.Bounds);
