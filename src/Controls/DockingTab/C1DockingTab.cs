@@ -174,6 +174,9 @@ namespace C1.Win.Command
 
 		void IDockTabSettings.OnStyleChanged()
 		{
+			ResetAllPages();
+			UpdateTabLayout();
+			Invalidate();
 			CheckSelectedTabChanged();
 		}
 
