@@ -461,14 +461,14 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
         _modifierKeysCheckTimer.Stop();
       }
 
+      _originalTabPanel.TextChanged -= new EventHandler(MovingForm_TextChanged);
+      if (_dockableCommandDock != null)
+      {
+        _dockableCommandDock.RemoveForm(this);
+      }
+
       if (this.Controls.Count > 0)
       {
-        _originalTabPanel.TextChanged -= new EventHandler(MovingForm_TextChanged);
-        if (_dockableCommandDock != null)
-        {
-          _dockableCommandDock.RemoveForm(this);
-        }
-
         if (!_originalTabPanel.DummyFlag &&
           _dockableCommandDock != null && !_dockableCommandDock.IsDisposed)
         {
@@ -850,7 +850,7 @@ internal sealed partial class FloatingDockForm : Form, IDockHost
     DockZone tabZone = SecondaryIndicator.CurrentZone;
 
     // join the tab pages into the target panel
-    if (tabZone == DockZone.TabAll || tabZone == DockZone.TabFill && _dockableTabPanel != null)
+    if ((tabZone == DockZone.TabAll || tabZone == DockZone.TabFill) && _dockableTabPanel != null)
     {
       Control parentContainer = _originalTabPanel.Parent;
       C1CommandDock originalControlCommanDock = _originalTabPanel.MasterDock;
