@@ -88,6 +88,10 @@ internal class RadialMenuWindow : LayeredPopupWindow
 			IMenuItem item = level.GetSectorItem(i, _sectors);
 			any |= item != null;
 			items.Add(item);
+			if (item != null)
+			{
+				i += Math.Max(1, item.SectorSpan) - 1;
+			}
 		}
 		if (!any)
 		{
