@@ -880,7 +880,7 @@ namespace C1.Win.Command
 		/// <returns>Created LinearGradientBrush instance.</returns>
 		private Brush internal_CreateGradBrush(Color color1, Color color2, Rectangle r, bool gradHorz)
 		{
-			int hashcode = color1.GetHashCode() ^ color2.GetHashCode() ^ r.GetHashCode() ^ gradHorz.GetHashCode();
+			object hashcode = (color1, color2, r, gradHorz);
 			Brush br = brushes[hashcode] as Brush;
 
 			if (br == null)
@@ -902,7 +902,7 @@ namespace C1.Win.Command
 		/// <returns>Created LinearGradientBrush instance.</returns>
 		private Brush internal_CreateGradBrush(Color[] color1, float[] koef, Rectangle r, bool gradHorz)
 		{
-			int hashcode = color1.GetHashCode() ^ koef.GetHashCode() ^ r.GetHashCode() ^ gradHorz.GetHashCode();
+			object hashcode = (string.Join(";", color1), string.Join(";", koef), r, gradHorz);
 			LinearGradientBrush br = brushes[hashcode] as LinearGradientBrush;
 			ColorBlend colorblend;
 
