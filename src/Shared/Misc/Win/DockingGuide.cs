@@ -444,7 +444,7 @@ internal class DockingGuide : Form
             _dockSite = null;
             return;
         }
-        else if (_tabParent != tab)
+        else
         {
             _tabParent = tab;
             _dockSite = GetDockSite(tab);
@@ -718,6 +718,14 @@ internal class DockingGuide : Form
                 break;
             case DockZone.Bottom:
                 region.Union(BottomBounds);
+                break;
+            case DockZone.TabTop:
+            case DockZone.TabBottom:
+            case DockZone.TabLeft:
+            case DockZone.TabRight:
+            case DockZone.TabFill:
+            case DockZone.TabAll:
+                region.Union(CenterBounds);
                 break;
         }
     }
