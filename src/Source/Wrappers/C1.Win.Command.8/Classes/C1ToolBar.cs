@@ -93,6 +93,7 @@ namespace C1.Win.Command
 
 		private const int DefaultMinButtonSize = 24;
 		private const int WS_VISIBLE = 0x10000000;
+		private const int WS_CHILD = 0x40000000;
 
 		private bool m_validThemeCalled;
 		private object m_theme;
@@ -2551,7 +2552,7 @@ namespace C1.Win.Command
 
 		internal bool IsChildWindow
 		{
-			get { return (CreateParams.Style & WS_VISIBLE) == WS_VISIBLE; }
+			get { return (CreateParams.Style & WS_CHILD) == WS_CHILD; }
 		}
 
 		private void _FixToStyle()
