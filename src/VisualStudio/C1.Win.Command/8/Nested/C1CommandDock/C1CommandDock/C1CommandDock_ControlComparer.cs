@@ -25,12 +25,15 @@ internal class CommandDockOrder : IComparable
 		else if (comp.dock.Dock == System.Windows.Forms.DockStyle.Fill)
 			rtn = -1;
 
-		if (dock.Layer == comp.dock.Layer)
-			rtn = 0;
-		else if (dock.Layer == DockLayer.Primary)
-			rtn = -1;
-		else
-			rtn = 1;
+		if (rtn == 0)
+		{
+			if (dock.Layer == comp.dock.Layer)
+				rtn = 0;
+			else if (dock.Layer == DockLayer.Primary)
+				rtn = -1;
+			else
+				rtn = 1;
+		}
 
 
 		if (rtn == 0)
