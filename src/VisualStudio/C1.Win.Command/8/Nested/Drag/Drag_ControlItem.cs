@@ -118,9 +118,9 @@ internal class DockLayoutItem : IComparable
 				ret = Bounds.Left - c.Bounds.Left;
 				if(ret == 0)
 				{
-					if(_isReference)
+					if(_isReference && !c.IsPriority)
 						ret = -1;
-					else if (c.IsPriority)
+					else if (c.IsPriority && !_isReference)
 						ret = 1;
 
 					else if (! this.OriginalSize.IsEmpty)
