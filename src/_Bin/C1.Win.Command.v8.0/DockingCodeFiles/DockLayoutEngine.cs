@@ -254,7 +254,9 @@ internal class DockLayoutEngine : LayoutEngine
         }
 
         if (foundPoint == null && AutoSize && _sections.Count > 0)
-            foundPoint = new Point(((DockRow)_sections[_sections.Count - 1]).p, 0);
+            foundPoint = IsHorizontal
+                ? new Point(0, ((DockRow)_sections[_sections.Count - 1]).p)
+                : new Point(((DockRow)_sections[_sections.Count - 1]).p, 0);
 
         if (foundPoint != null)
             return new Rectangle(foundPoint.Value, constantSize);
@@ -614,7 +616,7 @@ internal class DockLayoutEngine : LayoutEngine
                         }
                     }
 
-                    if (control.Bounds.Right.Equals(toolBar.Bounds.Bottom))
+                    if (control.Bounds.Bottom.Equals(toolBar.Bounds.Bottom))
                     {
                         if (control.Bounds.Left.Equals(toolBar.Bounds.Left))
                         {
