@@ -228,6 +228,14 @@ namespace C1.Win.Command
             else
             {
                 retImg = TransparentTable[key];
+                if (retImg != null)
+                {
+                    int newRectWidth = Math.Min(rect.Width, retImg.Width);
+                    int newRectHeight = Math.Min(rect.Height, retImg.Height);
+                    rect.Offset((rect.Width - newRectWidth) / 2, (rect.Height - newRectHeight) / 2);
+                    rect.Width = newRectWidth;
+                    rect.Height = newRectHeight;
+                }
             }
             return retImg;
         }
