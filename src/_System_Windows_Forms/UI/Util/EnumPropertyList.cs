@@ -112,10 +112,9 @@ internal class EnumPropertyList : CustomizeValidator
         }
         for (int gap = count >> 1; gap > 0; gap--)
         {
-            int left = 0;
-            for (int right = gap; right < count; right++)
+            for (int start = gap; start < count; start++)
             {
-                if (!bracketed[left] && bracketed[right] || bracketed[left] == bracketed[right] && order[left] > order[right])
+                for (int right = start, left = start - gap; left >= 0 && (!bracketed[left] && bracketed[right] || bracketed[left] == bracketed[right] && order[left] > order[right]); right = left, left -= gap)
                 {
                     bool tempBracketed = bracketed[left];
                     int tempOrder = order[left];
@@ -127,7 +126,6 @@ internal class EnumPropertyList : CustomizeValidator
                     order[right] = tempOrder;
                     names[right] = tempName;
                 }
-                left++;
             }
         }
         properties = new PropertyDescriptorCollection(descriptors).Sort(names);
