@@ -262,7 +262,7 @@ namespace C1.Win.Command
             var emptySectorsCount = Math.Max(0, emptysectors - _itemList.Count);
 
             var maxSector = sectorsItems.Count() == 0 ? -1 : sectorsItems.Select(x => x.Sector).Max();
-            if (idx > maxSector && maxSector != -1)
+            if (idx > maxSector && maxSector != -1 && itemsPosOrder.Count == 0)
             {
                 return null;
             }
