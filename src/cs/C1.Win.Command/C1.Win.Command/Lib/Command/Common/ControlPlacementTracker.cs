@@ -80,7 +80,7 @@ class ControlPlacementTracker
                 for (int i = 0; i < Count; i++)
                 {
                     Rectangle r1 = this[i].Bounds;
-                    any |= containerBounds.Contains(r1);
+                    any |= !containerBounds.Contains(r1);
                     controlsSquare += r1.Width * r1.Height;
                     for (int j = i + 1; j < Count; j++)
                     {
