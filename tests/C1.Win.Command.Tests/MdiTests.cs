@@ -1,4 +1,4 @@
-// Tests of issue 5: the MDI window list, the MDI system buttons and the window selector, menu merging of MDI children.
+// Tests of the MDI window list, the MDI system buttons and the window selector, menu merging of MDI children.
 using System;
 using System.Drawing;
 using System.Linq;
