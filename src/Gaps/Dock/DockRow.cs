@@ -1,5 +1,5 @@
 // Written for a gap of the first commit: DockRow, one row (a column in a vertical dock) of a C1CommandDock as
-// DockLayoutEngine builds it. The short member names are the ones DockLayoutEngine uses.
+// DockLayoutEngine builds it.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -10,7 +10,7 @@ namespace C1.Win.Command
 {
 	/// <summary>
 	/// One row of a dock: items lie one after the other along the dock (the "length"), and the row spans
-	/// from <see cref="o"/> to <see cref="p"/> across it (the "thickness"). In a dock docked left or right
+	/// from <see cref="RowStart"/> to <see cref="RowEnd"/> across it (the "thickness"). In a dock docked left or right
 	/// a row is a column.
 	/// </summary>
 	internal class DockRow : IComparable
@@ -22,16 +22,16 @@ namespace C1.Win.Command
 		private int _length;
 
 		/// <summary>The items of the row.</summary>
-		internal readonly List<DockLayoutItem> k = new List<DockLayoutItem>();
+		internal readonly List<DockLayoutItem> Items = new List<DockLayoutItem>();
 
 		/// <summary>The kind of the items of the row.</summary>
-		internal DockItemKind n;
+		internal DockItemKind Kind;
 
 		/// <summary>The start of the row across the dock (top, or left in a vertical dock).</summary>
-		internal int o;
+		internal int RowStart;
 
 		/// <summary>The end of the row across the dock (bottom, or right in a vertical dock).</summary>
-		internal int p;
+		internal int RowEnd;
 
 		#endregion
 
@@ -43,7 +43,7 @@ namespace C1.Win.Command
 		internal DockRow(DockStyle dock, Size dockSize)
 		{
 			_dock = dock;
-			i(dockSize);
+			SetDockSize(dockSize);
 		}
 
 		#endregion
@@ -54,17 +54,17 @@ namespace C1.Win.Command
 		/// Places the items one after the other along the row: fixed items end to end from the start,
 		/// movable items where they are, pushed apart where they overlap and kept inside the dock.
 		/// </summary>
-		internal void a()
+		internal void ArrangeItems()
 		{
-			if (k.Count == 0)
+			if (Items.Count == 0)
 				return;
 
 			SortAlong();
 
-			if (n != DockItemKind.Normal)
+			if (Kind != DockItemKind.Normal)
 			{
 				int pos = 0;
-				foreach (DockLayoutItem item in k)
+				foreach (DockLayoutItem item in Items)
 				{
 					SetAlong(item, pos);
 					pos += Length(item);
@@ -72,35 +72,35 @@ namespace C1.Win.Command
 				return;
 			}
 
-			int priority = Math.Max(0, k.FindIndex(x => x.IsPriority));
+			int priority = Math.Max(0, Items.FindIndex(x => x.IsPriority));
 
 			// the priority item keeps its place: the items after it move forward, the items before it back
-			for (int j = priority + 1; j < k.Count; j++)
+			for (int j = priority + 1; j < Items.Count; j++)
 			{
-				int end = End(k[j - 1]);
-				if (Along(k[j]) < end)
-					SetAlong(k[j], end);
+				int end = End(Items[j - 1]);
+				if (Along(Items[j]) < end)
+					SetAlong(Items[j], end);
 			}
 			for (int j = priority - 1; j >= 0; j--)
 			{
-				int start = Along(k[j + 1]);
-				if (End(k[j]) > start)
-					SetAlong(k[j], start - Length(k[j]));
+				int start = Along(Items[j + 1]);
+				if (End(Items[j]) > start)
+					SetAlong(Items[j], start - Length(Items[j]));
 			}
 
 			// keep the items inside the dock
 			if (_length > 0)
 			{
 				int limit = _length;
-				for (int j = k.Count - 1; j >= 0; j--)
+				for (int j = Items.Count - 1; j >= 0; j--)
 				{
-					if (End(k[j]) > limit)
-						SetAlong(k[j], limit - Length(k[j]));
-					limit = Along(k[j]);
+					if (End(Items[j]) > limit)
+						SetAlong(Items[j], limit - Length(Items[j]));
+					limit = Along(Items[j]);
 				}
 			}
 			int min = 0;
-			foreach (DockLayoutItem item in k)
+			foreach (DockLayoutItem item in Items)
 			{
 				if (Along(item) < min)
 					SetAlong(item, min);
@@ -111,22 +111,22 @@ namespace C1.Win.Command
 		/// <summary>
 		/// Applies the bounds of the items to their controls.
 		/// </summary>
-		internal void b()
+		internal void ApplyLayout()
 		{
-			foreach (DockLayoutItem item in k)
+			foreach (DockLayoutItem item in Items)
 				item.ApplyLayout();
 		}
 
 		/// <summary>
 		/// Fits the lengths of the items to the length of the dock, keeping their proportions.
 		/// </summary>
-		internal void c()
+		internal void FitToLength()
 		{
-			if (k.Count == 0 || _length <= 0)
+			if (Items.Count == 0 || _length <= 0)
 				return;
 
 			int total = 0;
-			foreach (DockLayoutItem item in k)
+			foreach (DockLayoutItem item in Items)
 				total += Length(item);
 			if (total <= 0 || total == _length)
 				return;
@@ -134,10 +134,10 @@ namespace C1.Win.Command
 			SortAlong();
 			double scale = (double)_length / total;
 			int pos = 0;
-			for (int j = 0; j < k.Count; j++)
+			for (int j = 0; j < Items.Count; j++)
 			{
-				int length = (j == k.Count - 1) ? _length - pos : (int)Math.Round(Length(k[j]) * scale);
-				SetLength(k[j], Math.Max(0, length));
+				int length = (j == Items.Count - 1) ? _length - pos : (int)Math.Round(Length(Items[j]) * scale);
+				SetLength(Items[j], Math.Max(0, length));
 				pos += length;
 			}
 		}
@@ -145,32 +145,32 @@ namespace C1.Win.Command
 		/// <summary>
 		/// Gives every item the thickness of the row.
 		/// </summary>
-		internal void e()
+		internal void ApplyThickness()
 		{
-			foreach (DockLayoutItem item in k)
+			foreach (DockLayoutItem item in Items)
 			{
-				SetStart(item, o);
-				SetThickness(item, Math.Max(0, p - o));
+				SetStart(item, RowStart);
+				SetThickness(item, Math.Max(0, RowEnd - RowStart));
 			}
 		}
 
 		/// <summary>
 		/// Moves the row and its items across the dock by the given number of pixels.
 		/// </summary>
-		internal void f(int delta)
+		internal void MoveBy(int delta)
 		{
 			if (delta == 0)
 				return;
-			o += delta;
-			p += delta;
-			foreach (DockLayoutItem item in k)
+			RowStart += delta;
+			RowEnd += delta;
+			foreach (DockLayoutItem item in Items)
 				SetStart(item, Start(item) + delta);
 		}
 
 		/// <summary>
 		/// Adds an item to the row if its middle lies in the row; returns false if it belongs to another row.
 		/// </summary>
-		internal bool g(DockLayoutItem item)
+		internal bool AddItem(DockLayoutItem item)
 		{
 			return Add(item);
 		}
@@ -178,7 +178,7 @@ namespace C1.Win.Command
 		/// <summary>
 		/// Adds a fixed item (a docked tab) to the row if it lies in the row; returns false otherwise.
 		/// </summary>
-		internal bool h(DockLayoutItem item)
+		internal bool AddFixedItem(DockLayoutItem item)
 		{
 			return Add(item);
 		}
@@ -186,7 +186,7 @@ namespace C1.Win.Command
 		/// <summary>
 		/// Sets the size of the dock the row lies in.
 		/// </summary>
-		internal void i(Size dockSize)
+		internal void SetDockSize(Size dockSize)
 		{
 			switch (_dock)
 			{
@@ -219,16 +219,16 @@ namespace C1.Win.Command
 			DockRow row = (DockRow)obj;
 			int ret = Rank(this) - Rank(row);
 			if (ret == 0)
-				ret = o - row.o;
+				ret = RowStart - row.RowStart;
 			if (ret == 0)
-				ret = (int)n - (int)row.n;
+				ret = (int)Kind - (int)row.Kind;
 			return ret;
 		}
 
 		private int Rank(DockRow row)
 		{
 			bool fixedFirst = _dock == DockStyle.Right || _dock == DockStyle.Bottom;
-			bool fixedRow = row.n == DockItemKind.Fixed;
+			bool fixedRow = row.Kind == DockItemKind.Fixed;
 			return fixedRow == fixedFirst ? 0 : 1;
 		}
 
@@ -241,34 +241,34 @@ namespace C1.Win.Command
 			int start = Start(item);
 			int thickness = Thickness(item);
 
-			if (k.Count == 0)
+			if (Items.Count == 0)
 			{
-				n = item.DockKind;
-				o = start;
-				p = start + thickness;
-				k.Add(item);
+				Kind = item.DockKind;
+				RowStart = start;
+				RowEnd = start + thickness;
+				Items.Add(item);
 				return true;
 			}
 
 			// an item belongs to the row its middle lies in
 			int middle = start + thickness / 2;
-			if (item.DockKind != n || middle < o || middle >= p)
+			if (item.DockKind != Kind || middle < RowStart || middle >= RowEnd)
 				return false;
 
-			SetStart(item, o);
-			k.Add(item);
-			p = Math.Max(p, o + thickness);
+			SetStart(item, RowStart);
+			Items.Add(item);
+			RowEnd = Math.Max(RowEnd, RowStart + thickness);
 
-			if (n == DockItemKind.Normal)
-				a();
+			if (Kind == DockItemKind.Normal)
+				ArrangeItems();
 			return true;
 		}
 
 		private void SortAlong()
 		{
-			List<DockLayoutItem> sorted = k.OrderBy(x => Along(x)).ThenBy(x => x.IsPriority ? 0 : 1).ToList();
-			k.Clear();
-			k.AddRange(sorted);
+			List<DockLayoutItem> sorted = Items.OrderBy(x => Along(x)).ThenBy(x => x.IsPriority ? 0 : 1).ToList();
+			Items.Clear();
+			Items.AddRange(sorted);
 		}
 
 		private int Start(DockLayoutItem item)

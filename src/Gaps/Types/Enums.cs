@@ -219,7 +219,7 @@ namespace C1.Win.Command
 		/// <summary>An item that keeps its place.</summary>
 		Fixed,
 		/// <summary>An item that fills the rest of its row.</summary>
-		b
+		Fill
 	}
 
 	/// <summary>

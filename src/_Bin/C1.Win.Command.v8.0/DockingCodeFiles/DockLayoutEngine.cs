@@ -145,11 +145,11 @@ internal class DockLayoutEngine : LayoutEngine
 
         foreach (DockRow section in this._sections)
         {
-            if (section.n != DockItemKind.Fixed)
+            if (section.Kind != DockItemKind.Fixed)
             {
-                if (section.k.Count > 0)
+                if (section.Items.Count > 0)
                 {
-                    DockLayoutItem c = section.k[section.k.Count - 1];
+                    DockLayoutItem c = section.Items[section.Items.Count - 1];
                     if (c.TargetControl != control) lastRect = c.Bounds;
                 }
             }
@@ -178,23 +178,23 @@ internal class DockLayoutEngine : LayoutEngine
         {
             foreach (DockRow section in _sections)
             {
-                if (section.k[0].Bounds.Left >= constantSize.Width)
+                if (section.Items[0].Bounds.Left >= constantSize.Width)
                 {
-                    foundPoint = new Point(0, section.o);
+                    foundPoint = new Point(0, section.RowStart);
                     break;
                 }
 
                 int count;
-                for (count = 0; count < section.k.Count - 1; count++)
+                for (count = 0; count < section.Items.Count - 1; count++)
                 {
-                    Rectangle curRect = section.k[count].Bounds;
+                    Rectangle curRect = section.Items[count].Bounds;
                     Rectangle rect1 = new Rectangle(
                         curRect.Right,
                         curRect.Top,
                         constantSize.Width,
                         constantSize.Height);
 
-                    Rectangle rect2 = section.k[count + 1].Bounds;
+                    Rectangle rect2 = section.Items[count + 1].Bounds;
 
                     if (!rect2.IntersectsWith(rect1))
                     {
@@ -205,10 +205,10 @@ internal class DockLayoutEngine : LayoutEngine
 
                 if (foundPoint != null) break;
 
-                int pos = section.k[section.k.Count - 1].Bounds.Right;
+                int pos = section.Items[section.Items.Count - 1].Bounds.Right;
                 if (pos <= thisDockSize.Width - constantSize.Width)
                 {
-                    foundPoint = new Point(pos, section.o);
+                    foundPoint = new Point(pos, section.RowStart);
                     break;
                 }
             }
@@ -217,23 +217,23 @@ internal class DockLayoutEngine : LayoutEngine
         {
             foreach (DockRow section in _sections)
             {
-                if (section.k[0].Bounds.Top >= constantSize.Height)
+                if (section.Items[0].Bounds.Top >= constantSize.Height)
                 {
-                    foundPoint = new Point(section.o, 0);
+                    foundPoint = new Point(section.RowStart, 0);
                     break;
                 }
 
                 int count;
-                for (count = 0; count < section.k.Count - 1; count++)
+                for (count = 0; count < section.Items.Count - 1; count++)
                 {
-                    Rectangle curRect = section.k[count].Bounds;
+                    Rectangle curRect = section.Items[count].Bounds;
                     Rectangle rect1 = new Rectangle(
                         curRect.Left,
                         curRect.Bottom,
                         constantSize.Width,
                         constantSize.Height);
 
-                    Rectangle rect2 = section.k[count + 1].Bounds;
+                    Rectangle rect2 = section.Items[count + 1].Bounds;
 
                     if (!rect2.IntersectsWith(rect1))
                     {
@@ -244,10 +244,10 @@ internal class DockLayoutEngine : LayoutEngine
 
                 if (foundPoint != null) break;
 
-                int pos = section.k[section.k.Count - 1].Bounds.Bottom;
+                int pos = section.Items[section.Items.Count - 1].Bounds.Bottom;
                 if (pos <= thisDockSize.Height - constantSize.Height)
                 {
-                    foundPoint = new Point(section.o, pos);
+                    foundPoint = new Point(section.RowStart, pos);
                     break;
                 }
             }
@@ -255,8 +255,8 @@ internal class DockLayoutEngine : LayoutEngine
 
         if (foundPoint == null && AutoSize && _sections.Count > 0)
             foundPoint = IsHorizontal
-                ? new Point(0, ((DockRow)_sections[_sections.Count - 1]).p)
-                : new Point(((DockRow)_sections[_sections.Count - 1]).p, 0);
+                ? new Point(0, ((DockRow)_sections[_sections.Count - 1]).RowEnd)
+                : new Point(((DockRow)_sections[_sections.Count - 1]).RowEnd, 0);
 
         if (foundPoint != null)
             return new Rectangle(foundPoint.Value, constantSize);
@@ -287,7 +287,7 @@ internal class DockLayoutEngine : LayoutEngine
                 section = _sections[_sections.Count - 1] as DockRow;
             }
 
-            if (section is { n: DockItemKind.Fixed })
+            if (section is { Kind: DockItemKind.Fixed })
             {
                 bool saved = _commandDock.AutoSize;
                 _commandDock.AutoSize = false;
@@ -304,7 +304,7 @@ internal class DockLayoutEngine : LayoutEngine
                     // Remove all controls that take place on the command dock already
                     foreach (DockRow section1 in _sections)
                     {
-                        foreach (DockLayoutItem control in section1.k)
+                        foreach (DockLayoutItem control in section1.Items)
                             if (ctrl.Contains(control.TargetControl))
                                 ctrl.Remove(control.TargetControl);
                     }
@@ -312,7 +312,7 @@ internal class DockLayoutEngine : LayoutEngine
 
                 if (ctrl.Count > 0)
                 {
-                    foreach (DockLayoutItem i in section.k)
+                    foreach (DockLayoutItem i in section.Items)
                     {
                         i.Bounds = i.TargetControl.Bounds;
                         i.IsPriority = false;
@@ -322,12 +322,12 @@ internal class DockLayoutEngine : LayoutEngine
                 foreach (Control control in ctrl)
                 {
                     DockLayoutItem i = new DockLayoutItem(control, control.Bounds, false);
-                    section.k.Add(i);
+                    section.Items.Add(i);
                 }
 
-                section.i(DockSize);
+                section.SetDockSize(DockSize);
 
-                int fillColPosition = section.o;
+                int fillColPosition = section.RowStart;
                 switch (_commandDock.Dock)
                 {
                     case DockStyle.Left:
@@ -347,17 +347,17 @@ internal class DockLayoutEngine : LayoutEngine
 
                 if (Dock == DockStyle.Fill)
                 {
-                    if (fillColPosition > section.o)
+                    if (fillColPosition > section.RowStart)
                     {
-                        section.e();
-                        section.b();
+                        section.ApplyThickness();
+                        section.ApplyLayout();
                     }
                 }
                 else
                 {
-                    section.p = fillColPosition;
-                    section.e();
-                    section.b();
+                    section.RowEnd = fillColPosition;
+                    section.ApplyThickness();
+                    section.ApplyLayout();
                 }
 
                 _commandDock.AutoSize = saved;
@@ -367,9 +367,9 @@ internal class DockLayoutEngine : LayoutEngine
 
         foreach (DockRow section in _sections)
         {
-            if (section.n == DockItemKind.b)
+            if (section.Kind == DockItemKind.Fill)
             {
-                foreach (DockLayoutItem i in section.k)
+                foreach (DockLayoutItem i in section.Items)
                 {
                     if (i.TargetControl is C1DockingTab c)
                     {
@@ -387,7 +387,7 @@ internal class DockLayoutEngine : LayoutEngine
         SetRowsLocations();    // relative top\left of row/column
 
         foreach (DockRow row in _sections)
-            row.b();
+            row.ApplyLayout();
 
         _controlFinder.SnapshotLayout();
     }
@@ -399,7 +399,7 @@ internal class DockLayoutEngine : LayoutEngine
 
         foreach (DockLayoutItem i in this._commandDockControls)
         {
-            if (i.DockKind == DockItemKind.b || i.DockKind == 0)
+            if (i.DockKind == DockItemKind.Fill || i.DockKind == 0)
                 return;
         }
 
@@ -471,9 +471,9 @@ internal class DockLayoutEngine : LayoutEngine
         foreach (DockRow row in _sections)
         {
             SetRowSizes(row);
-            newDockWidth = Math.Max(newDockWidth, row.p);
+            newDockWidth = Math.Max(newDockWidth, row.RowEnd);
 
-            if (row.o > 0 && row.n == DockItemKind.b)
+            if (row.RowStart > 0 && row.Kind == DockItemKind.Fill)
                 anchorDock = true;
         }
 
@@ -549,9 +549,9 @@ internal class DockLayoutEngine : LayoutEngine
     {
         foreach (DockRow row in _sections)
         {
-            if (row.n == DockItemKind.Fixed && row.k.Count > 0)
+            if (row.Kind == DockItemKind.Fixed && row.Items.Count > 0)
             {
-                if (row.k[0].TargetControl is C1DockingTab c)
+                if (row.Items[0].TargetControl is C1DockingTab c)
                 {
                     return c.SplitterWidth;
                 }
@@ -658,7 +658,7 @@ internal class DockLayoutEngine : LayoutEngine
 
         foreach (DockRow section in _sections)
         {
-            sectionWidth = Math.Max(sectionWidth, section.p);
+            sectionWidth = Math.Max(sectionWidth, section.RowEnd);
         }
 
         if (sectionWidth != clientSize)
@@ -666,7 +666,7 @@ internal class DockLayoutEngine : LayoutEngine
             float kof = (float)clientSize / (float)sectionWidth;
 
             foreach (DockRow section in _sections)
-                section.p = (int)((float)section.p * kof);
+                section.RowEnd = (int)((float)section.RowEnd * kof);
 
             SetRowsLocations();
         }
@@ -677,22 +677,22 @@ internal class DockLayoutEngine : LayoutEngine
     private void SetRowSizes(DockRow row)
     {
         if ((object)row == _sections[_sections.Count - 1] && Dock == DockStyle.Fill)
-            row.p = ClientBounds.Bottom;
+            row.RowEnd = ClientBounds.Bottom;
 
-        if (row.n == DockItemKind.Fixed)
-            row.e();
+        if (row.Kind == DockItemKind.Fixed)
+            row.ApplyThickness();
 
-        if (row.n == DockItemKind.Fixed || row.n == DockItemKind.b)
+        if (row.Kind == DockItemKind.Fixed || row.Kind == DockItemKind.Fill)
         {
-            row.c();
+            row.FitToLength();
         }
 
-        if (row.n == DockItemKind.Fixed)
+        if (row.Kind == DockItemKind.Fixed)
         {
-            row.a();
+            row.ArrangeItems();
         }
 
-        row.b();
+        row.ApplyLayout();
     }
 
     /// <summary>
@@ -704,16 +704,16 @@ internal class DockLayoutEngine : LayoutEngine
 
         foreach (DockRow row in _sections)
         {
-            int height = top - row.o;
-            row.f(height); // Move row on height pixels
-            top = row.p;
+            int height = top - row.RowStart;
+            row.MoveBy(height); // Move row on height pixels
+            top = row.RowEnd;
         }
     }
 
     private void SetRowLocations()
     {
         foreach (DockRow row in _sections)
-            row.a();
+            row.ArrangeItems();
     }
 
     /// <summary>
@@ -733,7 +733,7 @@ internal class DockLayoutEngine : LayoutEngine
 
         foreach (DockLayoutItem i in _commandDockControls)    // Sort controls in rows and columns
         {
-            if (i.DockKind == DockItemKind.b)
+            if (i.DockKind == DockItemKind.Fill)
                 SetControlToColumn(i);
         }
 
@@ -758,7 +758,7 @@ internal class DockLayoutEngine : LayoutEngine
                     addedControlObject.Bounds.Offset(0, -1);
                 }
 
-                if (addedControlObject.DockKind == DockItemKind.b)
+                if (addedControlObject.DockKind == DockItemKind.Fill)
                     SetControlToColumn(addedControlObject);
 
                 if (addedControlObject.DockKind == 0)
@@ -784,9 +784,9 @@ internal class DockLayoutEngine : LayoutEngine
 
         foreach (DockRow row in _sections)
         {
-            if (row.n == addedControl.DockKind)
+            if (row.Kind == addedControl.DockKind)
             {
-                success = row.g(addedControl);
+                success = row.AddItem(addedControl);
             }
 
             if (success)
@@ -797,7 +797,7 @@ internal class DockLayoutEngine : LayoutEngine
         {
             DockRow row = new DockRow(Dock, DockSize);
             _sections.Add(row);
-            row.g(addedControl);
+            row.AddItem(addedControl);
         }
     }
 
@@ -808,9 +808,9 @@ internal class DockLayoutEngine : LayoutEngine
         {
             foreach (DockRow row in _sections)
             {
-                if (row.n == addedControl.DockKind)
+                if (row.Kind == addedControl.DockKind)
                 {
-                    success = row.g(addedControl);
+                    success = row.AddItem(addedControl);
                 }
 
                 if (success)
@@ -821,7 +821,7 @@ internal class DockLayoutEngine : LayoutEngine
         {
             DockRow row = new DockRow(Dock, DockSize);
             _sections.Add(row);
-            row.g(addedControl);
+            row.AddItem(addedControl);
         }
     }
 
@@ -831,9 +831,9 @@ internal class DockLayoutEngine : LayoutEngine
 
         foreach (DockRow row in _sections)
         {
-            if (row.n == addedControl.DockKind)
+            if (row.Kind == addedControl.DockKind)
             {
-                success = row.g(addedControl);
+                success = row.AddItem(addedControl);
             }
 
             if (success)
@@ -844,7 +844,7 @@ internal class DockLayoutEngine : LayoutEngine
         {
             DockRow row = new DockRow(Dock, DockSize);
             _sections.Add(row);
-            row.g(addedControl);
+            row.AddItem(addedControl);
         }
     }
 
@@ -854,9 +854,9 @@ internal class DockLayoutEngine : LayoutEngine
 
         foreach (DockRow row in _sections)
         {
-            if (row.n == addedControl.DockKind)
+            if (row.Kind == addedControl.DockKind)
             {
-                success = row.h(addedControl);
+                success = row.AddFixedItem(addedControl);
             }
 
             if (success)
@@ -867,7 +867,7 @@ internal class DockLayoutEngine : LayoutEngine
         {
             DockRow row = new DockRow(Dock, DockSize);
             _sections.Add(row);
-            row.h(addedControl);
+            row.AddFixedItem(addedControl);
         }
     }
 
@@ -876,7 +876,7 @@ internal class DockLayoutEngine : LayoutEngine
         int fillSpace = 0;
 
         if (_sections.Count > 1)
-            fillSpace = ((DockRow)_sections[_sections.Count - 1]).p - ((DockRow)_sections[1]).o;
+            fillSpace = ((DockRow)_sections[_sections.Count - 1]).RowEnd - ((DockRow)_sections[1]).RowStart;
 
         return fillSpace;
     }
@@ -1040,13 +1040,13 @@ internal class DockLayoutEngine : LayoutEngine
         {
             if (Dock == DockStyle.Left || Dock == DockStyle.Top || Dock == DockStyle.Fill)
             {
-                if (row.n == DockItemKind.Fixed) break;
-                size = row.p;
+                if (row.Kind == DockItemKind.Fixed) break;
+                size = row.RowEnd;
             }
             else
             {
-                if (row.n == DockItemKind.Fixed) continue;
-                size = ((DockRow)_sections[_sections.Count - 1]).p - row.o;
+                if (row.Kind == DockItemKind.Fixed) continue;
+                size = ((DockRow)_sections[_sections.Count - 1]).RowEnd - row.RowStart;
                 break;
             }
         }
