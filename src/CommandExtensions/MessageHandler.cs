@@ -545,7 +545,7 @@ namespace C1.Win.Command {
 
 			// if toolbar was opened via customize -> it was not contained in stack -> search active window floating
 			C1Stack dockables = new C1Stack();
-			dockables.AddRange(C1CommandDock.i(Form.ActiveForm));
+			dockables.AddRange(C1CommandDock.GetFloatingToolBars(Form.ActiveForm));
 
 			foreach (Control c in dockables) {
 				if (c is IBarInternal && ((IBarInternal)c).ContainsScreenPoint(screenPoint)) {

@@ -321,12 +321,12 @@ namespace C1.Win.Command
 		/// <summary>
 		/// Gets the proportional sizes of the docked tabs (1 is the average size of the tabs of a line).
 		/// </summary>
-		internal Dictionary<Control, float> bc
+		internal Dictionary<Control, float> ProportionalSizes
 		{
 			get { return _percentSizes; }
 		}
 
-		internal override DockingStyle bp
+		internal override DockingStyle ContainerDockingStyle
 		{
 			get { return _dockingStyle; }
 		}
@@ -381,7 +381,7 @@ namespace C1.Win.Command
 		/// <summary>
 		/// Gets the floating toolbars of the form.
 		/// </summary>
-		internal static C1Stack i(Form form)
+		internal static C1Stack GetFloatingToolBars(Form form)
 		{
 			return form == null ? new C1Stack() : s_floatingToolBars.GetFormChildren(form);
 		}
@@ -488,7 +488,7 @@ namespace C1.Win.Command
 		{
 			Rectangle bounds = RowLayout.FindFreeRectangle(size);
 			if (bounds.IsEmpty)
-				bounds = new Rectangle(Horizontal ? new Point(0, bl) : new Point(bl, 0), size);
+				bounds = new Rectangle(Horizontal ? new Point(0, ContentThickness) : new Point(ContentThickness, 0), size);
 			return bounds;
 		}
 
@@ -516,7 +516,7 @@ namespace C1.Win.Command
 		/// </summary>
 		internal void ResetLayout()
 		{
-			bu = false;
+			FromLocationSet = false;
 			PerformLayout();
 		}
 
@@ -525,7 +525,7 @@ namespace C1.Win.Command
 		/// </summary>
 		internal void NotifyDockingTabChanged()
 		{
-			ak();
+			RecordProportionalSizes();
 			PerformLayout();
 		}
 
@@ -543,7 +543,7 @@ namespace C1.Win.Command
 		internal Size GetContentSize()
 		{
 			Size client = ClientSize;
-			return Horizontal ? new Size(client.Width, bl) : new Size(bl, client.Height);
+			return Horizontal ? new Size(client.Width, ContentThickness) : new Size(ContentThickness, client.Height);
 		}
 
 		/// <summary>
@@ -679,7 +679,7 @@ namespace C1.Win.Command
 		/// <summary>
 		/// Records the proportional sizes of the docked tabs of each line after the fixed rows were arranged.
 		/// </summary>
-		internal override void ak()
+		internal override void RecordProportionalSizes()
 		{
 			_percentSizes.Clear();
 			int clientLength = Horizontal ? ClientSize.Width : ClientSize.Height;
@@ -693,7 +693,7 @@ namespace C1.Win.Command
 				foreach (Control c in Controls)
 				{
 					C1DockingTab tab = c as C1DockingTab;
-					if (tab != null && tab.IsLocked && bi.Contains(tab) == wrapped)
+					if (tab != null && tab.IsLocked && WrappedControls.Contains(tab) == wrapped)
 						tabs.Add(tab);
 				}
 				foreach (Control tab in tabs)
@@ -765,7 +765,7 @@ namespace C1.Win.Command
 			foreach (Control c in GetControls(owner, type, stopType))
 			{
 				C1CommandDock dock = c as C1CommandDock;
-				if (dock != null && dock.Parent != null && !dock.br && dock.Dock != DockStyle.Fill)
+				if (dock != null && dock.Parent != null && !dock.HasDockingTabs && dock.Dock != DockStyle.Fill)
 					candidates.Add(new CommandDockOrder(dock));
 			}
 			candidates.Sort();
@@ -833,7 +833,7 @@ namespace C1.Win.Command
 
 			public override void Add(Control value)
 			{
-				if ((value is C1DockingTab && owner.HasToolBars) || (value is C1ToolBar && owner.br))
+				if ((value is C1DockingTab && owner.HasToolBars) || (value is C1ToolBar && owner.HasDockingTabs))
 					throw new InvalidOperationException(Strings.BothToolbarAndDockingTab);
 				base.Add(value);
 			}
@@ -952,7 +952,7 @@ namespace C1.Win.Command
 
 		private static bool AcceptsToolBarAt(C1CommandDock dock, Point screenPoint, Control child)
 		{
-			if (!dock.Visible || dock.br || dock.Parent == null || dock.Dock == DockStyle.Fill)
+			if (!dock.Visible || dock.HasDockingTabs || dock.Parent == null || dock.Dock == DockStyle.Fill)
 				return false;
 			Rectangle bounds = dock.Parent.RectangleToScreen(dock.Bounds);
 			if (dock.Horizontal)

@@ -1,5 +1,5 @@
 // Written for a gap of the first commit: DockContainer, the base of C1CommandDock. It holds the row layout state that
-// DockLayoutEngine, ControlPlacementTracker and DockLayoutItem read (the short members keep the names they use).
+// DockLayoutEngine, ControlPlacementTracker and DockLayoutItem read.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -107,49 +107,37 @@ public abstract class DockContainer : Control
 	/// </summary>
 	internal bool SnapOnRealign
 	{
-		get { return br; }
+		get { return HasDockingTabs; }
 	}
 
 	#endregion
 
 	#region members used by DockLayoutEngine
 
-	/// <summary>Gets the form that holds the dock.</summary>
-	internal Form aj()
-	{
-		return FindForm();
-	}
-
 	/// <summary>Records the proportional sizes of the docked tabs after the fixed rows were arranged.</summary>
-	internal abstract void ak();
+	internal abstract void RecordProportionalSizes();
 
 	/// <summary>Gets the controls that lie on a further line of the dock.</summary>
-	internal List<Control> bi
+	internal List<Control> WrappedControls
 	{
 		get { return _wrappedControls; }
 	}
 
 	/// <summary>Gets whether the list of wrapped controls is kept in this layout pass.</summary>
-	internal bool bj
+	internal bool KeepsWrappedControls
 	{
 		get { return tabShowing != null; }
 	}
 
 	/// <summary>Gets or sets the thickness of the content found by the last layout pass.</summary>
-	internal int bl
+	internal int ContentThickness
 	{
 		get { return _contentThickness; }
 		set { _contentThickness = value; }
 	}
 
-	/// <summary>Gets the client bounds of the dock.</summary>
-	internal Rectangle bm
-	{
-		get { return ClientRectangle; }
-	}
-
 	/// <summary>Gets or sets the size of the dock.</summary>
-	internal Size bn
+	internal Size ContentSize
 	{
 		get { return ClientSize; }
 		set
@@ -166,23 +154,17 @@ public abstract class DockContainer : Control
 		}
 	}
 
-	/// <summary>Gets the children of the dock.</summary>
-	internal ControlCollection bo
-	{
-		get { return Controls; }
-	}
-
 	/// <summary>Gets the docking style of the dock.</summary>
-	internal abstract DockingStyle bp { get; }
+	internal abstract DockingStyle ContainerDockingStyle { get; }
 
 	/// <summary>Gets whether a layout pass must stop early (nested pass, or a child being moved out).</summary>
-	internal bool bq
+	internal bool IsLayoutBlocked
 	{
 		get { return _layoutNesting > 1 || IsRemovingControl; }
 	}
 
 	/// <summary>Gets whether the dock holds docking tabs.</summary>
-	internal bool br
+	internal bool HasDockingTabs
 	{
 		get
 		{
@@ -195,28 +177,28 @@ public abstract class DockContainer : Control
 		}
 	}
 
-	/// <summary>Gets or sets the control to place at <see cref="bt"/> in the next layout pass.</summary>
-	internal Control bs
+	/// <summary>Gets or sets the control to place at <see cref="PlacedLocation"/> in the next layout pass.</summary>
+	internal Control PlacedControl
 	{
 		get { return _placedControl; }
 		set { _placedControl = value; }
 	}
 
-	/// <summary>Gets the location where <see cref="bs"/> is placed.</summary>
-	internal Point bt
+	/// <summary>Gets the location where <see cref="PlacedControl"/> is placed.</summary>
+	internal Point PlacedLocation
 	{
 		get { return _placedLocation; }
 	}
 
 	/// <summary>Gets or sets whether the current layout pass comes from a location set on purpose (a reset or a restore).</summary>
-	internal bool bu
+	internal bool FromLocationSet
 	{
 		get { return _fromLocationSet; }
 		set { _fromLocationSet = value; }
 	}
 
 	/// <summary>Gets or sets the size the dock keeps when it has no content.</summary>
-	internal Size bv
+	internal Size EmptySize
 	{
 		get { return ClientSize; }
 		set { ClientSize = value; }
@@ -262,7 +244,7 @@ public abstract class DockContainer : Control
 	/// </summary>
 	protected override void OnResize(System.EventArgs e)
 	{
-		if (!_sizingToContent && br)
+		if (!_sizingToContent && HasDockingTabs)
 			_fromLocationSet = true;
 		base.OnResize(e);
 	}

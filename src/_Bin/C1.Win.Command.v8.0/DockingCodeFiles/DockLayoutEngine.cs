@@ -49,15 +49,15 @@ internal class DockLayoutEngine : LayoutEngine
 
     private bool AutoSize => _commandDock.AutoSize;
 
-    private Rectangle ClientBounds => _commandDock.bm;
+    private Rectangle ClientBounds => _commandDock.ClientRectangle;
 
     private Size DockSize
     {
-        get => _commandDock.bn;
-        set => _commandDock.bn = value;
+        get => _commandDock.ContentSize;
+        set => _commandDock.ContentSize = value;
     }
 
-    private Control.ControlCollection Controls => _commandDock.bo;
+    private Control.ControlCollection Controls => _commandDock.Controls;
 
     private bool DesignMode => _commandDock.DesignMode;
 
@@ -67,18 +67,18 @@ internal class DockLayoutEngine : LayoutEngine
         set => _commandDock.Dock = value;
     }
 
-    private DockingStyle DockingStyle => _commandDock.bp;
+    private DockingStyle DockingStyle => _commandDock.ContainerDockingStyle;
 
     private int DockHeight => DockSize.Height;
 
-    private bool FromLocationSet => _commandDock.bu;
+    private bool FromLocationSet => _commandDock.FromLocationSet;
 
     private bool DockedOrFloating => FromLocationSet || _insertion;
 
     private Size FixedSize
     {
-        get => _commandDock.bv;
-        set => _commandDock.bv = value;
+        get => _commandDock.EmptySize;
+        set => _commandDock.EmptySize = value;
     }
 
     private int DockWidth => DockSize.Width;
@@ -115,8 +115,8 @@ internal class DockLayoutEngine : LayoutEngine
                 ArrangeRows();
         }
 
-        Control excludeControl = _commandDock.bs;
-        Point excludeLocation = _commandDock.bt;
+        Control excludeControl = _commandDock.PlacedControl;
+        Point excludeLocation = _commandDock.PlacedLocation;
 
         if (excludeControl == null && DockedOrFloating == false)
         {
@@ -125,8 +125,8 @@ internal class DockLayoutEngine : LayoutEngine
         }
 
         bool autoSizeChanged = PerformLayoutPass(excludeControl, excludeLocation);
-        _commandDock.bs = null;
-        _commandDock.bl = GetDockSize();
+        _commandDock.PlacedControl = null;
+        _commandDock.ContentThickness = GetDockSize();
         base.Layout(container, layoutEventArgs);
 
         _insertion = false;
@@ -269,7 +269,7 @@ internal class DockLayoutEngine : LayoutEngine
     /// </summary>
     internal void ArrangeRows()
     {
-        Form form = _commandDock.aj();
+        Form form = _commandDock.FindForm();
         if (form != null && form.WindowState == FormWindowState.Minimized)
             return;
 
@@ -294,7 +294,7 @@ internal class DockLayoutEngine : LayoutEngine
 
                 List<Control> ctrl = new();
                 {
-                    foreach (Control control in _commandDock.bo)
+                    foreach (Control control in _commandDock.Controls)
                     {
                         if (control is C1DockingTab tab && tab.AutoHiding == false)
                             ctrl.Add(tab);
@@ -361,7 +361,7 @@ internal class DockLayoutEngine : LayoutEngine
                 }
 
                 _commandDock.AutoSize = saved;
-                _commandDock.ak();
+                _commandDock.RecordProportionalSizes();
             }
         }
 
@@ -394,7 +394,7 @@ internal class DockLayoutEngine : LayoutEngine
 
     private void CollectWrappedFillControls()
     {
-        if (_commandDock.bj)
+        if (_commandDock.KeepsWrappedControls)
             return;
 
         foreach (DockLayoutItem i in this._commandDockControls)
@@ -403,7 +403,7 @@ internal class DockLayoutEngine : LayoutEngine
                 return;
         }
 
-        _commandDock.bi.Clear();
+        _commandDock.WrappedControls.Clear();
         if (_commandDockControls.Count < 2)
             return;
 
@@ -415,7 +415,7 @@ internal class DockLayoutEngine : LayoutEngine
                 if ((IsHorizontal && i.Bounds.Top > firstPosition) ||
                     (!IsHorizontal && i.Bounds.Left > firstPosition))
                 {
-                    _commandDock.bi.Add(i.TargetControl);
+                    _commandDock.WrappedControls.Add(i.TargetControl);
                 }
             }
         }
@@ -443,12 +443,12 @@ internal class DockLayoutEngine : LayoutEngine
             return false;
         }
 
-        if (_commandDock.bq)
+        if (_commandDock.IsLayoutBlocked)
         {
             return false;
         }
 
-        Form form = _commandDock.aj();
+        Form form = _commandDock.FindForm();
         if (form != null && form.WindowState == FormWindowState.Minimized)
             return false;
 
@@ -479,7 +479,7 @@ internal class DockLayoutEngine : LayoutEngine
 
         anchorDock = anchorDock && !(Dock == DockStyle.Fill);
 
-        if (!FromLocationSet || !_commandDock.br || anchorDock)
+        if (!FromLocationSet || !_commandDock.HasDockingTabs || anchorDock)
         {
             if (IsHorizontal)
             {
@@ -493,7 +493,7 @@ internal class DockLayoutEngine : LayoutEngine
                         int designHeight = DesignMode ? DockHeight : 0;
                         recalculateDockSize = newDockWidth > designHeight || newDockWidth == 0;
 
-                        if (!_commandDock.br && Dock == DockStyle.Fill && DockingStyle == DockingStyle.Default)
+                        if (!_commandDock.HasDockingTabs && Dock == DockStyle.Fill && DockingStyle == DockingStyle.Default)
                             Dock = DockStyle.Top;
 
                         if (Dock != DockStyle.Fill)
@@ -886,18 +886,18 @@ internal class DockLayoutEngine : LayoutEngine
         if (control == null || !(control.Parent is C1CommandDock))
             return false;
 
-        return ((C1CommandDock)control.Parent).bc.ContainsKey(control);
+        return ((C1CommandDock)control.Parent).ProportionalSizes.ContainsKey(control);
     }
 
     private Size GetPercentDockSize(Control element)
     {
-        bool foundHide = _commandDock.bi.Contains(element);
+        bool foundHide = _commandDock.WrappedControls.Contains(element);
 
         int tabCap = GetPercentDockTabCount(foundHide);
 
         if (IsPercentSizedControl(element) == false || tabCap < 2) return element.Bounds.Size;
 
-        float kof = ((C1CommandDock)element.Parent).bc[element];
+        float kof = ((C1CommandDock)element.Parent).ProportionalSizes[element];
 
         //calculate size for controls with percentile docking
         if (IsHorizontal)
@@ -914,7 +914,7 @@ internal class DockLayoutEngine : LayoutEngine
         foreach (Control ctrl in Controls)
         {
             if (ctrl is C1DockingTab tab)
-                if (tab.IsLocked && (ahiding == _commandDock.bi.Contains(ctrl)))
+                if (tab.IsLocked && (ahiding == _commandDock.WrappedControls.Contains(ctrl)))
                 {
                     ++count;
                 }
