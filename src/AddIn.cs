@@ -253,11 +253,11 @@ namespace C1.Win.Command
 				C1CommandMenu mnu = (C1CommandMenu)_bar;
 				if (_bar.RightToLeft == RightToLeft.No)
 				{
-					mnu.SideCaption.b(new Rectangle(loc.X, loc.Y, __CaptionWidth, siz.Height));
+					mnu.SideCaption.LayoutParts(new Rectangle(loc.X, loc.Y, __CaptionWidth, siz.Height));
 					loc.X += __CaptionWidth;
 				}
 				else
-					mnu.SideCaption.b(new Rectangle(loc.X + siz.Width - __CaptionWidth, loc.Y, __CaptionWidth, siz.Height));
+					mnu.SideCaption.LayoutParts(new Rectangle(loc.X + siz.Width - __CaptionWidth, loc.Y, __CaptionWidth, siz.Height));
 			}
 
 			C1CommandMenu menu = (C1CommandMenu)Bar;
@@ -333,7 +333,7 @@ namespace C1.Win.Command
 				}
 			}
 
-			if (!_bar.VisibleLinks.f(_colLinks))
+			if (!_bar.VisibleLinks.SameLinksAs(_colLinks))
 			{
 				_bar.VisibleLinks.ClearBase();
 				_bar.VisibleLinks.AddRange(_colLinks);
@@ -649,7 +649,7 @@ namespace C1.Win.Command
 			if (_popup == null)
 			{
 				// 35298 - make sure pressed state is current
-				base.Bar.CommandLinks.i();
+				base.Bar.CommandLinks.QueryCommandStates();
 
 				// create a popup with its origin being the same as the parent link
 				if (!_bar.DesignMode)
@@ -660,11 +660,11 @@ namespace C1.Win.Command
 					Graphics g = Graphics.FromHwnd(IntPtr.Zero);
 
 					// 47291 double command not sent
-					base.Bar.VisibleLinks.g();
+					base.Bar.VisibleLinks.ForgetShownLinks();
 
 					// Layout visible command links
 					if (_cashFont == null || !_cashFont.Equals(((IC1StyledControl)base.Bar).Font))
-						base.Bar.CommandLinks.g(false);
+						base.Bar.CommandLinks.InvalidateLinks(false);
 
 					LayoutItems(g);
 
@@ -735,7 +735,7 @@ namespace C1.Win.Command
 
 			// need to paint Caption first
 			if (__CaptionWidth > 0)
-				((C1CommandMenu)_bar).SideCaption.c(e.Graphics);
+				((C1CommandMenu)_bar).SideCaption.DrawCaption(e.Graphics);
 
 			foreach (C1CommandLink cl in _bar.VisibleLinks)
 			{
@@ -909,7 +909,7 @@ namespace C1.Win.Command
 			{
 				C1CommandHolder holder = C1CommandHolder.GetHolder(_bar);
 				holder.ShowNonRecentLinks = true;
-				_bar.CommandLinks.g(false);
+				_bar.CommandLinks.InvalidateLinks(false);
 				RecalcRefresh();
 			}
 		}
@@ -946,7 +946,7 @@ namespace C1.Win.Command
 			{
 				C1CommandHolder holder = C1CommandHolder.GetHolder(_bar);
 				holder.ShowNonRecentLinks = true;
-				_bar.CommandLinks.g(false);
+				_bar.CommandLinks.InvalidateLinks(false);
 				RecalcRefresh();
 			}
 		}
@@ -1006,7 +1006,7 @@ namespace C1.Win.Command
 					if (_hoverBar.BarAddIn.CommandLinkAtScreenPoint(Control.MousePosition) == _hoverLink)
 					{
 						if (_hoverLink.Command.Owner != null) _hoverLink.Command.Owner.ShowNonRecentLinks = true;
-						_hoverBar.CommandLinks.g(false);
+						_hoverBar.CommandLinks.InvalidateLinks(false);
 						RecalcRefresh();
 					}
 				}

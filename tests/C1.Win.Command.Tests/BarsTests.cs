@@ -338,12 +338,12 @@ namespace C1.Win.Command.Tests
 			menu.SideCaption.Text = "Editing";
 			menu.SideCaption.ForeColor = Color.White;
 			menu.SideCaption.BarGradientBegin = menu.SideCaption.BarGradientEnd = Color.Navy;
-			menu.SideCaption.b(new Rectangle(0, 0, 24, 120));
+			menu.SideCaption.LayoutParts(new Rectangle(0, 0, 24, 120));
 			int light = 0, top = 120, bottom = 0;
 			using (var shot = new Bitmap(24, 120))
 			{
 				using (Graphics g = Graphics.FromImage(shot))
-					menu.SideCaption.c(g);
+					menu.SideCaption.DrawCaption(g);
 				for (int x = 0; x < 24; x++)
 					for (int y = 0; y < 120; y++)
 						if (shot.GetPixel(x, y).GetBrightness() > 0.7f)

@@ -1,9 +1,6 @@
-// Written for the gaps of the first commit: the members of C1CommandLinks, C1VisibleLinks, C1CommandLink (di_),
-// C1SideCaption (Visible, b, c) and C1ToolBar.TopBar that the add-ins and the renderer call.
-// The short names are kept as the callers use them; their meaning comes from the call sites
+// Written for the gaps of the first commit: the members of C1CommandLinks, C1VisibleLinks, C1CommandLink (ShownLinks),
+// C1SideCaption (Visible) and C1ToolBar.TopBar that the add-ins and the renderer call
 // (AddIn.cs, BarMenu.cs, ToolBarLayoutAddIn.cs, DX.cs, MenuPopup.cs, CommandBarRenderer.cs).
-using System.Collections;
-using System.Drawing;
 
 namespace C1.Win.Command
 {
@@ -61,7 +58,7 @@ namespace C1.Win.Command
 		/// Invalidates the measured sizes of the links (font or visible set changed);
 		/// with <paramref name="resetStates"/> also returns the links to their normal state.
 		/// </summary>
-		internal void g(bool resetStates)
+		internal void InvalidateLinks(bool resetStates)
 		{
 			for (int i = 0; i < Count; i++)
 			{
@@ -78,18 +75,10 @@ namespace C1.Win.Command
 		}
 
 		/// <summary>
-		/// Gets whether the links must be laid out again (some link is not measured).
-		/// </summary>
-		internal bool h()
-		{
-			return HasModifiedFlag();
-		}
-
-		/// <summary>
 		/// Queries the state of the commands so that their pressed/checked state is current
 		/// before the links are shown.
 		/// </summary>
-		internal void i()
+		internal void QueryCommandStates()
 		{
 			for (int n = 0; n < Count; n++)
 			{
@@ -97,14 +86,6 @@ namespace C1.Win.Command
 				if (link != null && link.Command != null)
 					link.Command.StateQuery();
 			}
-		}
-
-		/// <summary>
-		/// Returns the links of a main menu to their normal state after its "More" menu was cleared.
-		/// </summary>
-		internal void j()
-		{
-			ResetLinkStates();
 		}
 	}
 
@@ -155,18 +136,10 @@ namespace C1.Win.Command
 		}
 
 		/// <summary>
-		/// Gets whether the collection holds the same links, in the same order, as the list.
-		/// </summary>
-		internal bool f(ArrayList list)
-		{
-			return SameLinksAs(list);
-		}
-
-		/// <summary>
 		/// Forgets the links shown by a previous popup so that the new popup lays them out and
 		/// registers them anew, in their normal state.
 		/// </summary>
-		internal void g()
+		internal void ForgetShownLinks()
 		{
 			for (int n = 0; n < Count; n++)
 			{
@@ -183,7 +156,7 @@ namespace C1.Win.Command
 		/// <summary>
 		/// Gets the links shown by the bar of this link (the first and the last of them get the rounded corners).
 		/// </summary>
-		internal C1VisibleLinks di_
+		internal C1VisibleLinks ShownLinks
 		{
 			get
 			{
@@ -201,22 +174,6 @@ namespace C1.Win.Command
 		internal bool Visible
 		{
 			get { return !IsEmpty() && HasBarBounds; }
-		}
-
-		/// <summary>
-		/// Lays out the side caption in the given bounds.
-		/// </summary>
-		internal void b(Rectangle bounds)
-		{
-			LayoutParts(bounds);
-		}
-
-		/// <summary>
-		/// Paints the side caption.
-		/// </summary>
-		internal void c(Graphics g)
-		{
-			DrawCaption(g);
 		}
 	}
 

@@ -143,7 +143,7 @@ internal class MainMenuAddIn : BarAddIn
 
 			bool recreate = ( islayoutchanged
 				|| this.previousMoreIndex != firstMoreIndex
-				|| _bar.CommandLinks.h( )
+				|| _bar.CommandLinks.HasModifiedFlag( )
 				|| previouscolumns.Length != columnStarts.Length );
 
 			if ( !recreate )
@@ -170,7 +170,7 @@ internal class MainMenuAddIn : BarAddIn
 					UpdateMoreMenu( firstMoreIndex );
 
 				// we need to set selected to false to redraw them properly
-				this._bar.CommandLinks.g( true );
+				this._bar.CommandLinks.InvalidateLinks( true );
 
 			}
 			this.previousMoreIndex = firstMoreIndex;
@@ -534,7 +534,7 @@ internal class MainMenuAddIn : BarAddIn
 			}
 
 			//clear main menu
-			_bar.CommandLinks.j( );
+			_bar.CommandLinks.ResetLinkStates( );
 		}
 
 		--_updatingLayout;

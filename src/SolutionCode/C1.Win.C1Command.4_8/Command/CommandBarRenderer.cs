@@ -960,11 +960,11 @@ namespace C1.Win.Command
             if (cm != null && !cm.SideCaption.Visible && cm.Corners > 0)
             {
                 Corners corn = new Corners();
-                if (commandLink.di_[0] == commandLink)
+                if (commandLink.ShownLinks[0] == commandLink)
                 {
                     corn = new Corners(cm.Corners, 0, 0, 0);
                 }
-                else if (commandLink.di_[commandLink.di_.Count - 1] == commandLink)
+                else if (commandLink.ShownLinks[commandLink.ShownLinks.Count - 1] == commandLink)
                 {
                     corn = new Corners(0, 0, cm.Corners, 0);
                 }
