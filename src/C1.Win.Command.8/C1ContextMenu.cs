@@ -73,7 +73,7 @@ namespace C1.Win.Command
             if (themeProvider != null)
             {
                 if (themeProvider.ThemeValues != null)
-                    themeProvider.ThemeValues.d.ApplyThemeToObject(this);
+                    themeProvider.ThemeValues.Tree.ApplyThemeToObject(this);
                 else
                     ThemeChanged(null); // set the theme from App
             }

@@ -1,5 +1,4 @@
-// Written for a gap of the first commit: C1CommandHolder.AddInDeserializing (ToolBarLayoutAddIn:364; BarMenu:118 used
-// the obfuscated name cw_ for the same flag and now reads this one).
+// Written for a gap of the first commit: C1CommandHolder.AddInDeserializing (ToolBarLayoutAddIn, BarMenu).
 
 namespace C1.Win.Command
 {

@@ -278,7 +278,7 @@ namespace C1.Win.Command
 
 		// fills the "Add or Remove Buttons" menu with the links the toolbar has in the default layout,
 		// for the commands of this holder with the same names
-		internal void h(C1CommandMenu menu, string text, string name)
+		internal void FillAddRemoveMenu(C1CommandMenu menu, string text, string name)
 		{
 			XmlElement el = FindToolBarElement(Load(_holder.DefaultLayoutText), text, name);
 			if (el == null)
@@ -299,7 +299,7 @@ namespace C1.Win.Command
 
 		// creates a link for the command as the toolbar has it in the default layout, or null if the
 		// default layout of that toolbar does not contain the command
-		internal C1CommandLink i(string text, string name, C1Command command)
+		internal C1CommandLink CreateDefaultLink(string text, string name, C1Command command)
 		{
 			XmlElement el = FindToolBarElement(Load(_holder.DefaultLayoutText), text, name);
 			if (el == null || command == null || string.IsNullOrEmpty(command.Name))

@@ -260,7 +260,7 @@ namespace C1.Win.Command.Docking.Style
 		/// <summary>
 		/// Loads the caption styles from the settings.
 		/// </summary>
-		internal void a(SettingsBase settings)
+		internal void Load(SettingsBase settings)
 		{
 			Reset();
 			for (int i = 0; i < _states.Length; i++)
@@ -332,14 +332,14 @@ namespace C1.Win.Command.Docking.Style
 		/// <summary>
 		/// Loads the tab styles from the settings.
 		/// </summary>
-		internal void a(SettingsBase settings)
+		internal void Load(SettingsBase settings)
 		{
 			Reset();
 			for (int i = 0; i < _states.Length; i++)
 				_states[i].Load(settings, _path + "\\" + ((State)i).ToString());
 			Spacing = settings.GetInt(_path + "\\Spacing", Spacing);
-			TabShape = settings.i<TabShape>(_path + "\\TabShape", TabShape);
-			TextAlignment = settings.i<StringAlignment>(_path + "\\TextAlignment", TextAlignment);
+			TabShape = settings.ReadValue<TabShape>(_path + "\\TabShape", TabShape);
+			TextAlignment = settings.ReadValue<StringAlignment>(_path + "\\TextAlignment", TextAlignment);
 		}
 	}
 
@@ -390,7 +390,7 @@ namespace C1.Win.Command.Docking.Style
 		/// <summary>
 		/// Loads the tab area style from the settings.
 		/// </summary>
-		internal void a(SettingsBase settings)
+		internal void Load(SettingsBase settings)
 		{
 			Reset();
 			BackColor = settings.GetColor(_path + "\\BackColor", BackColor);
@@ -438,7 +438,7 @@ namespace C1.Win.Command.Docking.Style
 		/// <summary>
 		/// Loads the corner radii from the settings.
 		/// </summary>
-		internal void a(SettingsBase settings)
+		internal void Load(SettingsBase settings)
 		{
 			Button = settings.GetInt(_path + "\\Button", 0);
 			Caption = settings.GetInt(_path + "\\Caption", 0);
@@ -481,7 +481,7 @@ namespace C1.Win.Command.Docking.Style
 		/// <summary>
 		/// Loads the border colors from the settings.
 		/// </summary>
-		internal void a(SettingsBase settings)
+		internal void Load(SettingsBase settings)
 		{
 			for (int i = 0; i < _colors.Length; i++)
 				_colors[i] = settings.GetColor(_path + "\\" + ((CaptionState)i).ToString(), SystemColors.ControlDark);

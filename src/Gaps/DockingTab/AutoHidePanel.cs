@@ -1,5 +1,5 @@
-// Written for the gaps of the first commit: AutoHidePanel.InvalidateLayout (C1DockingTabPages:117,128)
-// and the obfuscated flag `i` read by DockLayoutEngine:374.
+// Written for the gaps of the first commit: AutoHidePanel.InvalidateLayout (C1DockingTabPages)
+// and the flag IsShowingStaleLayout that DockLayoutEngine reads.
 using System;
 using System.Windows.Forms;
 
@@ -23,7 +23,7 @@ internal partial class AutoHidePanel
 	/// Gets whether the slide is showing with a layout made stale by <see cref="InvalidateLayout"/>
 	/// (DockLayoutEngine then clears the selection of the docking tab rather than laying it out).
 	/// </summary>
-	internal bool i
+	internal bool IsShowingStaleLayout
 	{
 		get { return _layoutInvalid && IsShowing; }
 	}

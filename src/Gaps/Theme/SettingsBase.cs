@@ -16,7 +16,7 @@ namespace C1.Win.Command
 		/// <typeparam name="T">The type of the value.</typeparam>
 		/// <param name="path">The path to the value.</param>
 		/// <param name="defaultValue">The default value.</param>
-		internal abstract T i<T>(string path, T defaultValue);
+		internal abstract T ReadValue<T>(string path, T defaultValue);
 
 		/// <summary>
 		/// Gets the color located at the given path if any, the default otherwise.
@@ -25,7 +25,7 @@ namespace C1.Win.Command
 		/// <param name="defaultValue">The default color.</param>
 		public Color GetColor(string path, Color defaultValue)
 		{
-			return i(path, defaultValue);
+			return ReadValue(path, defaultValue);
 		}
 
 		/// <summary>
@@ -34,7 +34,7 @@ namespace C1.Win.Command
 		/// <param name="path">The path to the image.</param>
 		public Image GetImage(string path)
 		{
-			return i<Image>(path, null);
+			return ReadValue<Image>(path, null);
 		}
 
 		/// <summary>
@@ -44,7 +44,7 @@ namespace C1.Win.Command
 		/// <param name="defaultValue">The default int.</param>
 		public int GetInt(string path, int defaultValue)
 		{
-			return i(path, defaultValue);
+			return ReadValue(path, defaultValue);
 		}
 	}
 }

@@ -133,10 +133,10 @@ internal sealed class DockingTabStyle : IDockingTabStyle
 
     internal void LoadStyle(SettingsBase settings)
     {
-        _captionStyle.a(settings);
-        _tabsStyle.a(settings);
-        _unpinnedStyle.a(settings);
-        _tabAreasStyle.a(settings);
+        _captionStyle.Load(settings);
+        _tabsStyle.Load(settings);
+        _unpinnedStyle.Load(settings);
+        _tabAreasStyle.Load(settings);
 
         // Get options - one by one
         PinOnImage = settings.GetImage("C1Command\\C1DockingTab\\PinOnImage");
@@ -146,12 +146,12 @@ internal sealed class DockingTabStyle : IDockingTabStyle
         this.BackColor = settings.GetColor("C1Command\\C1DockingTab\\BackColor", SystemColors.Control);
 
         // Sizing
-        SizeMode = settings.i<TabSizeModeEnum>(string.Format("{0}\\SizeMode", sheetName), TabSizeModeEnum.Fit);
+        SizeMode = settings.ReadValue<TabSizeModeEnum>(string.Format("{0}\\SizeMode", sheetName), TabSizeModeEnum.Fit);
         this.Size = new Size(settings.GetInt(string.Format("{0}\\Size\\Width", sheetName), 0),
                            settings.GetInt(string.Format("{0}\\Size\\Height", sheetName), 0));
 
-        _borderColorStyle.a(settings);
-        _cornersStyle.a(settings);
+        _borderColorStyle.Load(settings);
+        _cornersStyle.Load(settings);
     }
 
     /// <summary>

@@ -373,7 +373,7 @@ internal class DockLayoutEngine : LayoutEngine
                 {
                     if (i.TargetControl is C1DockingTab c)
                     {
-                        if (c.SlidePanel.i == false)
+                        if (c.SlidePanel.IsShowingStaleLayout == false)
                             c.PerformLayout();
                         else
                             c.ClearSelection(false, true);

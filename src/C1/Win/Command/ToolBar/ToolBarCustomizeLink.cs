@@ -123,7 +123,7 @@ namespace C1.Win.Command
             _addRemoveMenu.CommandLinks.BeginUpdate();
             _addRemoveMenu.CommandLinks.ClearAll();
             _customizeHolder.DefaultLayoutText = _holder.DefaultLayoutText;
-            _customizeHolder.CommandXml.h(_addRemoveMenu, _toolBar.Text, _toolBar.Name);
+            _customizeHolder.CommandXml.FillAddRemoveMenu(_addRemoveMenu, _toolBar.Text, _toolBar.Name);
             foreach (C1CommandLink link in _addRemoveMenu.CommandLinks)
             {
                 if (link.Command != C1Command.Empty)
@@ -163,9 +163,9 @@ namespace C1.Win.Command
             C1Command command = ((C1Command)sender).UserData as C1Command;
             if (e.NewValue)
             {
-                C1CommandLink link = _holder.CommandXml.i(_toolBar.Text, _toolBar.Name, command);
+                C1CommandLink link = _holder.CommandXml.CreateDefaultLink(_toolBar.Text, _toolBar.Name, command);
                 if (link == null)
-                    link = command.Owner?.CommandXml.i(_toolBar.Text, _toolBar.Name, command) ?? new C1CommandLink(command);
+                    link = command.Owner?.CommandXml.CreateDefaultLink(_toolBar.Text, _toolBar.Name, command) ?? new C1CommandLink(command);
 
                 int index = -1;
                 foreach (C1CommandLink item in _addRemoveMenu.CommandLinks)
