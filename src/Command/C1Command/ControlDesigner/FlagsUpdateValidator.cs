@@ -15,11 +15,11 @@ internal class FlagPropertyDescriptor : PropertyDescriptor
 	private long longFlagValue;
 	private bool hasOnValue;
 	private long longOnValue;
-	private EnumPropertyList ua;
+	private EnumPropertyList propertyList;
 	#endregion
 
 	#region Constructors
-	internal FlagPropertyDescriptor(object instance, PropertyDescriptor pd, string name, object flagValue, object onValue, Attribute[] attribute, EnumPropertyList ua)
+	internal FlagPropertyDescriptor(object instance, PropertyDescriptor pd, string name, object flagValue, object onValue, Attribute[] attribute, EnumPropertyList propertyList)
 		: base(name,attribute)
 	{		
 		this.instance = instance;
@@ -27,7 +27,7 @@ internal class FlagPropertyDescriptor : PropertyDescriptor
 		this.propertyName = name;
 		this.flagValue = flagValue;
 		longFlagValue = Convert.ToInt64(flagValue,CultureInfo.InvariantCulture);
-		this.ua = ua;
+		this.propertyList = propertyList;
 
 		if (onValue != null)
 		{
@@ -141,10 +141,10 @@ internal class FlagPropertyDescriptor : PropertyDescriptor
 
 	private void SetFlagValue(long newLongValue, object currentValue)
 	{
-		ua.ignoreNext = false;
+		propertyList.ignoreNext = false;
 		pd.SetValue(instance, Enum.Parse(pd.PropertyType, newLongValue.ToString(CultureInfo.InvariantCulture)));
-		ua.ignoredValue = currentValue;
-		ua.ignoreNext = true;
+		propertyList.ignoredValue = currentValue;
+		propertyList.ignoreNext = true;
 	}
 
 	public override void ResetValue(Object obj)
