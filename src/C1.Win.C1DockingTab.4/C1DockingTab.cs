@@ -160,7 +160,7 @@ namespace C1.Win.Command
 		private bool _suspendSelectedIndexChanged;
 		private bool SuspendTabEvents;
 		private object _lastSelectedTab;
-		private float SavedSplitPosition = -1f;
+		private float _scaleFactor = -1f;
 		private readonly List<TabRow> _rows = new List<TabRow>();
 		private bool _showToolTips;
 		private C1SuperTooltipBase _superTooltip;

@@ -79,8 +79,8 @@ namespace C1.Win.Command
 
 		float IDockHost.ScaleFactor
 		{
-			get { return SavedSplitPosition; }
-			set { SavedSplitPosition = value; }
+			get { return _scaleFactor; }
+			set { _scaleFactor = value; }
 		}
 
 		/// <summary>

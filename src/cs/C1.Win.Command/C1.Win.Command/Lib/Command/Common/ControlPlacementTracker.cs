@@ -5,8 +5,8 @@ using System.Windows.Forms;
 
 class ControlPlacementTracker
 {
-    LayoutState _ledgeStack = new LayoutState();
-    LayoutHistory _allocStack = new LayoutHistory();
+    LayoutState _snapshot = new LayoutState();
+    LayoutHistory _history = new LayoutHistory();
 
     internal ControlPlacementTracker(DockContainer multiRow)
     {
@@ -15,15 +15,15 @@ class ControlPlacementTracker
 
     public void Reset()
     {
-        _allocStack.Clear();
-        _ledgeStack.Clear();
+        _history.Clear();
+        _snapshot.Clear();
     }
     public Control PlaceNextControl()
     {
         Control newC = null;
         foreach (Control c in _multiRow.Controls)
         {
-            if (!c.Visible || _ledgeStack.ContainsControl(c))
+            if (!c.Visible || _snapshot.ContainsControl(c))
                 continue;
 
             newC = c;
@@ -33,7 +33,7 @@ class ControlPlacementTracker
         {
             Point pt;
             bool optimize = _multiRow.SnapOnRealign;
-            if (_allocStack.TryFindLayout(newC, _multiRow.Controls, optimize, out pt))
+            if (_history.TryFindLayout(newC, _multiRow.Controls, optimize, out pt))
                 newC.Location = pt;
         }
 
@@ -42,30 +42,30 @@ class ControlPlacementTracker
 
     public void SnapshotLayout()
     {
-        _ledgeStack = new LayoutState();
-        _ledgeStack.containerBounds = _multiRow.FitRect;
+        _snapshot = new LayoutState();
+        _snapshot.containerBounds = _multiRow.FitRect;
         foreach (Control c in _multiRow.Controls)
             if (c.Visible)
-                _ledgeStack.Add(new DockLayoutItem(c, c.Bounds, false));
+                _snapshot.Add(new DockLayoutItem(c, c.Bounds, false));
 
         // remove equal item
         int i = 0;
-        while (i < _allocStack.Count)
+        while (i < _history.Count)
         {
             bool fl = false;
-            if (_allocStack[i].Count == _ledgeStack.Count)
+            if (_history[i].Count == _snapshot.Count)
             {
                 fl = true;
-                foreach (DockLayoutItem c in _ledgeStack)
-                    if (!_allocStack[i].ContainsControl(c.TargetControl))
+                foreach (DockLayoutItem c in _snapshot)
+                    if (!_history[i].ContainsControl(c.TargetControl))
                         fl = false;
             }
             if (fl)
-                _allocStack.RemoveAt(i);
+                _history.RemoveAt(i);
             else
                 i++;
         }
-        _allocStack.Add(_ledgeStack);
+        _history.Add(_snapshot);
     }
 
     class LayoutState : List<DockLayoutItem>
