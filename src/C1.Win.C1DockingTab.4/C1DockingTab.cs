@@ -158,7 +158,7 @@ namespace C1.Win.Command
 		private ToolStripTextBox _tabEditTextBox;
 		private C1DockingTabPage _renamingTab;
 		private bool _suspendSelectedIndexChanged;
-		private bool SuspendTabEvents;
+		private bool _boundsUpdating;
 		private object _lastSelectedTab;
 		private float _scaleFactor = -1f;
 		private readonly List<TabRow> _rows = new List<TabRow>();

@@ -998,8 +998,8 @@ namespace C1.Win.Command
 
 		internal bool IsBoundsUpdating
 		{
-			get { return SuspendTabEvents; }
-			set { SuspendTabEvents = value; }
+			get { return _boundsUpdating; }
+			set { _boundsUpdating = value; }
 		}
 
 		private void OnSlideResized(object sender, EventArgs e)
