@@ -1,6 +1,6 @@
 // Written for the gaps of the first commit: the members of C1CommandLinks, C1VisibleLinks, C1CommandLink (ShownLinks),
 // C1SideCaption (Visible) and C1ToolBar.TopBar that the add-ins and the renderer call
-// (AddIn.cs, BarMenu.cs, ToolBarLayoutAddIn.cs, DX.cs, MenuPopup.cs, CommandBarRenderer.cs).
+// (AddIn.cs, BarMenu.cs, ToolBarLayoutAddIn.cs, ToolBarCustomizer.cs, MenuPopup.cs, CommandBarRenderer.cs).
 
 namespace C1.Win.Command
 {

@@ -1,5 +1,5 @@
 // Written for a gap of the first commit: C1CustomizerForm, the toolbar customization dialog opened by
-// C1CommandHolder.Customize() (through ToolBarCustomizer in DX.cs; created by class name, CustomizerFormClassName).
+// C1CommandHolder.Customize() (through ToolBarCustomizer; created by class name, CustomizerFormClassName).
 // "Toolbars" page: show/hide, create, rename, delete toolbars, reset/save/restore the layout.
 // "Commands" page: the commands of a category on a toolbar in customize mode, to be dragged onto the toolbars
 // (CommandLinkDragger in LinkDragDropHelper.cs drops the original command, kept in UserData by CopyCommands).

@@ -1,5 +1,5 @@
 // Written for a gap of the first commit: DockTabMetrics, the metrics of the
-// docking guide diamond of one DockingStyle (filled in by DockingStyleMetrics in _Resources.cs, read by
+// docking guide diamond of one DockingStyle (filled in by DockingStyleMetrics, read by
 // DockingGuide.GetHighlightBitmap to blank out the arms of the diamond that are not offered).
 using System.Drawing;
 

@@ -1,8 +1,8 @@
 // Written for the gaps of the first commit in C1DockingTab: the raise-event methods of the events that
-// C1.Win.C1DockingTab.4/C1DockingTab.cs declares, RefreshLayout(bool, bool), the tab layout helpers that the layout
-// code of Source/WinForms/Command/C1DockingTab/C1DockingTab.cs calls, update/scroll/close/hit-test/proxy members,
+// C1DockingTab.cs declares, RefreshLayout(bool, bool), the tab layout helpers that the layout
+// code of C1DockingTab.TabLayout.cs calls, update/scroll/close/hit-test/proxy members,
 // the IAutoHideHost and IDockingTabHost members, and the control overrides (paint, mouse, layout, parenting)
-// through which the fields of C1.Win.C1DockingTab.4/C1DockingTab.cs come into play.
+// through which the fields of C1DockingTab.cs come into play.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-// Written for a gap of the first commit: FloatingDockForm.SetFloatingFormValues (Controls/DockingTab/C1DockingTab.cs:521,533).
+// Written for a gap of the first commit: FloatingDockForm.SetFloatingFormValues (C1DockingTab.Interfaces.cs).
 using C1.Win.Command;
 
 internal sealed partial class FloatingDockForm
