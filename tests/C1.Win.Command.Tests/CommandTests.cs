@@ -109,6 +109,14 @@ namespace C1.Win.Command.Tests
 			Form popup = ((IBarInternal)menu).MenuForm;
 			Assert.NotNull(popup);
 			Assert.True(popup.Visible);
+
+			// WM_CONTEXTMENU carries a screen point: the menu opens there
+			BarAddIn.PopDownAll(false);
+			Point at = box.PointToScreen(new Point(20, 5));
+			Input.Post(box, 0x7B, box.Handle, (IntPtr)((at.Y << 16) | at.X));
+			popup = ((IBarInternal)menu).MenuForm;
+			Assert.True(popup.Visible);
+			Assert.True(Math.Abs(popup.Left - at.X) < 8 && Math.Abs(popup.Top - at.Y) < 8, popup.Location + " at " + at);
 		}
 
 		private C1CommandMenu Menu(string text, MenuMerge type, int order, C1CommandLinks into, params C1Command[] cmds)
