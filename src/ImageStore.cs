@@ -155,13 +155,23 @@ namespace C1.Win.Command
                 ((Bitmap)retImg).MakeTransparent(transColor);
             }
 
-            int newRectWidth = Math.Min(rect.Width, retImg.Width);
-            int newRectHeight = Math.Min(rect.Height, retImg.Height);
+            FitRectangle(retImg, ref rect);
+
+            return retImg;
+        }
+
+        /// <summary>
+        /// Shrinks the rectangle to the size of the image where it is larger, keeping it centred.
+        /// </summary>
+        /// <param name="image">The image to be drawn in the rectangle.</param>
+        /// <param name="rect">Rectangle image will be puted to.</param>
+        private static void FitRectangle(Image image, ref Rectangle rect)
+        {
+            int newRectWidth = Math.Min(rect.Width, image.Width);
+            int newRectHeight = Math.Min(rect.Height, image.Height);
             rect.Offset((rect.Width - newRectWidth) / 2, (rect.Height - newRectHeight) / 2);
             rect.Width = newRectWidth;
             rect.Height = newRectHeight;
-
-            return retImg;
         }
 
         /// <summary>
@@ -230,11 +240,7 @@ namespace C1.Win.Command
                 retImg = TransparentTable[key];
                 if (retImg != null)
                 {
-                    int newRectWidth = Math.Min(rect.Width, retImg.Width);
-                    int newRectHeight = Math.Min(rect.Height, retImg.Height);
-                    rect.Offset((rect.Width - newRectWidth) / 2, (rect.Height - newRectHeight) / 2);
-                    rect.Width = newRectWidth;
-                    rect.Height = newRectHeight;
+                    FitRectangle(retImg, ref rect);
                 }
             }
             return retImg;
