@@ -47,6 +47,17 @@ namespace C1.Win.Command
 			return !_owner.Commands.Contains(o2);
 		}
 
+		private ArrayList CheckAddRange(ICollection c)
+		{
+			ArrayList toAdd = new ArrayList();
+			foreach(object o in c)
+			{
+				if(CheckAdd(o))
+					toAdd.Add(o);
+			}
+			return toAdd;
+		}
+
 		private void SyncRemove(object o)
 		{
 			C1Command command = o as C1Command;
@@ -138,13 +149,7 @@ namespace C1.Win.Command
 		/// <param name="c">The ICollection whose elements should be added to the end of the collection.</param>
 		public override void AddRange(ICollection c)
 		{
-			ArrayList toAdd = new ArrayList();
-			foreach(object o in c)
-			{
-				if(CheckAdd(o))
-					toAdd.Add(o);
-			}
-			base.AddRange (toAdd);
+			base.AddRange (CheckAddRange(c));
 		}
 
 		/// <summary>
@@ -165,13 +170,7 @@ namespace C1.Win.Command
 		/// <param name="c">The ICollection whose elements should be added to the collection.</param>
 		public override void InsertRange(int index, ICollection c)
 		{
-			ArrayList toAdd = new ArrayList();
-			foreach(object o in c)
-			{
-				if(CheckAdd(o))
-					toAdd.Add(o);
-			}
-			base.InsertRange (index, toAdd);
+			base.InsertRange (index, CheckAddRange(c));
 		}
 
 
