@@ -92,7 +92,6 @@ namespace C1.Win.Command
 		#region 'private' members
 
 		private const int DefaultMinButtonSize = 24;
-		private const int WS_VISIBLE = 0x10000000;
 		private const int WS_CHILD = 0x40000000;
 
 		private bool m_validThemeCalled;

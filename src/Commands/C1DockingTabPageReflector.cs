@@ -86,7 +86,7 @@ namespace C1.Win.Command
 				{
 					object value = prop.GetValue(_tabPage, null);
 					if (value != null && (IsSupportedType(prop.PropertyType) || value is string))
-						saved.Add(new SerializableProperty(p, value is Color ? (((Color)value).IsKnownColor ? ((Color)value).Name : ((Color)value).ToArgb().ToString()) : value.ToString()));
+						saved.Add(new SerializableProperty(p, value is Color color ? (color.IsKnownColor ? color.Name : color.ToArgb().ToString()) : value.ToString()));
 				}
 			}
 			if (saved.Count>0)
