@@ -10,7 +10,7 @@ internal class ShortcutHelper {
 	}
 
 	public static string GetShortcutDisplayText(C1Command command) {
-		if (string.IsNullOrEmpty(command.ShortcutText)) {
+		if (string.IsNullOrEmpty(command.ShortcutText) && command.Shortcut != Shortcut.None) {
 			return ShortcutHelper.ToDisplayString(command.Shortcut);
 		}
 		if (command.Shortcut != Shortcut.None) {
